@@ -1,0 +1,39 @@
+// Stand-in for FMOD for Unity (FMODUnity, FMOD.Studio): emitters and buses record what they are told
+// (plays, stops, parameters, volume); nothing is heard.
+using System.Collections.Generic;
+
+namespace FMOD
+{
+    public enum RESULT { OK }
+}
+
+namespace FMOD.Studio
+{
+    public struct Bus
+    {
+        internal static readonly Dictionary<string, float> volumes = new Dictionary<string, float>();
+        internal string path;
+        public RESULT setVolume(float volume) { volumes[path] = volume; return RESULT.OK; }
+        public RESULT getVolume(out float volume) { volume = volumes.TryGetValue(path, out float v) ? v : 1; return RESULT.OK; }
+    }
+}
+
+namespace FMODUnity
+{
+    public static class RuntimeManager
+    {
+        public static FMOD.Studio.Bus GetBus(string path) => new FMOD.Studio.Bus { path = path };
+    }
+
+    public class StudioEventEmitter : UnityEngine.MonoBehaviour
+    {
+        readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
+        public bool IsPlaying() => playing;
+        bool playing;
+        public int Plays { get; private set; }
+        public void Play() { playing = true; Plays++; }
+        public void Stop() => playing = false;
+        public void SetParameter(string name, float value) => parameters[name] = value;
+        public float GetParameter(string name) => parameters.TryGetValue(name, out float v) ? v : 0;
+    }
+}

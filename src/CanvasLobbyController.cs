@@ -776,7 +776,7 @@ public class CanvasLobbyController : MonoBehaviour {
 		}
         VSS.StartScroll(startingPage, true);
 
-        if (OnboardingController.instance.OBState == OnBoardingState.OmamorisTutorial && OnboardingController.instance.PHC.OT >= OmamoriTutorialPhase.Atk3)
+        if (OnboardingController.instance.OBState == OnBoardingState.OmamorisTutorial && OnboardingController.instance.PHC.OT >= OmamoriTutorialState.OmamoriTutorial3)
         {
             OnboardingController.instance.PHC.CheckOmamoriTutorialState();
         }

@@ -500,7 +500,7 @@ public class CharacterStats : Stats
         }
         // Tutorial room 3, enemy side. If a block was registered, HP is capped at max. If not, it
         // is floored at 30% so the enemy cannot die there.
-        if (OnboardingController.instance.OBState == OnboardingController.OnboardingState.ON && OnboardingController.instance.GetNumberRoom() == 3 && !Player)
+        if (OnboardingController.instance.OBState == OnBoardingState.SenseiCombat && OnboardingController.instance.GetNumberRoom() == 3 && !Player)
         {
             _CRRHP += finaldmg;
             if (OnboardingController.instance.GetBlocked())
@@ -532,7 +532,7 @@ public class CharacterStats : Stats
             }
             else
             {
-                if (OnboardingController.instance.OBState != OnboardingController.OnboardingState.ON || !Player)
+                if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat || !Player)
                 {
                     this._CRRHP += finaldmg;
                     if (this._CRRHP > this.getVTGameplay())
@@ -564,7 +564,7 @@ public class CharacterStats : Stats
             this._CRRHP = this.getVTGameplay();
         }
 
-        if (OnboardingController.instance.OBState == OnboardingController.OnboardingState.ON)
+        if (OnboardingController.instance.OBState == OnBoardingState.SenseiCombat)
         {
             switch (OnboardingController.instance.GetNumberRoom())
             {
@@ -601,7 +601,7 @@ public class CharacterStats : Stats
     /// </summary>
     public bool CalculateCurrentHP(float dmg)
     {
-        if(OnboardingController.instance.OBState != OnboardingController.OnboardingState.ON || !Player)
+        if(OnboardingController.instance.OBState != OnBoardingState.SenseiCombat || !Player)
         { 
             this._CRRHP += dmg;
             if (this._CRRHP > this.getVTGameplay())
@@ -962,7 +962,7 @@ public class CharacterStats : Stats
             // Tutorial dungeons 1 to 8 under the debug flag. These clear evasion and crit, fix STR
             // near a preset value, and rescale vitality by factor / 4.5. For example, dungeon 1
             // with VTB 900 gives 400.
-            if (DataManager.instance._DungeonType == DataManager.DungeonType.OnBoarding && DungeonCombatController.instance.DebugDungeon)
+            if (DataManager.instance._DungeonType == DungeonType.OnBoarding && DungeonCombatController.instance.DebugDungeon)
             {
                 if (Database.instance.dungeonModel.id == 1)
                 {

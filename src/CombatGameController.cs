@@ -1062,7 +1062,7 @@ public class CombatGameController : MonoBehaviour
             ActiveDebug = true;
         }
 
-        TextDebug.text = "LVL enemy: " + _currentEnemy.GetComponent<Character>().Stats.GetLVL() + "\nSTR enemy: " + 
+        TextDebug.text = "LVL enemy: " + _currentEnemy.GetComponent<Character>().Stats.getLVL() + "\nSTR enemy: " + 
             _currentEnemy.GetComponent<Character>().Stats.GetSTRGameplay() + "\nDEF enemy: " + 
             _currentEnemy.GetComponent<Character>().Stats.GetDEF() + "\nSTR player: " + 
             AppController.instance.PlayerStats.GetSTRGameplay() + "\nDEF player: " + 

@@ -63,7 +63,7 @@ public class DungeonCombatController : MonoBehaviour
     {
         // Outside onboarding, the cursed coins and essence are carried over from a previous floor.
         // On floor 0 the stored cursed values are reset to zero.
-        if (OnboardingController.instance.OBState == OnboardingController.OBSTATE.NULL)
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             DebugDungeon = true;
         
@@ -293,7 +293,7 @@ public class DungeonCombatController : MonoBehaviour
             ParticleCam.transform.position = nextCamPos;
             // The reset lets the next NextRoom start from alpha 0.
             currentAlpha = 0f;
-            if (OnboardingController.instance.OBState == OnboardingController.OBSTATE.NULL)
+            if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
             {
 
                 // An uncleared room spawns its contents once and keeps input off. CleanTemp is
@@ -521,7 +521,7 @@ public class DungeonCombatController : MonoBehaviour
         GameObject clone = Instantiate(Resources.Load<GameObject>(name), _spawnEnemyPosition.position, Resources.Load<GameObject>(name).transform.rotation);
         clone.GetComponent<Enemy>().ActivateBoss();
         // Outside onboarding the enemy is assigned after 1.5 s. During onboarding it takes 0.25 s.
-        if (OnboardingController.instance.OBState == OnboardingController.OBSTATE.NULL) {
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat) {
             Invoke("cooldownenemy", 1.5f);
         }
         else {
@@ -548,7 +548,7 @@ public class DungeonCombatController : MonoBehaviour
         GameObject clone = Instantiate(Resources.Load<GameObject>(name), _spawnEnemyPosition.position, Resources.Load<GameObject>(name).transform.rotation);
         
 
-        if (OnboardingController.instance.OBState == OnboardingController.OBSTATE.NULL)
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             Invoke("cooldownenemy", 1.5f);
         }

@@ -35,10 +35,10 @@ public class Enemy : Character
     // Start is called before the first frame update
     protected void Start()
     {
-        // Unless onboarding reports FINISHED, stats come from the database model for NameEnemy.
-        // Otherwise fixed onboarding stats are used and difficulty, material and analytics are
+        // Outside the sensei tutorial, stats come from the database model for NameEnemy.
+        // In it, fixed onboarding stats are used and difficulty, material and analytics are
         // left alone.
-        if (OnboardingController.instance.OBState != OnboardingController.ONBOARDINGSTATE.FINISHED)
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             StopUpdate = true;
             CooldownStart();
@@ -672,7 +672,7 @@ public class Enemy : Character
         // Money is added and explore music plays in every mode, onboarding included.
         DungeonCombatController.instance.AddMoney();
         FmodDungeonController.instance.PlayExplore();
-        if (OnboardingController.instance.OBState != OnboardingController.ONBOARDINGSTATE.FINISHED)
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             if (CombatGameController.instance.isinBoss == false)
             {
@@ -716,7 +716,7 @@ public class Enemy : Character
     {
         // EXP base is 30, changed by 10% per level of difference. Being 3 levels above the enemy
         // gives 21; being 3 below gives 39. Ten or more levels above gives 0 or less.
-        float diferencia = AppController.instance.PlayerStats.getLVL() - Stats.GetLVL();
+        float diferencia = AppController.instance.PlayerStats.getLVL() - Stats.getLVL();
         float porcentaje = 1;
         float resta = 10;
         //Tengo mas nivel que el enemigo, me dan menos exp

@@ -726,12 +726,12 @@ public class OnboardingController : MonoBehaviour
         }
 
         // The potion and omamori stages advance here only once their PHC counters reach 3.
-        if (OBState == OnBoardingState.TutorialPotion && instance.PHC.TPS >= 3)
+        if (OBState == OnBoardingState.TutorialPotion && instance.PHC.TPS >= TutorialPotionShopState.TutorialPotion3)
         {
             PHC.CheckPotionTutorialState();
         }
 
-        if (OBState == OnBoardingState.OmamorisTutorial && instance.PHC.OT >= 3)
+        if (OBState == OnBoardingState.OmamorisTutorial && instance.PHC.OT >= OmamoriTutorialState.OmamoriTutorial3)
         {
             PHC.CheckOmamoriTutorialState();
         }

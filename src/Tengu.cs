@@ -48,8 +48,8 @@ public class Tengu : Enemy
     {
         base.Start();
 
-        // During onboarding the boss opens with the curse cast.
-        if (OnboardingController.instance.OBState != OnboardingState.Finished)
+        // Outside the sensei tutorial the boss opens with the curse cast.
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             StartMaldition();
         }
@@ -58,7 +58,7 @@ public class Tengu : Enemy
     // Update is called once per frame
     private void Update()
     {
-        if (OnboardingController.instance.OBState != OnboardingState.Finished)
+        if (OnboardingController.instance.OBState != OnBoardingState.SenseiCombat)
         {
             base.Update();
         }

@@ -56,6 +56,7 @@ namespace UnityEngine
         internal static int buildingPrefab;
         static int deferDepth;
         static string pendingScene;
+        static readonly List<AsyncOperation> pendingLoads = new List<AsyncOperation>();
         internal static string activeScene = "";
         internal static int frame;
         internal static bool inFixedUpdate;
@@ -70,7 +71,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); deferred.Clear(); pendingDestroy.Clear(); invokes.Clear();
-            coroutines.Clear(); tickers.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
+            coroutines.Clear(); tickers.Clear(); pendingLoads.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             pendingScene = null; activeScene = ""; deferDepth = 0; buildingPrefab = 0; fixedAccumulator = 0;
             Time.Reset(); Input.queue.Clear(); Input.current = new Input.Frame();
         }
@@ -371,7 +372,11 @@ namespace UnityEngine
 
         // ---- scenes ----
 
-        internal static void LoadLater(string name) => pendingScene = name;
+        internal static void LoadLater(string name, AsyncOperation op = null)
+        {
+            pendingScene = name;
+            if (op != null) pendingLoads.Add(op);
+        }
 
         internal static void DoLoad(string name)
         {
@@ -388,6 +393,8 @@ namespace UnityEngine
             try { build(); }
             finally { deferDepth--; }
             Flush();
+            foreach (AsyncOperation op in pendingLoads) op.isDone = true;
+            pendingLoads.Clear();
         }
 
         // ---- prefabs and Instantiate ----

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's services: Application, Screen, SystemInfo, PlayerPrefs (kept in a
-// file), Resources (art is a blank placeholder, prefabs come from the host's table), Input (from the
+// file), Resources (art is a blank placeholder, prefabs come from the host's table, text assets are
+// read from the Resources folder), Input (from the
 // host's queue), GUI (labels are held, not drawn), JsonUtility (handed on to Newtonsoft.Json) and WWW.
 using System;
 using System.Collections.Generic;
@@ -28,6 +29,8 @@ namespace UnityEngine
         /// <summary>GAME_SIGN_IN: "ok", "cancel" or "fail" for both sign-in stand-ins.</summary>
         public static string SignIn = Env("GAME_SIGN_IN", "ok");
         public static int ScreenWidth = 1080, ScreenHeight = 1920;
+        /// <summary>GAME_RESOURCES: the folder text assets (Resources.Load of a TextAsset) are read from.</summary>
+        public static string ResourcesPath = Env("GAME_RESOURCES", Path.Combine(AppContext.BaseDirectory, "Resources"));
     }
 
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
@@ -94,9 +97,22 @@ namespace UnityEngine
         public static Object Load(string path, Type type)
         {
             if (type == typeof(GameObject) || type == typeof(Object)) return Runtime.LoadPrefab(path);
+            if (type == typeof(TextAsset))
+            {
+                string dir = Path.GetDirectoryName(Path.Combine(Settings.ResourcesPath, path));
+                string file = Directory.Exists(dir) ? Directory.GetFiles(dir, Path.GetFileName(path) + ".*").FirstOrDefault() : null;
+                return file == null ? null : new TextAsset(File.ReadAllText(file)) { name = Path.GetFileName(path) };
+            }
             return Placeholders.Make(path.Split('/').Last(), type, null);
         }
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
+    }
+
+    /// <summary>A text file from the game's Resources folder.</summary>
+    public class TextAsset : Object
+    {
+        public TextAsset(string text) { this.text = text; }
+        public string text { get; }
     }
 
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }

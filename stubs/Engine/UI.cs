@@ -50,16 +50,8 @@ namespace UnityEngine.SceneManagement
         public static AsyncOperation LoadSceneAsync(string sceneName)
         {
             var op = new AsyncOperation();
-            Runtime.LoadLater(sceneName);
-            Runtime.tickers.Add(new Done(op).Tick);
+            Runtime.LoadLater(sceneName, op);
             return op;
-        }
-
-        class Done
-        {
-            readonly AsyncOperation op;
-            public Done(AsyncOperation op) { this.op = op; }
-            public void Tick() { op.isDone = true; Runtime.tickers.Remove(Tick); }
         }
     }
 }

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DemoStoreController : MonoBehaviour
+{
+    public static DemoStoreController instance;
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class DojoController : MonoBehaviour
+{
+    public static DojoController instance;
+}

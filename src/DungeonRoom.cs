@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class DungeonRoom : MonoBehaviour
+{
+    public virtual void SpawnElement() { }
+    public virtual bool isPassed() { return false; }
+}

@@ -1,0 +1,5 @@
+/// <summary>The screen the game shows.</summary>
+public enum GameScreenState
+{
+    Lobby
+}

@@ -1,0 +1,5 @@
+/// <summary>What the text popup asks for.</summary>
+public enum InsertTextPopupType
+{
+    CHANGE_USERNAME, REDEEM_CODE
+}

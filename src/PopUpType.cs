@@ -1,0 +1,5 @@
+/// <summary>The kinds of popup PopUpController shows.</summary>
+public enum PopUpType
+{
+    InfoPopUp, Warning, WarnInventory
+}

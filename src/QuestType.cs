@@ -1,0 +1,5 @@
+/// <summary>The quest screen's tabs.</summary>
+public enum QuestType
+{
+    Daily
+}

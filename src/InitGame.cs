@@ -145,8 +145,8 @@ public class InitGame : MonoBehaviour
             //Check if the player have already seen the passive tutorial
             if (PlayerPrefs.HasKey("MakeSensei"))
             {
-                //Return the OBState to none
-                OnboardingController.instance.OBState = OnBoardingState.None;
+                // The sensei tutorial is behind this player: the state moves past the tutorials
+                OnboardingController.instance.OBState = OnBoardingState.CursedDungeon;
             }
             else if (LoadPrefTypeLogin() != LoginType.NONE)
             {

@@ -3,11 +3,16 @@ using UnityEngine;
 
 /// <summary>
 /// The game's texts by key, read once from the Resources text asset "Localization" (a CSV of key
-/// and text). A key with no text comes back as itself.
+/// and text). A key with no text comes back as itself. It lives through scene loads.
 /// </summary>
 public class LocalizationService : MonoSingleton<LocalizationService>
 {
     Dictionary<string, string> texts;
+
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
 
     public string GetTextByKey(string key)
     {

@@ -32,6 +32,7 @@ namespace Facebook.Unity
     public static class FB
     {
         public static bool IsInitialized { get; private set; }
+        internal static void Reset() { IsInitialized = false; AccessToken.CurrentAccessToken = null; }
         public static bool IsLoggedIn => AccessToken.CurrentAccessToken != null;
 
         public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)

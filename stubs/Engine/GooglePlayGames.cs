@@ -18,7 +18,8 @@ namespace UnityEngine
 {
     public static class Social
     {
-        static readonly GooglePlayGames.PlayGamesLocalUser user = new GooglePlayGames.PlayGamesLocalUser();
+        static GooglePlayGames.PlayGamesLocalUser user = new GooglePlayGames.PlayGamesLocalUser();
+        internal static void Reset() => user = new GooglePlayGames.PlayGamesLocalUser();
         public static ILocalUser localUser => user;
     }
 }

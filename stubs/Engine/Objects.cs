@@ -80,7 +80,9 @@ namespace UnityEngine
         public string tag { get => tagName; set => tagName = value; }
         public int layer { get; set; }
         public bool activeSelf => activeSelfFlag;
-        public bool activeInHierarchy => !destroyed && activeSelfFlag && (t.parent is null || t.parent.gameObject.activeInHierarchy);
+        /// <summary>Active, and so is its parent; a placeholder filling a field counts its owner as its parent.</summary>
+        public bool activeInHierarchy => !destroyed && activeSelfFlag
+            && (t.parent is not null ? t.parent.gameObject.activeInHierarchy : !placeholder || owner is null || owner.activeInHierarchy);
         public bool CompareTag(string tag) => tagName == tag;
 
         public void SetActive(bool value)

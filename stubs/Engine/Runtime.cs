@@ -35,6 +35,8 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Objects => Runtime.SceneObjects();
         /// <summary>Input frames: each is what Input reports for one frame.</summary>
         public static void QueueInput(Touch[] touches, params KeyCode[] keysDown) => Input.queue.Enqueue(new Input.Frame { touches = touches, keys = keysDown });
+        /// <summary>The object whose scene reference a placeholder fills (null for any other object).</summary>
+        public static GameObject OwnerOf(GameObject placeholder) => placeholder.placeholder ? placeholder.owner : null;
         /// <summary>Runs a method by name, public or not, as the engine does for messages and button wiring.</summary>
         public static bool Send(Component target, string method, params object[] args) => Runtime.Send(target, method, args);
     }
@@ -74,6 +76,7 @@ namespace UnityEngine
             coroutines.Clear(); tickers.Clear(); pendingLoads.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             pendingScene = null; activeScene = ""; deferDepth = 0; buildingPrefab = 0; fixedAccumulator = 0;
             Time.Reset(); Input.queue.Clear(); Input.current = new Input.Frame();
+            Facebook.Unity.FB.Reset(); Social.Reset(); UnityEngine.Purchasing.StandardPurchasingModule.paid = false;
         }
 
         internal static void Register(GameObject g) => objects.Add(g);

@@ -28,6 +28,7 @@ static class Build
     public static GameObject Button(string name, GameObject parent, string label, bool active = true)
     {
         GameObject b = Obj(name, parent, active);
+        b.AddComponent<Image>();
         b.AddComponent<Button>();
         Label("Label", b, label);
         return b;

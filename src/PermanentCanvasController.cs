@@ -84,19 +84,25 @@ public class PermanentCanvasController : MonoBehaviour
         }
         else
         {
-            Database.instance.FillDataPlayer();
-            CanvasLobbyController.instance.Init();
+            OpenLobby();
         }
     }
 
     void OnLogin()
     {
         AppController.instance.InitGame = true;
-        Database.instance.FillDataPlayer();
         if (CanvasLobbyController.instance != null)
         {
-            CanvasLobbyController.instance.Init();
+            OpenLobby();
         }
+    }
+
+    /// <summary>The lobby opens with the player's gear, and asks for the acts its map starts from.</summary>
+    void OpenLobby()
+    {
+        Database.instance.FillDataPlayer();
+        CanvasLobbyController.instance.Init();
+        ServerController.instance.ActList();
     }
 
     public void LoadDungeonScene()

@@ -20,8 +20,13 @@ public static class Host
     {
         ServerUrl = serverUrl.EndsWith("/") ? serverUrl : serverUrl + "/";
         EngineHost.Reset();
+        // Runtime state the scenes leave empty: a fighter's target and the current enemy.
+        EngineHost.LeaveUnset(typeof(Character), "_target");
+        EngineHost.LeaveUnset(typeof(CombatGameController), "_currentEnemy", "EnemyDebug");
         Scenes.Register();
         Prefabs.Register();
+        DungeonPrefabs.Register();
+        EnemyPrefabs.Register();
     }
 
     /// <summary>Loads the first scene and lets it start.</summary>
@@ -168,7 +173,25 @@ public static class Host
             if (!string.IsNullOrEmpty(shown)) text.AppendLine("  " + Path(g) + ": " + shown.Replace("\n", " | "));
         }
         foreach (string label in GUI.Labels) text.AppendLine("  label: " + label);
+        if (DungeonController.instance != null && DungeonController.instance.currentDungeon.roomList != null) text.AppendLine(Map());
+        if (CombatGameController.instance != null && CombatGameController.instance._currentEnemy != null)
+            text.AppendLine("enemy: " + CombatGameController.instance._currentEnemy.name.Replace("(Clone)", ""));
         return text.ToString().TrimEnd();
+    }
+
+    /// <summary>The minimap: each room shown on it, its kind, whether it is cleared, and where the player is.</summary>
+    static string Map()
+    {
+        Dungeon dungeon = DungeonController.instance.currentDungeon;
+        var rooms = new List<string>();
+        foreach (DungeonRoom room in dungeon.roomList)
+        {
+            if (room == null || !room.gameObject.activeSelf) continue;
+            string kind = room.GetType().Name.Replace("DungeonRoom", "").Replace("Room", "");
+            if (kind == "") kind = "Room";
+            rooms.Add(room.id + " " + kind + (room.Clean ? " cleared" : "") + (room.id == dungeon.currentRoomId ? " (here)" : ""));
+        }
+        return "map: " + string.Join(", ", rooms);
     }
 
     static bool IsScreen(GameObject g)

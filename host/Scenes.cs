@@ -7,5 +7,6 @@ static class Scenes
     {
         EngineHost.RegisterScene("Login", LoginScene.Build);
         EngineHost.RegisterScene("Lobby", LobbyScene.Build);
+        EngineHost.RegisterScene("Dungeon", DungeonScene.Build);
     }
 }

@@ -35,6 +35,11 @@ namespace UnityEngine
         public static IEnumerable<GameObject> Objects => Runtime.SceneObjects();
         /// <summary>Input frames: each is what Input reports for one frame.</summary>
         public static void QueueInput(Touch[] touches, params KeyCode[] keysDown) => Input.queue.Enqueue(new Input.Frame { touches = touches, keys = keysDown });
+        /// <summary>Fields a scene leaves empty (runtime state, as a current target): no placeholder fills them.</summary>
+        public static void LeaveUnset(Type type, params string[] fields)
+        {
+            foreach (string f in fields) Placeholders.unset.Add((type, f));
+        }
         /// <summary>The object whose scene reference a placeholder fills (null for any other object).</summary>
         public static GameObject OwnerOf(GameObject placeholder) => placeholder.placeholder ? placeholder.owner : null;
         /// <summary>Runs a method by name, public or not, as the engine does for messages and button wiring.</summary>
@@ -73,7 +78,7 @@ namespace UnityEngine
         {
             foreach (GameObject g in objects.ToList()) DestroyNow(g);
             objects.Clear(); behaviours.Clear(); deferred.Clear(); pendingDestroy.Clear(); invokes.Clear();
-            coroutines.Clear(); tickers.Clear(); pendingLoads.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
+            coroutines.Clear(); tickers.Clear(); pendingLoads.Clear(); Placeholders.unset.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             pendingScene = null; activeScene = ""; deferDepth = 0; buildingPrefab = 0; fixedAccumulator = 0;
             Time.Reset(); Input.queue.Clear(); Input.current = new Input.Frame();
             Facebook.Unity.FB.Reset(); Social.Reset(); UnityEngine.Purchasing.StandardPurchasingModule.paid = false;
@@ -126,7 +131,12 @@ namespace UnityEngine
             Serialization.CreateFields(c);
             if (c.gameObject.isPrefab) return;
             if (c is MonoBehaviour mb) behaviours.Add(mb);
-            if (deferDepth > 0) deferred.Add(c); else Wake(c);
+            if (deferDepth > 0) deferred.Add(c);
+            else
+            {
+                Placeholders.Fill(c);
+                Wake(c);
+            }
         }
 
         static void Wake(Component c)
@@ -135,14 +145,18 @@ namespace UnityEngine
             State s = StateOf(c);
             if (s.awoken) return;
             s.awoken = true;
-            Placeholders.Fill(c);
             if (c is not MonoBehaviour b) return;
             Send(b, "Awake");
             if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Send(b, "OnEnable");
         }
 
+        /// <summary>
+        /// After a scene or a copy is built, its references are all there (placeholders for those left
+        /// unset, even on inactive objects), then its active components wake.
+        /// </summary>
         static void Flush()
         {
+            if (deferDepth == 0) foreach (Component c in deferred.ToList()) if (!c.destroyed) Placeholders.Fill(c);
             while (deferDepth == 0 && deferred.Count > 0)
             {
                 Component c = deferred[0];
@@ -575,6 +589,8 @@ namespace UnityEngine
     /// <summary>Blank stand-ins for the references a scene holds and the host leaves unset.</summary>
     internal static class Placeholders
     {
+        internal static readonly HashSet<(Type, string)> unset = new HashSet<(Type, string)>();
+
         internal static void Fill(Component c)
         {
             Type type = c.GetType();
@@ -583,6 +599,7 @@ namespace UnityEngine
             {
                 Type t = f.FieldType;
                 if (!typeof(Object).IsAssignableFrom(t) || !Runtime.IsEngineType(t) || !ReferenceEquals(f.GetValue(c), null)) continue;
+                if (unset.Contains((f.DeclaringType, f.Name))) continue;
                 f.SetValue(c, Make(f.Name, t, c.gameObject));
             }
         }

@@ -40,7 +40,9 @@ static class DungeonPrefabs
         for (int i = 0; i < 5; i++) Obj("Props " + i, props, false);
         Obj("Seaport", props, false).AddComponent<SeaportAtrezzo>();
         GameObject altar = Obj("Altar", props, false);
+        altar.transform.localPosition = new Vector3(0, 0, 5);
         altar.AddComponent<Animator>();
+        altar.AddComponent<BoxCollider>();
         altar.AddComponent<TrapDoor>();
         return scenario;
     }

@@ -51,6 +51,7 @@ static class DungeonScene
         dungeon.dungeonRoomBossPrefab = EngineHost.Prefab("Rooms/Boss").GetComponent<DungeonRoomBoss>();
         dungeon.dungeonRoomEmptyPrefab = EngineHost.Prefab("Rooms/Empty").GetComponent<EmptyRoom>();
         dungeon.CanvasPosition = Obj("MapCanvas", manager);
+        dungeon.CanvasPosition.transform.position = new Vector3(900, 1650, 0);
         Obj("Frame", dungeon.CanvasPosition);
         Obj("Rooms", Obj("Mask", dungeon.CanvasPosition));
         dungeon.PositionCanvas = Obj("MapOrigin", dungeon.CanvasPosition);

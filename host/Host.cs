@@ -138,12 +138,10 @@ public static class Host
         Camera cam = Camera.main;
         if (cam != null)
         {
-            Vector3 world = cam.ScreenPointToRay(p).origin;
             foreach (Collider collider in EngineHost.Objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<Collider>()).ToList())
             {
-                Vector3 at = collider.transform.position;
-                Vector3 half = collider.transform.localScale * 0.5f;
-                if (Math.Abs(world.x - at.x) <= Math.Abs(half.x) + 0.5f && Math.Abs(world.y - at.y) <= Math.Abs(half.y) + 0.5f)
+                Vector3 at = cam.WorldToScreenPoint(collider.transform.position);
+                if (Math.Abs(at.x - x) <= 60 && Math.Abs(at.y - y) <= 60)
                     foreach (MonoBehaviour m in collider.GetComponents<MonoBehaviour>()) EngineHost.Send(m, "OnMouseDown");
             }
         }
@@ -174,12 +172,13 @@ public static class Host
         }
         foreach (string label in GUI.Labels) text.AppendLine("  label: " + label);
         if (DungeonController.instance != null && DungeonController.instance.currentDungeon.roomList != null) text.AppendLine(Map());
+        foreach (string target in Touchable(active)) text.AppendLine(target);
         if (CombatGameController.instance != null && CombatGameController.instance._currentEnemy != null)
             text.AppendLine("enemy: " + CombatGameController.instance._currentEnemy.name.Replace("(Clone)", ""));
         return text.ToString().TrimEnd();
     }
 
-    /// <summary>The minimap: each room shown on it, its kind, whether it is cleared, and where the player is.</summary>
+    /// <summary>The minimap: each room shown on it, its kind, whether it is cleared, where the player is, and where it is on the screen.</summary>
     static string Map()
     {
         Dungeon dungeon = DungeonController.instance.currentDungeon;
@@ -189,9 +188,25 @@ public static class Host
             if (room == null || !room.gameObject.activeSelf) continue;
             string kind = room.GetType().Name.Replace("DungeonRoom", "").Replace("Room", "");
             if (kind == "") kind = "Room";
-            rooms.Add(room.id + " " + kind + (room.Clean ? " cleared" : "") + (room.id == dungeon.currentRoomId ? " (here)" : ""));
+            Vector3 at = room.transform.position;
+            rooms.Add(room.id + " " + kind + (room.Clean ? " cleared" : "") + (room.id == dungeon.currentRoomId ? " (here)" : "")
+                + " at " + Mathf.RoundToInt(at.x) + "," + Mathf.RoundToInt(at.y));
         }
         return "map: " + string.Join(", ", rooms);
+    }
+
+    /// <summary>What a touch can open or use (a collider whose object answers OnMouseDown), and where it shows on screen.</summary>
+    static IEnumerable<string> Touchable(List<GameObject> active)
+    {
+        Camera cam = Camera.main;
+        if (cam == null) yield break;
+        foreach (GameObject g in active)
+        {
+            if (g.GetComponent<Collider>() == null || !g.GetComponents<MonoBehaviour>().Any(m => m.GetType().GetMethod("OnMouseDown",
+                BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) != null)) continue;
+            Vector3 at = cam.WorldToScreenPoint(g.transform.position);
+            yield return "touchable: " + g.name.Replace("(Clone)", "") + " at " + Mathf.RoundToInt(at.x) + "," + Mathf.RoundToInt(at.y);
+        }
     }
 
     static bool IsScreen(GameObject g)

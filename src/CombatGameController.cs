@@ -195,7 +195,7 @@ public class CombatGameController : MonoBehaviour
 
             if (!OnboardingController.instance.BGW)
             {
-                PopUpController.instance.Conecting.SetActive(true);
+                PopUpController.instance.Conecting.SetActive(false);
             }
         }
     }

@@ -78,6 +78,7 @@ static class LobbyScene
         cursed.Content = Obj("Content", lobby.CursedDungeon);
         lobby.CursedPopUp = Panel("CursedPopUp", canvas, "A cursed dungeon is waiting for you. Go back in?");
         lobby.JewelDungeonScreen = Obj("JewelDungeonScreen", canvas, false);
+        lobby.JewelDungeonScreen.AddComponent<GemDungeonList>();
 
         // Stores and quests
         lobby.MarketPlace = Obj("MarketPlaceScreen", canvas, false);

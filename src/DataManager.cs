@@ -238,6 +238,7 @@ public class DataManager : MonoBehaviour
             _CursedInfo._Mons = session.mon;
             _CursedInfo._Essence = session.essence;
             AppController.instance._DInf._Floor = session.id_last_floor;
+            AppController.instance._DInf._LifePlayer = session.user_life_percentage;
         }
         CheckPoints = new bool[cursed.cursed_dungeon_floor_list.Count + 2];
         for (int i = 0; i < CheckPoints.Length; i++)

@@ -238,9 +238,11 @@ public class PermanentCanvasController : MonoBehaviour
         PopUpPotions.SetActive(false);
         if (potionsForCursed)
         {
+            // The chosen floor's id counts from 1; the run starts on it with full life.
             DataManager.instance._DungeonType = DungeonType.Cursed;
-            AppController.instance._DInf._Floor = DataManager.instance.FloorTempInit;
-            DataManager.instance._CursedInfo._Floor = DataManager.instance.FloorTempInit;
+            AppController.instance._DInf._Floor = DataManager.instance.FloorTempInit - 1;
+            AppController.instance._DInf._LifePlayer = 100;
+            DataManager.instance._CursedInfo._Floor = DataManager.instance.FloorTempInit - 1;
             CanvasLobbyController.instance.GoToDungeon();
         }
         else

@@ -1,6 +1,7 @@
 // The start's Lobby scene: the lobby canvas with its header, its screens (each hidden until the
 // lobby opens it, and holding its own controller), and the links between them a scene would hold.
 // References left out are blank placeholders the engine fills.
+using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.UI.Extensions;
@@ -43,11 +44,14 @@ static class LobbyScene
         lobby.TavernCanvasScreen = Obj("TavernCanvasScreen", canvas, false);
         GameObject upgrade = Obj("Upgrade", canvas);
         lobby._UC = upgrade.AddComponent<UpgradeController>();
-        lobby._UC.ImproveScreen = Panel("ImproveScreen", upgrade, "");
-        lobby._UC.FuseScreen = Panel("FuseScreen", upgrade, "");
+        lobby._UC.ImproveText = Text(lobby._UC.ImproveScreen = Panel("ImproveScreen", upgrade, ""));
+        lobby._UC.FuseText = Text(lobby._UC.FuseScreen = Panel("FuseScreen", upgrade, ""));
         lobby.Preview = Obj("PreviewScreen", canvas, false);
         var preview = lobby.Preview.AddComponent<PreviewScreen>();
         preview.EC = Avatar("PreviewAvatar", lobby.Preview);
+        preview.Lobby = lobby.LobbyScreen;
+        // The weapon's full counter of each colour, for each act's set.
+        for (int set = 0; set < 3; set++) preview.FullCounterType.Add(JsonUtility.FromJson<FCList>("{\"Type\":[1,2,3,4,5]}"));
         preview.PreviewCanvas = Obj("PreviewCanvas", lobby.Preview, false);
         Obj("Model", preview.PreviewCanvas);
         preview.SelectImages = Objects("Select", lobby.Preview, 5, false);
@@ -60,6 +64,7 @@ static class LobbyScene
         acts.Page = EngineHost.Prefab("Canvas/ActPage");
         acts.Content = Obj("Content", lobby.ActSelection);
         acts.HSS = Add<VerticalScrollSnap>("HSS", lobby.ActSelection);
+        preview.ActScreen = lobby.ActSelection;
         lobby.CampaignScreen = Obj("CampaignScreen", canvas, false);
         lobby._CC = lobby.CampaignScreen.AddComponent<CampaingController>();
         lobby.Content = Obj("Content", lobby.CampaignScreen);
@@ -69,19 +74,23 @@ static class LobbyScene
         lobby.EnterDungeon = Obj("EnterDungeonScreen", canvas, false);
         lobby.EDS = lobby.EnterDungeon.AddComponent<EnterDungeonScreen>();
         lobby._ARM = lobby.EnterDungeon.AddComponent<AutoResolveManager>();
-        lobby._ARM.OmamoriPanel = Panel("OmamoriPanel", lobby.EnterDungeon, "");
+        lobby._ARM.OmamoriText = Text(lobby._ARM.OmamoriPanel = Panel("OmamoriPanel", lobby.EnterDungeon, ""));
         lobby.DemoLoadingScreen = Obj("DemoLoadingScreen", canvas, false);
         lobby.DemoLoadingScreen.AddComponent<DemoLoading>().mapDungeonListController = MapList(canvas, lobby);
         lobby.CursedDungeon = Obj("CursedDungeonScreen", canvas, false);
         var cursed = lobby.CursedDungeon.AddComponent<CursedDungeonScreen>();
         cursed.BlockPrefab = EngineHost.Prefab("Canvas/CursedRow");
         cursed.Content = Obj("Content", lobby.CursedDungeon);
+        cursed.InfoText = Label("InfoText", lobby.CursedDungeon);
         lobby.CursedPopUp = Panel("CursedPopUp", canvas, "A cursed dungeon is waiting for you. Go back in?");
         lobby.JewelDungeonScreen = Obj("JewelDungeonScreen", canvas, false);
 
         // Stores and quests
         lobby.MarketPlace = Obj("MarketPlaceScreen", canvas, false);
         lobby._market = lobby.MarketPlace.AddComponent<Marketplace>();
+        lobby._market.OldWomanText = Text(lobby._market.OldWomanPanel = Panel("OldWomanPanel", lobby.MarketPlace, ""));
+        lobby._market.OldManText = Text(lobby._market.OldManPanel = Panel("OldManPanel", lobby.MarketPlace, ""));
+        lobby._market.ChestText = Text(lobby._market.ChestPanel = Panel("ChestPanel", lobby.MarketPlace, ""));
         lobby.SpecialOffer = Obj("SpecialOffer", canvas, false);
         lobby.SpecialOfferScreen = Obj("SpecialOfferScreen", canvas, false);
         lobby.MagatamaStore = Obj("MagatamaStore", canvas, false);
@@ -89,6 +98,8 @@ static class LobbyScene
         lobby._SMS = lobby.MagatamaStoreScreen.AddComponent<StoreMagatamaScreen>();
         lobby.QuestScreen = Obj("QuestScreen", canvas, false);
         lobby._QS = lobby.QuestScreen.AddComponent<QuestScreen>();
+        lobby._QS.DailyText = Text(lobby._QS.DailyPanel = Panel("DailyPanel", lobby.QuestScreen, ""));
+        lobby._QS.PermanentText = Text(lobby._QS.PermanentPanel = Panel("PermanentPanel", lobby.QuestScreen, ""));
 
         // Settings
         lobby.SettingsScreen = Obj("SettingsScreen", canvas, false);
@@ -104,6 +115,9 @@ static class LobbyScene
         lobby.DebugGO = Obj("DebugPanel", canvas, false);
         lobby.TextDebug = Add<Text>("Text", lobby.DebugGO);
     }
+
+    /// <summary>A panel's text (its child 0), which the screen fills.</summary>
+    static TextMeshProUGUI Text(GameObject panel) => panel.transform.GetChild(0).GetComponent<TextMeshProUGUI>();
 
     /// <summary>A 3D avatar the equipment is put on.</summary>
     public static EquipController Avatar(string name, GameObject parent)

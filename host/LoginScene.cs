@@ -115,6 +115,7 @@ static class LoginScene
         foreach (GameObject bar in new[] { reward.BarAuto = Obj("BarAuto", screen, false), reward.BarDungeon = Obj("BarDungeon", screen, false) })
         {
             var experience = bar.AddComponent<PlayerBarExperience>();
+            experience.Bar = Add<Image>("Fill", bar);
             experience.LevelText = Label("Level", bar);
             experience.ExpText = Label("Experience", bar);
             experience.ButtonContinue = Button("Continue", bar, "Continue", false);

@@ -24,7 +24,7 @@ static class Prefabs
             GameObject marker = Obj("Marker " + i, holder);
             marker.AddComponent<MapMarker>();
             GameObject button = Button("Button", marker, "");
-            Obj("Current", button, false);
+            Build.Label("Current", button, "current").gameObject.SetActive(false);
             GameObject stars = Obj("Stars", marker);
             for (int s = 0; s < 3; s++) Add<Toggle>("Star " + s, stars);
         }

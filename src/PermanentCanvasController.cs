@@ -33,7 +33,7 @@ public class PermanentCanvasController : MonoBehaviour
 
     public OkCancelPopupType okCancelType;
     bool potionsForCursed;
-    UnityAction loginListener, reclaimCursedListener, compareListener;
+    UnityAction loginListener, reclaimCursedListener, compareListener, boughtListener;
 
     void Awake()
     {
@@ -56,6 +56,9 @@ public class PermanentCanvasController : MonoBehaviour
         EventManager.StartListening("ReclaimCursedWS", reclaimCursedListener);
         compareListener = OnCompare;
         EventManager.StartListening("CompareEquipmentWS", compareListener);
+        boughtListener = OnBought;
+        EventManager.StartListening("BuyEnergyWS", boughtListener);
+        EventManager.StartListening("BuyMonsWS", boughtListener);
     }
 
     #region Loading and scenes
@@ -259,13 +262,37 @@ public class PermanentCanvasController : MonoBehaviour
     public void BuyEnergy()
     {
         BuyScreen.SetActive(false);
-        ServerController.instance.BuyEnergy();
+        LoginModel login = DataManager.instance.loginModel;
+        if (CanPay(login.buy_energy_price_list.Find(p => p.num_attemps == login.buy_energy_num_attemps + 1)?.price))
+        {
+            ServerController.instance.BuyEnergy();
+        }
     }
 
     public void BuyMons()
     {
         BuyScreenMons.SetActive(false);
-        ServerController.instance.BuyMons();
+        LoginModel login = DataManager.instance.loginModel;
+        if (CanPay(login.buy_mons_price_list.Find(p => p.num_attemps == login.buy_mons_num_attemps + 1)?.price))
+        {
+            ServerController.instance.BuyMons();
+        }
+    }
+
+    /// <summary>The day's next purchase is refused before sending when none is left or the magatamas fall short.</summary>
+    static bool CanPay(double? price)
+    {
+        if (price != null && DataManager.instance.loginModel.magatamas >= price)
+        {
+            return true;
+        }
+        PopUpController.instance.ActivatePopUp(PopUpType.Warning, price == null ? "No more purchases today." : "Not enough magatamas: " + price + " needed.", 3);
+        return false;
+    }
+
+    void OnBought()
+    {
+        CanvasLobbyController.instance.FillLobbyText();
     }
 
     public void CloseBuyScreens()

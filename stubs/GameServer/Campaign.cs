@@ -177,14 +177,14 @@ public partial class GameServer
         return owned;
     }
 
-    /// <summary>Runs a dungeon won with three stars that many times at once: an omamori, its energy and an attempt each.</summary>
+    /// <summary>Runs a dungeon already won that many times at once: an omamori, its energy and an attempt each.</summary>
     DungeonFinishedModel AutoDungeonFinished(Request r)
     {
         Account a = Auth(r);
         DungeonModel dungeon = DungeonData(r.Int("id_dungeon"));
         int times = r.Int("quantity");
         if (times < 1) throw new Refused(400, "no runs");
-        if (Stars(a, dungeon.id) < 3) throw new Refused(403, "only a dungeon won with three stars can be auto-resolved");
+        if (Stars(a, dungeon.id) < 1) throw new Refused(403, "only a dungeon already won can be auto-resolved");
         if (a.login.raid_tickets < times) throw new Refused(409, "not enough omamoris");
         if (a.login.current_energy < dungeon.energy * times) throw new Refused(409, "not enough energy");
         if (Attempts(a, dungeon.id) + times > dungeon.total_attempts) throw new Refused(409, "no attempts left");

@@ -167,16 +167,10 @@ public partial class GameServer
         return UserData(a);
     }
 
-    /// <summary>Real money: no payment ever reaches this stand-in, so the product is unpaid.</summary>
-    BuyProductSubscriptionModel BuyProductMagatama(Request r)
-    {
-        Auth(r);
-        throw new Refused(402, "unpaid");
-    }
+    /// <summary>Real money: no payment ever reaches this stand-in, so the product is unpaid and nothing changes.</summary>
+    BuyProductSubscriptionModel BuyProductMagatama(Request r) => Unpaid(Auth(r));
 
-    BuyProductSubscriptionModel BuyProductSubscription(Request r)
-    {
-        Auth(r);
-        throw new Refused(402, "unpaid");
-    }
+    BuyProductSubscriptionModel BuyProductSubscription(Request r) => Unpaid(Auth(r));
+
+    BuyProductSubscriptionModel Unpaid(Account a) => new BuyProductSubscriptionModel { in_app_purchase_list = a.login.in_app_purchase_list, user_data = UserData(a) };
 }

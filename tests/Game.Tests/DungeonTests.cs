@@ -1,0 +1,124 @@
+extern alias server;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>A campaign dungeon played from the lobby, as the player plays it.</summary>
+static class Dive
+{
+    /// <summary>Logs the seeded player in and enters the act's dungeon behind that map marker.</summary>
+    public static Play Into(int marker, string player = "Tester")
+    {
+        var play = new Play();
+        play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1", "tap CanvasLobbyController.OpenActSelection", "wait 0.5",
+            "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap MapMarker[" + marker + "].GotoCampaign", "wait 0.5",
+            "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
+        return play;
+    }
+
+    static DungeonController Map => DungeonController.instance;
+    public static DungeonRoom Here => Map.currentDungeon.roomList[Map.currentDungeon.currentRoomId];
+    public static GameObject Enemy => CombatGameController.instance._currentEnemy;
+
+    /// <summary>Taps the neighbouring room on the minimap (an uncleared one first) and waits for the walk.</summary>
+    public static void Walk(Play play)
+    {
+        Dungeon d = Map.currentDungeon;
+        DungeonRoom next = Map.GetAdjecentsIdRooms(d.currentRoomId).Where(a => a != -1).Select(a => d.roomList[a]).OrderBy(r => r.Clean).First();
+        play.Do("touch " + next.transform.position.x + " " + next.transform.position.y, "wait 2.5");
+    }
+
+    /// <summary>Swipes at the current enemy until it is gone.</summary>
+    public static void Fight(Play play)
+    {
+        for (int i = 0; i < 60 && Enemy != null; i++) play.Do("swipe up", "wait 0.5");
+    }
+
+    /// <summary>Walks the floor, fighting and opening what is on the way, until its boss is beaten.</summary>
+    public static void ToBoss(Play play)
+    {
+        for (int step = 0; step < 40 && !(Here.IsBoss() && Here.Clean); step++)
+        {
+            if (Enemy != null) Fight(play);
+            else if (Touch(play, "Chest")) play.Do("wait 2");
+            else Walk(play);
+        }
+    }
+
+    /// <summary>Touches an object shown as touchable, by name; false when there is none.</summary>
+    public static bool Touch(Play play, string name)
+    {
+        string line = play.Screen.Split('\n').FirstOrDefault(l => l.StartsWith("touchable: " + name + " "));
+        if (line == null) return false;
+        string[] xy = line.Split(" at ")[1].Split(',');
+        play.Do("touch " + xy[0] + " " + xy[1], "wait 2");
+        return true;
+    }
+}
+
+public class DungeonTests
+{
+    [Fact]
+    public void TheFloorComesFromTheServersDungeonAndIsWalkedRoomByRoomOnTheMap()
+    {
+        using var play = Dive.Into(0);
+        Assert.Contains("scene: Dungeon", play.Screen);
+        Assert.Equal(1, Database.instance.dungeonModel.id);
+        Dungeon floor = DungeonController.instance.currentDungeon;
+        Assert.Contains(floor.roomList, r => r is DungeonRoomBoss);
+        Assert.Contains("0 Start cleared (here)", play.Screen);
+
+        Dive.Walk(play);
+
+        Assert.NotEqual(0, floor.currentRoomId);
+        Assert.True(floor.roomList[0].Passed);
+    }
+
+    [Fact]
+    public void AnEnemyIsFoughtWithSwipesAndDiesDroppingItsCoins()
+    {
+        using var play = Dive.Into(0);
+        for (int i = 0; i < 10 && Dive.Enemy == null; i++) Dive.Walk(play);
+        play.Do("wait 2");
+        float life = Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP();
+
+        play.Do("swipe up", "wait 0.6");
+        Assert.True(Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP() < life);
+
+        Dive.Fight(play);
+        play.Do("wait 2");
+        Assert.True(Dive.Here.Clean);
+        Assert.True(DungeonCombatController.instance.GetTotalMoney() > 0);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheBossFallsTheTrapDoorEndsTheFloorAndTheRewardsComeFromTheServer()
+    {
+        using var play = Dive.Into(4);
+        Dive.ToBoss(play);
+        Assert.True(CombatGameController.instance.BossDefeated);
+        Assert.True(Dive.Touch(play, "Altar"));
+        play.Do("wait 2");
+
+        Assert.Contains("screens: PermanentCanvas/RewardScreen", play.Screen);
+        Assert.Contains("RewardButton(Clone)/Name", play.Screen);
+        Assert.True(DataManager.instance.loginModel.dungeon_finished_count > 6);
+
+        play.Do("tap RewardScreen.Continue", "wait 2");
+        Assert.Contains("scene: Lobby", play.Screen);
+        Assert.Contains("CampaignScreen", play.Screen);
+    }
+
+    [Fact]
+    public void FleeingEndsTheRunAsFailedThroughTheServer()
+    {
+        using var play = Dive.Into(4);
+        play.Do("tap CanvasDungeonController.Escape", "wait 2");
+        Assert.Contains("FailedPopUp", play.Screen);
+        Assert.Equal((int)StatusDungeon.Failed, CombatGameController.instance.FinishDungeon.id_status);
+
+        play.Do("tap CombatGameController.ContinueFail", "wait 2");
+        Assert.Contains("scene: Lobby", play.Screen);
+    }
+}

@@ -1,5 +1,6 @@
 // The start's building blocks for scenes and prefabs: named objects, texts and buttons, as a scene
-// in the editor would hold them.
+// in the editor would hold them, and music tracks.
+using FMODUnity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -40,6 +41,26 @@ static class Build
         GameObject p = Obj(name, parent, active);
         Label("Text", p, text);
         return p;
+    }
+
+    /// <summary>The scene's main camera, looking along z from there.</summary>
+    public static GameObject MainCamera(Vector3 position)
+    {
+        GameObject cam = Obj("Main Camera");
+        cam.tag = "MainCamera";
+        cam.AddComponent<Camera>();
+        cam.transform.position = position;
+        return cam;
+    }
+
+    /// <summary>A music event's object: its emitter plays while the object is on.</summary>
+    public static GameObject Track(string name, GameObject parent, bool on)
+    {
+        GameObject track = Obj(name, parent, on);
+        var emitter = track.AddComponent<StudioEventEmitter>();
+        emitter.PlayEvent = EmitterGameEvent.ObjectEnable;
+        emitter.StopEvent = EmitterGameEvent.ObjectDisable;
+        return track;
     }
 
     public static Sprite[] Sprites(int count)

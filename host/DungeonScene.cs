@@ -27,17 +27,8 @@ static class DungeonScene
         LobbyScene.Tutorial(Obj("Tutorial"));
 
         // The fight
-        GameObject game = Obj("CombatGame");
-        var combat = game.AddComponent<CombatGameController>();
-        combat._MainCamera = cam;
-        combat._player = Player(game);
-        combat.PC = Add<ParticleController>("Particles", game);
-        combat.UIDectector = Add<UIdetector>("Input", game);
-        combat.CSystem = Combo(game);
-        combat._ArC = Add<ArmoryController>("Armory", game);
-        combat._ArC.EC = combat._player.GetComponent<EquipController>();
-        combat.TapsTutorial = Objects("TapTutorial", game, 8, false);
-        combat.ConectingPopUp = Obj("ConectingPopUp", game, false);
+        CombatGameController combat = Fight(cam);
+        GameObject game = combat.gameObject;
 
         // The map and the scenery
         GameObject manager = Obj("Dungeon");
@@ -85,6 +76,36 @@ static class DungeonScene
 
         // The canvas
         GameObject canvas = Obj("CanvasDungeon");
+        Hud(combat, canvas);
+        combat.ExitButton = Button("ExitButton", canvas, "Exit");
+        combat.BossAppearedText = Obj("BossAppeared", canvas, false);
+        Add<Image>("Banner", combat.BossAppearedText);
+        Label("Name", combat.BossAppearedText);
+        combat.BossAppereadGO = combat.BossAppearedText;
+        combat.CursedFailed = Panel("CursedFailedPopUp", canvas, "You fell in the cursed dungeon.");
+        Music(game);
+    }
+
+    /// <summary>The fight: CombatGameController with the player, the swipe input, the combo, particles and the armory.</summary>
+    internal static CombatGameController Fight(GameObject cam)
+    {
+        GameObject game = Obj("CombatGame");
+        var combat = game.AddComponent<CombatGameController>();
+        combat._MainCamera = cam;
+        combat._player = Player(game);
+        combat.PC = Add<ParticleController>("Particles", game);
+        combat.UIDectector = Add<UIdetector>("Input", game);
+        combat.CSystem = Combo(game);
+        combat._ArC = Add<ArmoryController>("Armory", game);
+        combat._ArC.EC = combat._player.GetComponent<EquipController>();
+        combat.TapsTutorial = Objects("TapTutorial", game, 8, false);
+        combat.ConectingPopUp = Obj("ConectingPopUp", game, false);
+        return combat;
+    }
+
+    /// <summary>The fight's HUD on a canvas: life bars, mons, essence, bags, the full counter, the dungeon's popups.</summary>
+    internal static UICombatController Hud(CombatGameController combat, GameObject canvas)
+    {
         var ui = combat._UICController = canvas.AddComponent<UICombatController>();
         ui.CDC = Canvas(canvas);
         ui.PP = Add<ParticlesPlayer>("PlayerParticles", canvas);
@@ -98,21 +119,20 @@ static class DungeonScene
         ui.FullCounter = Obj("FullCounter", canvas, false);
         combat.Combat = ui.CDC.Combat;
         combat.Inventory = ui.CDC.Inventory;
-        combat.ExitButton = Button("ExitButton", canvas, "Exit");
-        combat.BossAppearedText = Obj("BossAppeared", canvas, false);
-        Add<Image>("Banner", combat.BossAppearedText);
-        Label("Name", combat.BossAppearedText);
-        combat.BossAppereadGO = combat.BossAppearedText;
-        combat.CursedFailed = Panel("CursedFailedPopUp", canvas, "You fell in the cursed dungeon.");
+        return ui;
+    }
 
-        var music = Add<FmodDungeonController>("DungeonMusic", game);
-        music.caveStudioEventEmitter = Obj("Cave", music.gameObject);
-        music.caveStudioEventEmitter.AddComponent<StudioEventEmitter>();
+    /// <summary>The dungeon's music (the cave's emitter and a track per state) and its sound effects.</summary>
+    internal static FmodDungeonController Music(GameObject parent)
+    {
+        var music = Add<FmodDungeonController>("DungeonMusic", parent);
+        music.caveStudioEventEmitter = Track("Cave", music.gameObject, true);
         music.caveParameterList = new List<GameObject>();
         foreach (FmodDungeonParameterState state in System.Enum.GetValues(typeof(FmodDungeonParameterState)))
-            music.caveParameterList.Add(Obj("Music " + state, music.gameObject, false));
+            music.caveParameterList.Add(Track("Music " + state, music.gameObject, state == FmodDungeonParameterState.explore));
         music.sfxStudioEventEmitterList = new List<StudioEventEmitter>();
         for (int i = 0; i < 33; i++) music.sfxStudioEventEmitterList.Add(Add<StudioEventEmitter>("Sound " + i, music.gameObject));
+        return music;
     }
 
     /// <summary>The hero: a Player with its avatar, a trigger body enemy shots hit, and its animation clips.</summary>

@@ -1,11 +1,13 @@
 // The start's commands: the player's input (button taps, swipes, touches, drawings), waiting, and
-// `show`, which prints what is on screen: the active scene, the active screens and their texts.
+// `show`, which prints what is on screen: the active scene, the active screens and their texts (and
+// the music playing).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text;
+using FMODUnity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -29,10 +31,10 @@ public static class Host
         EnemyPrefabs.Register();
     }
 
-    /// <summary>Loads the first scene and lets it start.</summary>
-    public static void Start()
+    /// <summary>Loads the first scene (Login, or a test scene the game never loads) and lets it start.</summary>
+    public static void Start(string scene = "Login")
     {
-        EngineHost.LoadScene("Login");
+        EngineHost.LoadScene(scene);
         EngineHost.Run(0.5f);
     }
 
@@ -84,7 +86,7 @@ public static class Host
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == (argument == null ? 0 : 1))
             ?? component.GetType().GetProperty(parts[1])?.GetSetMethod();
         if (method == null) return type + " has no public " + parts[1] + (argument == null ? "()" : "(argument)");
-        object[] args = argument == null ? null : new[] { Argument(argument, method.GetParameters()[0].ParameterType) };
+        object[] args = method.GetParameters().Length == 0 ? null : new[] { Argument(argument ?? "", method.GetParameters()[0].ParameterType) };
         try { method.Invoke(component, args); }
         catch (TargetInvocationException e) { Debug.LogError(e.InnerException?.ToString()); }
         EngineHost.Step(2);
@@ -171,11 +173,23 @@ public static class Host
             if (!string.IsNullOrEmpty(shown)) text.AppendLine("  " + Path(g) + ": " + shown.Replace("\n", " | "));
         }
         foreach (string label in GUI.Labels) text.AppendLine("  label: " + label);
-        if (DungeonController.instance != null && DungeonController.instance.currentDungeon.roomList != null) text.AppendLine(Map());
+        string music = Music(active);
+        if (music != "") text.AppendLine("music: " + music);
+        if (DungeonController.instance != null && DungeonController.instance.currentDungeon.roomList?.Length > 0) text.AppendLine(Map());
         foreach (string target in Touchable(active)) text.AppendLine(target);
         if (CombatGameController.instance != null && CombatGameController.instance._currentEnemy != null)
             text.AppendLine("enemy: " + CombatGameController.instance._currentEnemy.name.Replace("(Clone)", ""));
         return text.ToString().TrimEnd();
+    }
+
+    /// <summary>The music playing (the emitters that play while their object is on) and the buses turned off.</summary>
+    static string Music(List<GameObject> active)
+    {
+        IEnumerable<string> playing = active.SelectMany(g => g.GetComponents<StudioEventEmitter>())
+            .Where(e => e.IsPlaying() && e.PlayEvent != EmitterGameEvent.None).Select(e => e.name);
+        RuntimeManager.GetBus("bus:/MUSIC").getVolume(out float music);
+        RuntimeManager.GetBus("bus:/SFX").getVolume(out float sfx);
+        return (string.Join(", ", playing) + (music == 0 ? " (music off)" : "") + (sfx == 0 ? " (sound effects off)" : "")).Trim();
     }
 
     /// <summary>The minimap: each room shown on it, its kind, whether it is cleared, where the player is, and where it is on the screen.</summary>

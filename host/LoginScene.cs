@@ -2,7 +2,6 @@
 // singletons, the permanent canvas with its popups, the tutorial's controller) and the login screen.
 using System.Collections.Generic;
 using System.Linq;
-using FMODUnity;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -55,11 +54,7 @@ static class LoginScene
         var music = Add<FmodLobbyController>("LobbyMusic");
         music.LobbyParameterList = new List<GameObject>();
         foreach (FmodLobbyParameterState state in System.Enum.GetValues(typeof(FmodLobbyParameterState)))
-        {
-            GameObject track = Obj("Music " + state, music.gameObject, false);
-            track.AddComponent<StudioEventEmitter>();
-            music.LobbyParameterList.Add(track);
-        }
+            music.LobbyParameterList.Add(Track("Music " + state, music.gameObject, state == FmodLobbyParameterState.Base));
 
         GameObject canvas = Obj("PermanentCanvas");
         var pcc = canvas.AddComponent<PermanentCanvasController>();
@@ -118,6 +113,14 @@ static class LoginScene
             experience.LevelText = Label("Level", bar);
             experience.ExpText = Label("Experience", bar);
             experience.ButtonContinue = Button("Continue", bar, "Continue", false);
+        }
+        reward.CodeReward = Obj("CodeReward", screen, false);
+        Label("Title", reward.CodeReward, "Code redeemed");
+        foreach (string currency in new[] { "Essence", "Mons", "Magatamas" })
+        {
+            GameObject row = Obj(currency, reward.CodeReward);
+            Label("Name", row, currency);
+            Label("Amount", row);
         }
         reward.Stars = Objects("Star", screen, 3, false);
         foreach (GameObject star in reward.Stars) star.AddComponent<Animator>();

@@ -8,7 +8,8 @@ public static class Program
     public static int Main(string[] args)
     {
         Host.Setup(Environment.GetEnvironmentVariable("GAME_SERVER_URL") ?? "http://127.0.0.1:8080/");
-        Host.Start();
+        // GAME_SCENE starts in a test scene instead of Login (Drawing, which nothing in the game loads).
+        Host.Start(Environment.GetEnvironmentVariable("GAME_SCENE") is string scene && scene != "" ? scene : "Login");
         string line;
         while (!Application.quitRequested && (line = Console.ReadLine()) != null)
         {

@@ -8,5 +8,8 @@ static class Scenes
         EngineHost.RegisterScene("Login", LoginScene.Build);
         EngineHost.RegisterScene("Lobby", LobbyScene.Build);
         EngineHost.RegisterScene("Dungeon", DungeonScene.Build);
+        EngineHost.RegisterScene("Dojo", DojoScene.Build);
+        EngineHost.RegisterScene("DemoStore", DemoStoreScene.Build);
+        EngineHost.RegisterScene("Drawing", DrawingScene.Build);
     }
 }

@@ -12,6 +12,8 @@ public class DemoStoreCanvasController : MonoBehaviour
     public TextMeshProUGUI ChestListText;
     public TextMeshProUGUI MonsText;
     public TextMeshProUGUI MagatamasText;
+    /// <summary>The name on each reward slot's card, seen once ShopCrateController reveals the slot.</summary>
+    public TextMeshProUGUI[] RewardNames;
 
     /// <summary>One line per chest, by its place in the list (the index the buy buttons take).</summary>
     public void FillChestList(GetChestStoreModel store)
@@ -42,6 +44,15 @@ public class DemoStoreCanvasController : MonoBehaviour
         }
         System.TimeSpan time = System.TimeSpan.FromSeconds(chest.current_free_attemp[0].remaining_seconds);
         return ", next in " + string.Format("{0:D2}:{1:D2}:{2:D2}", (int)time.TotalHours, time.Minutes, time.Seconds);
+    }
+
+    /// <summary>Writes the crate's pieces on its reward cards.</summary>
+    public void FillCrate(Element[] crate)
+    {
+        for (int i = 0; i < RewardNames.Length; i++)
+        {
+            RewardNames[i].text = i < crate.Length ? crate[i].Name + " (" + crate[i]._Rarity + ")" : "";
+        }
     }
 
     public void FillCurrency()

@@ -92,8 +92,9 @@ public class DemoStoreController : MonoBehaviour
     #endregion
 
     /// <summary>
-    /// Sends the purchase only from the chest list, for a listed chest, and when the player can
-    /// pay (or the free crate is available); otherwise a popup says why.
+    /// Sends the purchase only from the chest list, for a listed chest, when the player can pay
+    /// (or the free crate is available) and the inventory has room for its pieces; otherwise a
+    /// popup says why.
     /// </summary>
     void Purchase(int index, int quantity, bool free)
     {
@@ -111,6 +112,11 @@ public class DemoStoreController : MonoBehaviour
         if (!free && Price(chest, quantity) > Wallet(chest))
         {
             PopUpController.instance.ActivatePopUp(PopUpType.Warning, "You don't have enough " + (chest.magatama_price > 0 ? "magatamas." : "mons."), 3);
+            return;
+        }
+        if (!DataManager.instance.CheckInventoryFull(PiecesPerCrate * quantity))
+        {
+            PopUpController.instance.ActivatePopUp(PopUpType.Warning, "Your inventory has no room for " + PiecesPerCrate * quantity + " more pieces.", 3);
             return;
         }
         ServerController.instance.GetDropBuyChest(chest.id, quantity, free);
@@ -158,6 +164,7 @@ public class DemoStoreController : MonoBehaviour
         int count = Mathf.Min(PiecesPerCrate, bought.Count - shown);
         Element[] crate = bought.GetRange(shown, count).ToArray();
         shown += count;
+        DSCC.FillCrate(crate);
         SCC.BuyChest(crate);
     }
 

@@ -257,15 +257,14 @@ public class InitGame : MonoBehaviour
 
 
         //Activate SFX
-        if (LoadPrefMusic() == true)
+        if (LoadPrefSFX() == true)
         {
-            // LoadPrefMusic drives SFX and LoadPrefSFX drives music; both default to on when the
-            // key is missing.
+            // Both default to on when the key is missing.
             FmodLobbyController.instance.ToggleSFX(true);
         }
 
         //Activate Music
-        if (LoadPrefSFX() == true)
+        if (LoadPrefMusic() == true)
         {
             FmodLobbyController.instance.ToggleMusic(true);
         }

@@ -136,9 +136,14 @@ public class PermanentCanvasController : MonoBehaviour
         RewardScreen.Victory = false;
     }
 
-    /// <summary>The reward of a redeemed code.</summary>
+    /// <summary>The reward of a redeemed code: its currencies and the pieces it gave.</summary>
     public void Code()
     {
+        AppController.instance._DropedElements.Clear();
+        foreach (EquipmentModel piece in DataManager.instance.rcm.equipment_looted)
+        {
+            AppController.instance._DropedElements.Add(Element.FromEquipment(piece));
+        }
         InitRewardScreen(RewardType.Code);
     }
 

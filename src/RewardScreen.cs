@@ -248,8 +248,7 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// Moves the highest-rarity drop to the front and appends the reordered list to ListReward. Any
-    /// other drop with the same ID as the top one is left out.
+    /// Moves the highest-rarity drop to the front and appends the reordered list to ListReward.
     /// </summary>
     void ReorganizeDropedElements(bool bol)
     {
@@ -275,7 +274,7 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
 
         for (int a = 0; a < AppController.instance._DropedElements.Count; a++)
         {
-            if (maxrarity != -1 && AppController.instance._DropedElements[a].ID != AppController.instance._DropedElements[maxrarity].ID)
+            if (maxrarity != -1 && a != maxrarity)
             {
                 TempList.Add(AppController.instance._DropedElements[a]);
             }

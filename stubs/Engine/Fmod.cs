@@ -1,5 +1,6 @@
 // Stand-in for FMOD for Unity (FMODUnity, FMOD.Studio): emitters and buses record what they are told
-// (plays, stops, parameters, volume); nothing is heard.
+// (plays, stops, parameters, volume); an emitter also plays or stops when its object is enabled or
+// disabled, as it is set to; nothing is heard.
 using System.Collections.Generic;
 
 namespace FMOD
@@ -25,8 +26,19 @@ namespace FMODUnity
         public static FMOD.Studio.Bus GetBus(string path) => new FMOD.Studio.Bus { path = path };
     }
 
+    /// <summary>The object events an emitter can play or stop its event on.</summary>
+    public enum EmitterGameEvent { None, ObjectEnable, ObjectDisable }
+
     public class StudioEventEmitter : UnityEngine.MonoBehaviour
     {
+        public EmitterGameEvent PlayEvent, StopEvent;
+        void OnEnable() => HandleGameEvent(EmitterGameEvent.ObjectEnable);
+        void OnDisable() => HandleGameEvent(EmitterGameEvent.ObjectDisable);
+        void HandleGameEvent(EmitterGameEvent e)
+        {
+            if (PlayEvent == e) Play();
+            if (StopEvent == e) Stop();
+        }
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         public bool IsPlaying() => playing;
         bool playing;

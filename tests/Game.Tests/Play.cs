@@ -40,9 +40,9 @@ public sealed class Play : IDisposable
     /// <summary>The app starts (again): same server, same saved prefs.</summary>
     public void Start()
     {
-        // A new process starts with no destroyed singleton behind it.
-        typeof(MonoSingleton<LocalizationService>).GetField("s_IsDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Host.Setup(Server.Url);
+        // A new process starts with no destroyed singleton behind it (the engine's reset destroys the last one).
+        typeof(MonoSingleton<LocalizationService>).GetField("s_IsDestroyed", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
         Host.Start();
     }
 

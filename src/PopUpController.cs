@@ -1,10 +1,12 @@
+using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
 
 /// <summary>
 /// Persistent singleton for the game's popups: the server error popup (whose buttons call
 /// ServerController.ReSend and Exit), the connecting indicator, an information popup with a text,
-/// and the level-up popup that waits until the reward screen lets it show.
+/// and the level-up popup, for the levels replies report, which waits while the reward screen
+/// holds it back.
 /// </summary>
 public class PopUpController : MonoBehaviour
 {
@@ -18,7 +20,8 @@ public class PopUpController : MonoBehaviour
     public GameObject PopUpLevelUp;
     public PopUpType CurrentType;
 
-    bool levelUpPending;
+    readonly List<LevelUpModel> pendingLevelUps = new List<LevelUpModel>();
+    bool levelUpAllowed = true;
 
     void Awake()
     {
@@ -62,22 +65,30 @@ public class PopUpController : MonoBehaviour
         PopUpError.SetActive(false);
     }
 
-    /// <summary>Marks (or clears) a level-up, shown by the next CheckListPopUP.</summary>
-    public void SetLevelUP(bool levelUp)
+    /// <summary>Keeps the levels a reply says the player reached, for the level-up popup.</summary>
+    public void AddLevelUps(List<LevelUpModel> levelUps)
     {
-        levelUpPending = levelUp;
+        pendingLevelUps.AddRange(levelUps);
+        CheckListPopUP();
     }
 
-    /// <summary>Shows the popups waiting to be shown: the level-up, with the level reached.</summary>
+    /// <summary>Whether popups may show now: the reward screen holds them back until it is left.</summary>
+    public void SetLevelUP(bool canShow)
+    {
+        levelUpAllowed = canShow;
+    }
+
+    /// <summary>Shows the popups waiting to be shown, when they may: the level-up, with the level reached.</summary>
     public void CheckListPopUP()
     {
-        if (!levelUpPending)
+        if (!levelUpAllowed || pendingLevelUps.Count == 0)
         {
             return;
         }
-        levelUpPending = false;
+        int level = pendingLevelUps[pendingLevelUps.Count - 1].level;
+        pendingLevelUps.Clear();
         PopUpLevelUp.SetActive(true);
-        PopUpLevelUp.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Level " + DataManager.instance.loginModel.level;
+        PopUpLevelUp.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = "Level " + level;
     }
 
     public void CloseLevelUp()

@@ -218,7 +218,7 @@ public class WebServiceController : MonoBehaviour
             Data.SetLogin(m.login_json);
         }
         Data.new_items_loot = m.new_items_loot;
-        PopUpController.instance.SetLevelUP(m.level_up_list.Count > 0);
+        PopUpController.instance.AddLevelUps(m.level_up_list);
     }
 
     public void DungeonFinished(DungeonFinishedPostModel model)
@@ -553,7 +553,7 @@ public class WebServiceController : MonoBehaviour
         {
             Data.questListModel.quest_list = m.quest_list;
         }
-        PopUpController.instance.SetLevelUP(m.level_up_list.Count > 0);
+        PopUpController.instance.AddLevelUps(m.level_up_list);
         Raise("ReclaimQuestWS");
     }
 
@@ -574,7 +574,7 @@ public class WebServiceController : MonoBehaviour
         {
             Login.daily_list = m.daily_list;
         }
-        PopUpController.instance.SetLevelUP(m.level_up_list.Count > 0);
+        PopUpController.instance.AddLevelUps(m.level_up_list);
         Raise("ReclaimDailyWS");
     }
 
@@ -596,7 +596,7 @@ public class WebServiceController : MonoBehaviour
             {
                 Login.daily_list = m.daily_list;
             }
-            PopUpController.instance.SetLevelUP(m.level_up_list.Count > 0);
+            PopUpController.instance.AddLevelUps(m.level_up_list);
             Raise("ReclaimDailyWS");
         }, "id_user", id_user, "token", token);
     }

@@ -52,11 +52,12 @@ static class LoginScene
         game.AddComponent<GameCenterController>();
         game.AddComponent<IAPController>();
         game.AddComponent<StoreObjectManager>();
-        var music = game.AddComponent<FmodLobbyController>();
+        // The lobby music keeps an object of its own: the dungeon switches it off.
+        var music = Add<FmodLobbyController>("LobbyMusic");
         music.LobbyParameterList = new List<GameObject>();
         foreach (FmodLobbyParameterState state in System.Enum.GetValues(typeof(FmodLobbyParameterState)))
         {
-            GameObject track = Obj("Music " + state, game, false);
+            GameObject track = Obj("Music " + state, music.gameObject, false);
             track.AddComponent<StudioEventEmitter>();
             music.LobbyParameterList.Add(track);
         }

@@ -21,6 +21,9 @@ public class BombEnemy : Enemy
     void Start()
     {
         _target = CombatGameController.instance._player;
+        // A blast as strong as the hero's defence: the hero's damage rule (enemy strength over
+        // hero defence) then leaves ExplosionDamage percent whole.
+        Stats._STRB = _target.GetComponent<Character>().Stats.getDEFGameplay();
         Stats.StartLevelEnemy(Database.instance.dungeonModel.level);
         GetComponent<Animator>().SetInteger("TypeLaunch", TypeLaunch);
         Invoke("Explode", TimeToExplode);

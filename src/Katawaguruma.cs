@@ -22,10 +22,10 @@ public class Katawaguruma : Enemy
     {
         if (!CanCancelBlocked && !DeathBool)
         {
-            if (!GetComponent<Animator>().GetBool("isAttacking") || CanCancelAction)
+            // Only a hit inside the cancel window counts as a counter; the hit reaction below
+            // plays either way.
+            if (CanCancelAction)
             {
-                // The cancel is applied without checking CanCancelAction, so any hit while not
-                // attacking also counts as a counter.
                 CanCancelBlocked = true;
                 CanCancelAction = false;
                 Stats._isAttacking = false;

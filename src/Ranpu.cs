@@ -92,7 +92,7 @@ public class Ranpu : Enemy
 
     public override void InitComboEffect()
     {
-        GetComponent<Animator>().SetBool("Bright", true);
+        GetComponent<Animator>().SetBool("Bright", false);
         base.InitComboEffect();
     }
 

@@ -27,8 +27,9 @@ public class Tanuki : Enemy
     {
         base.Update();
 
-        // StopUpdate is released whenever it is neither blocking, in stone nor attacking.
-        if (!Stats._isBlocking && !InRock && !GetComponent<Animator>().GetBool("isAttacking"))
+        // StopUpdate is released whenever it is neither blocking, turning to or in stone, nor
+        // attacking.
+        if (!Stats._isBlocking && !InRock && !BecomingRock && !GetComponent<Animator>().GetBool("isAttacking"))
         {
             StopUpdate = false;
         }

@@ -51,6 +51,7 @@ static class LoginScene
         game.AddComponent<GameCenterController>();
         game.AddComponent<IAPController>();
         game.AddComponent<StoreObjectManager>();
+        // The lobby music keeps an object of its own: the dungeon switches it off.
         var music = Add<FmodLobbyController>("LobbyMusic");
         music.LobbyParameterList = new List<GameObject>();
         foreach (FmodLobbyParameterState state in System.Enum.GetValues(typeof(FmodLobbyParameterState)))

@@ -172,7 +172,7 @@ static class DungeonScene
             new[] { ComboSystem.SwipeDirection.DOWN, ComboSystem.SwipeDirection.DOWN, ComboSystem.SwipeDirection.UP },
         };
         for (int i = 0; i < 3; i++) combo._ComboList[i] = new ComboSystem._Combos { ID = i, name = "Combo " + i, _Combo = patterns[i] };
-        combo.Fade = Obj("Fade", combo.gameObject, false);
+        combo.Fade = Add<SpriteRenderer>("Fade", combo.gameObject, false).gameObject;
         return combo;
     }
 

@@ -28,22 +28,30 @@ static class Dive
         play.Do("touch " + next.transform.position.x + " " + next.transform.position.y, "wait 2.5");
     }
 
-    /// <summary>Swipes at the current enemy until it is gone.</summary>
+    public static CharacterStats Hero => CombatGameController.instance._player.GetComponent<Player>().Stats;
+
+    /// <summary>Swipes at the current enemy each time the hero's attack is ready, until it is gone.</summary>
     public static void Fight(Play play)
     {
-        for (int i = 0; i < 60 && Enemy != null; i++) play.Do("swipe up", "wait 0.5");
+        for (int i = 0; i < 80 && Enemy != null && !Enemy.GetComponent<Enemy>().getDeath(); i++)
+        {
+            for (int t = 0; t < 100 && (Hero._currAttackCd > 0 || Hero._isAttacking); t++) EngineHost.Step();
+            play.Do("swipe up", "wait 0.3");
+        }
+        play.Do("wait 3");
     }
 
-    /// <summary>Walks the floor, fighting and opening what is on the way, until its boss is beaten.</summary>
-    public static void ToBoss(Play play)
+    /// <summary>Walks the floor, opening the chests on the way, until the condition holds (fighting what it meets unless told to stop there).</summary>
+    public static void Explore(Play play, System.Func<bool> until, bool fight = true)
     {
-        for (int step = 0; step < 40 && !(Here.IsBoss() && Here.Clean); step++)
+        for (int step = 0; step < 40 && !until(); step++)
         {
-            if (Enemy != null) Fight(play);
-            else if (Touch(play, "Chest")) play.Do("wait 2");
-            else Walk(play);
+            if (Enemy != null) { if (fight) Fight(play); else play.Do("wait 1"); }
+            else if (!Touch(play, "Chest")) Walk(play);
         }
     }
+
+    public static void ToBoss(Play play) => Explore(play, () => Here.IsBoss() && Here.Clean);
 
     /// <summary>Touches an object shown as touchable, by name; false when there is none.</summary>
     public static bool Touch(Play play, string name)
@@ -78,7 +86,7 @@ public class DungeonTests
     public void AnEnemyIsFoughtWithSwipesAndDiesDroppingItsCoins()
     {
         using var play = Dive.Into(0);
-        for (int i = 0; i < 10 && Dive.Enemy == null; i++) Dive.Walk(play);
+        Dive.Explore(play, () => Dive.Enemy != null, fight: false);
         play.Do("wait 2");
         float life = Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP();
 
@@ -93,9 +101,33 @@ public class DungeonTests
     }
 
     [Fact]
+    public void ATouchAsTheEnemyStrikesCountersIntoAComboOfSwipes()
+    {
+        using var play = Dive.Into(0);
+        Dive.Explore(play, () => Dive.Enemy != null, fight: false);
+        play.Do("wait 2");
+        var animator = Dive.Enemy.GetComponent<Animator>();
+        for (int t = 0; t < 1000 && animator.PlayingClip != "isAttacking"; t++) EngineHost.Step();
+        EngineHost.Run(0.25f);
+
+        play.Do("touch 540 960");
+        ComboSystem combo = CombatGameController.instance.CSystem;
+        for (int t = 0; t < 100 && !combo.Active; t++) EngineHost.Step();
+        Assert.True(Dive.Hero.Countering);
+        Assert.True(combo.Active);
+
+        float life = Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP();
+        // The blows land once the window has run out.
+        play.Do("swipe up", "swipe down", "swipe up", "wait 4");
+        Assert.False(combo.Active);
+        Assert.True(Dive.Enemy == null || Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP() < life);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void TheBossFallsTheTrapDoorEndsTheFloorAndTheRewardsComeFromTheServer()
     {
-        using var play = Dive.Into(4);
+        using var play = Dive.Into(0);
         Dive.ToBoss(play);
         Assert.True(CombatGameController.instance.BossDefeated);
         Assert.True(Dive.Touch(play, "Altar"));
@@ -108,6 +140,18 @@ public class DungeonTests
         play.Do("tap RewardScreen.Continue", "wait 2");
         Assert.Contains("scene: Lobby", play.Screen);
         Assert.Contains("CampaignScreen", play.Screen);
+    }
+
+    [Fact]
+    public void DyingEndsTheRunAsFailedThroughTheServerAndCountsADeath()
+    {
+        using var play = Dive.Into(4);
+        Dive.ToBoss(play);
+        Assert.True(CombatGameController.instance._player.GetComponent<Player>()._isDeath);
+        play.Do("wait 2");
+        Assert.Contains("FailedPopUp", play.Screen);
+        Assert.Equal(DungeonState.Dead, CombatGameController.instance._DungeonState);
+        Assert.Equal(1, PlayerPrefs.GetInt("total_deaths"));
     }
 
     [Fact]

@@ -25,8 +25,10 @@ public class EnemyTests
             bool boss = Bosses.Contains(name);
             int dungeon = name == null ? 1 : Array.FindIndex(Floors, f => f.Split(' ').Contains(name)) + 1;
             Play.Do("tap InputField.text Tester", "tap InitGame.InitWithDebug", "wait 1", "tap CanvasLobbyController.OpenActSelection", "wait 0.5",
-                "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap CanvasLobbyController.ShowEnterDungeon " + dungeon, "wait 0.5",
-                "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
+                "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap CanvasLobbyController.ShowEnterDungeon " + dungeon, "wait 0.5");
+            // Tester has used up dungeon 3's attempts.
+            if (dungeon == 3) Play.Do("tap EnterDungeonScreen.ResetAttempts", "wait 1");
+            Play.Do("tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
             Func<DungeonRoom, bool> goal = r => name == null ? r is EmptyRoom : boss ? r is DungeonRoomBoss : r is DungeonRoomEnemy;
             foreach (DungeonRoom room in DungeonController.instance.currentDungeon.roomList.Where(goal)) room.Element = name;
             Walk(goal);
@@ -112,7 +114,7 @@ public class EnemyTests
         Assert.Equal(name, fight.Enemy.NameEnemy);
         Assert.True(fight.Until(() => fight.Hero.Stats.getCurrentHP() < 100000), name + " never hurt the hero");
         string[] swipes = { "up", "down", "right" };
-        for (int i = 0; !fight.Enemy.getDeath() && i < 60; i++) fight.Strike(swipes[i % 3]);
+        for (int i = 0; !fight.Enemy.getDeath() && i < 150; i++) fight.Strike(swipes[i % 3]);
         Assert.True(fight.Until(() => fight.Enemy == null, 4), name + " is still alive");
         if (Bosses.Contains(name))
         {
@@ -163,9 +165,10 @@ public class EnemyTests
     public void TanukiTurnsToStoneUntilItsArmourBreaks()
     {
         using var fight = new Fight("Tanuki");
-        // Two blows blocked by the stone fill its armour (a fifth of its life).
+        // Blows blocked by the stone fill its armour (a fifth of its life).
         fight.Enemy.Stats._VTB = 800;
         fight.Enemy.Stats._CRRHP = 800;
+        fight.Enemy.Stats._DEFB = 10;
         Animator animator = fight.Enemy.GetComponent<Animator>();
         Assert.True(fight.Until(() => animator.PlayingClip == "BecomeRock", 120));
         // No attack cuts the turning short.

@@ -47,9 +47,11 @@ public class MiscTests
         Assert.Contains("enemy: PoleStick", play.Screen);
 
         for (int i = 0; i < 8; i++) play.Do("swipe down", "wait 3");
-        Assert.DoesNotContain("CanvasDojo/Life/Text: 230/230", play.Do("wait 2", "show"));
-        // A block just as the next swing lands counters it.
-        play.Do("wait 2.3", "touch 540 960", "wait 1");
+        Assert.DoesNotContain("CanvasDojo/Life/Text: 1304/1304", play.Do("wait 2", "show"));
+        // A block as the next swing starts takes its blow and hits back.
+        Animator dummy = Object.FindObjectOfType<PoleStickPunch>().GetComponent<Animator>();
+        for (int t = 0; t < 1000 && dummy.PlayingClip != "isAttacking"; t++) EngineHost.Step();
+        play.Do("touch 540 960", "wait 1");
         Assert.Equal(1, FmodDungeonController.instance.sfxStudioEventEmitterList[(int)FmodSFXDungeonEmitterType.PlayerBeginBlock].Plays);
         Assert.DoesNotContain("EnemyLife/Text: 300/300", play.Screen);
         Assert.Contains("Instruction: Training complete", play.Do("swipe down", "wait 3", "show"));

@@ -47,9 +47,10 @@ static class DungeonScene
         Obj("Rooms", Obj("Mask", dungeon.CanvasPosition));
         dungeon.PositionCanvas = Obj("MapOrigin", dungeon.CanvasPosition);
         combat.DCamera = dungeon.camera = Add<DungeonCamera>("MapCamera", manager);
-        dungeon._MiniMap = combat.Minimap = Obj("MiniMap", manager, false);
+        // The map's frame, which the sensei's tutorial hides, holds the minimap.
+        dungeon._MiniMap = Obj("MiniMap", combat.Minimap = Obj("MapFrame", manager), false);
         dungeon._MiniMap.AddComponent<MiniMap>().FloorText = Label("Floor", dungeon._MiniMap);
-        combat.MinimapMask = dungeon.CanvasPosition.transform.GetChild(1).gameObject;
+        combat.MinimapMask = dungeon.CanvasPosition.transform.GetChild(1).GetChild(0).gameObject;
         dungeon._HUDCooldownAttack = Obj("AttackCooldown", manager, false);
         dcc.Cam = cam;
         dcc.Player = combat._player;
@@ -113,9 +114,10 @@ static class DungeonScene
         ui.LifeText = Label("Text", ui.LifeHUD);
         ui.EnemyLife = Obj("EnemyLife", canvas, false);
         ui.EnemyLifeText = Label("Text", ui.EnemyLife);
-        ui.MoneyText = Label("Mons", canvas);
-        ui.EssenceText = Label("Essence", canvas);
-        ui.BagsText = Label("Bags", canvas);
+        combat.Coins = Obj("Coins", canvas);
+        ui.MoneyText = Label("Mons", combat.Coins);
+        ui.EssenceText = Label("Essence", combat.Coins);
+        combat.Bags = (ui.BagsText = Label("Bags", canvas)).gameObject;
         ui.FullCounter = Obj("FullCounter", canvas, false);
         combat.Combat = ui.CDC.Combat;
         combat.Inventory = ui.CDC.Inventory;

@@ -101,6 +101,9 @@ static class LobbyScene
         lobby._QS = lobby.QuestScreen.AddComponent<QuestScreen>();
         lobby._QS.DailyText = Text(lobby._QS.DailyPanel = Panel("DailyPanel", lobby.QuestScreen, ""));
         lobby._QS.PermanentText = Text(lobby._QS.PermanentPanel = Panel("PermanentPanel", lobby.QuestScreen, ""));
+        // The confirmations the tutorial's pointer looks for; here a claim or a purchase needs none.
+        lobby.ConfirmQuestButton = Obj("ConfirmQuestButton", lobby.QuestScreen, false);
+        lobby.ConfirmBuyMarketPlacePotion = Obj("ConfirmBuyPotion", lobby.MarketPlace, false);
 
         // Settings
         lobby.SettingsScreen = Obj("SettingsScreen", canvas, false);

@@ -80,6 +80,12 @@ public class DungeonCombatController : MonoBehaviour
                 DataManager.instance._CursedInfo._Essence = 0;
             }
         }
+        else
+        {
+            // The sensei's rooms are entered only through MoveOnboarding; without this the camera's
+            // default state would run a move at once and advance the tutorial past its first talk.
+            CamSTATE = CamDungeonSTATTE.STOP;
+        }
     }
 
     // Update is called once per frame

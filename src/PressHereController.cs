@@ -183,8 +183,9 @@ public class PressHereController : MonoBehaviour
         if (what == "EquipTutorialWS")
         {
             // The tutorial equip has no other listener: the equipped katana goes into the player's
-            // elements here.
+            // elements here, and onto the tavern, open for this step.
             Database.instance.FillDataPlayer();
+            if (IsOpen(c => c.TavernScreen)) Lobby.TS.Equipment();
         }
         else if (what == "BuyEquipmentTutorialWS")
         {
@@ -589,7 +590,9 @@ public class PressHereController : MonoBehaviour
 
         stages[OnBoardingState.CursedDungeon] = new Stage
         {
-            CanStart = () => Login.level >= 10,
+            // InitGame puts a returning player in this state: one whose server funnel shows it done
+            // does not get it again.
+            CanStart = () => Login.level >= 10 && Login.last_tutorial_funnel.order < 29,
             BeginFunnel = 28,
             Conversation = () => Conversation_Cursed,
             Next = OnBoardingState.CursedDungeon,

@@ -502,6 +502,7 @@ public class DungeonController : MonoBehaviour
                         dungeonRoom.transform.SetParent(CanvasPosition.transform.GetChild(1).transform.GetChild(0));
                         dungeonRoom.transform.localScale = CanvasPosition.transform.localScale;
                         dungeonRoom.transform.localPosition = newPos;
+                        dungeonRoom.IDType = 10;
                         dungeonRoom.Element = _bossF[AppController.instance._DInf._Floor].Boss;
                         currentDungeon.bossRoomSize++;
                         break;

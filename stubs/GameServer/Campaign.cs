@@ -34,7 +34,9 @@ public partial class GameServer
     ChapterListModel ChapterList(Request r)
     {
         Account a = Auth(r);
-        ActModel act = world.acts.Find(x => x.id == r.Int("id_act")) ?? throw new Refused(404, "no such act");
+        int id = r.Int("id_act");
+        // No act chosen yet (the lobby reopened after the cursed dungeon): the first.
+        ActModel act = world.acts.Find(x => x.id == id) ?? (id == 0 ? world.acts[0] : null) ?? throw new Refused(404, "no such act");
         if (a.login.level < act.min_level) throw new Refused(403, "act locked");
         var reply = New<ChapterListModel>();
         reply.chapter_list = new List<ChapterListRowModel>();
@@ -302,21 +304,19 @@ public partial class GameServer
         a.login.essence += session.essence;
         for (int i = 0; i < session.id_last_floor / 5; i++) reply.equipment_looted_by_cursed_dungeon_chest.Add(LootRandom(a, Math.Min(2 + i, MaxRarity(a))));
         a.cursed_session = null;
-        a.resurrections = 0;
         a.login.cursed_dungeon_has_done_today = true;
         RefreshFlags(a);
         reply.user_data = UserData(a);
         return reply;
     }
 
-    /// <summary>Coming back to life on a cursed floor, for the price of the player's next resurrection.</summary>
+    /// <summary>Coming back to life on a cursed floor, at the price the game shows for it: by the floors won in the session.</summary>
     UserDataModel BuyResurrect(Request r)
     {
         Account a = Auth(r);
         if (world.resurrect_prices.Count == 0) throw new Refused(400, "no resurrection");
-        CursedDungeonResurrectPriceModel price = world.resurrect_prices[Math.Min(a.resurrections, world.resurrect_prices.Count - 1)];
+        CursedDungeonResurrectPriceModel price = world.resurrect_prices[Math.Min(a.cursed_session?.id_last_floor ?? 0, world.resurrect_prices.Count - 1)];
         Pay(ref a.login.magatamas, price.price, "magatamas");
-        a.resurrections++;
         return UserData(a);
     }
 

@@ -82,18 +82,21 @@ public partial class GameServer
         }
     }
 
-    /// <summary>GameServer &lt;port&gt; [--data file] [--status 0|1|2]</summary>
+    /// <summary>GameServer &lt;port&gt; [--data file] [--status 0|1|2] [--date yyyy-MM-dd (the server's day; the gem dungeons open on some weekdays)]</summary>
     public static void Main(string[] args)
     {
         int port = args.Length > 0 ? int.Parse(args[0]) : 8080;
         string data = Path.Combine(AppContext.BaseDirectory, "data.json");
         int status = 1;
+        DateTime? date = null;
         for (int i = 1; i + 1 < args.Length; i += 2)
         {
             if (args[i] == "--data") data = args[i + 1];
             if (args[i] == "--status") status = int.Parse(args[i + 1]);
+            if (args[i] == "--date") date = DateTime.Parse(args[i + 1]);
         }
         var server = new GameServer(data) { InitStatus = status };
+        if (date != null) server.Now = () => date.Value + DateTime.Now.TimeOfDay;
         server.Start(port);
         Console.WriteLine("Game server stand-in on " + server.Url);
         Thread.Sleep(Timeout.Infinite);

@@ -28,15 +28,17 @@ static class Dive
         play.Do("touch " + next.transform.position.x + " " + next.transform.position.y, "wait 2.5");
     }
 
+    public static bool Dead => CombatGameController.instance._player.GetComponent<Player>()._isDeath;
+
     public static CharacterStats Hero => CombatGameController.instance._player.GetComponent<Player>().Stats;
 
-    /// <summary>Swipes at the current enemy each time the hero's attack is ready, until it is gone.</summary>
+    /// <summary>Swipes (up, down, across) at the current enemy each time the hero's attack is ready, until it is gone.</summary>
     public static void Fight(Play play)
     {
-        for (int i = 0; i < 80 && Enemy != null && !Enemy.GetComponent<Enemy>().getDeath(); i++)
+        for (int i = 0; i < 80 && Enemy != null && !Enemy.GetComponent<Enemy>().getDeath() && !Dead; i++)
         {
             for (int t = 0; t < 100 && (Hero._currAttackCd > 0 || Hero._isAttacking); t++) EngineHost.Step();
-            play.Do("swipe up", "wait 0.3");
+            play.Do("swipe " + new[] { "up", "down", "right" }[i % 3], "wait 0.3");
         }
         play.Do("wait 3");
     }
@@ -44,7 +46,7 @@ static class Dive
     /// <summary>Walks the floor, opening the chests on the way, until the condition holds (fighting what it meets unless told to stop there).</summary>
     public static void Explore(Play play, System.Func<bool> until, bool fight = true)
     {
-        for (int step = 0; step < 40 && !until(); step++)
+        for (int step = 0; step < 40 && !until() && !Dead; step++)
         {
             if (Enemy != null) { if (fight) Fight(play); else play.Do("wait 1"); }
             else if (!Touch(play, "Chest")) Walk(play);

@@ -259,8 +259,8 @@ public partial class GameServer
     }
 
     /// <summary>
-    /// A cursed floor ended. Won, the session goes on from it, carrying the coins and essence so far
-    /// and the floor reached; lost, the session and what it carried are gone, and the cursed dungeon
+    /// A cursed floor ended. Won, the session goes on from it, adding the floor's coins and essence
+    /// to what it carries, with the floor reached; lost, the session and what it carried are gone, and the cursed dungeon
     /// is done for today.
     /// </summary>
     FinishCursedDungeonFloorModel FinishCursedDungeonFloor(Request r)
@@ -276,8 +276,8 @@ public partial class GameServer
             a.cursed_session.id_user = a.login.id_user;
             a.cursed_session.start_timestamp ??= Now().ToString("yyyy-MM-dd HH:mm:ss");
             a.cursed_session.id_last_floor = post.id_last_floor;
-            a.cursed_session.mon = post.reward_mons;
-            a.cursed_session.essence = post.reward_essence;
+            a.cursed_session.mon += post.reward_mons;
+            a.cursed_session.essence += post.reward_essence;
             a.cursed_session.user_life_percentage = post.user_life_percentage;
             a.cursed_max = Math.Max(a.cursed_max, post.id_last_floor);
             foreach (int item in post.reward_usable_item_list) AddUsableItem(a, item, 1, reply.new_reward_usable_items_loot);

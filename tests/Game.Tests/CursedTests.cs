@@ -50,7 +50,10 @@ public class CursedTests
     {
         using var play = FirstFloor();
         Finish(play);
-        play.Do("wait 1", "tap CanvasDungeonController.Leave", "wait 1");
+        play.Do("wait 1");
+        // The visitor comes on one roll in three: this seed's first roll.
+        UnityEngine.Random.InitState(1);
+        play.Do("tap CanvasDungeonController.Leave", "wait 1");
         Assert.Contains("NPCCursedPopUp", play.Screen);
         play.Do("tap NPCCursed.Refuse", "wait 3");
         Assert.Contains("CursedReward/Child 0: CONGRATULATIONS", play.Screen);

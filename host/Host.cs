@@ -177,8 +177,12 @@ public static class Host
         if (music != "") text.AppendLine("music: " + music);
         if (DungeonController.instance != null && DungeonController.instance.currentDungeon.roomList?.Length > 0) text.AppendLine(Map());
         foreach (string target in Touchable(active)) text.AppendLine(target);
-        if (CombatGameController.instance != null && CombatGameController.instance._currentEnemy != null)
-            text.AppendLine("enemy: " + CombatGameController.instance._currentEnemy.name.Replace("(Clone)", ""));
+        if (CombatGameController.instance != null && CombatGameController.instance._currentEnemy is GameObject enemy && enemy != null)
+        {
+            // What it is doing, as its animation shows it (an attack can be blocked or countered).
+            string clip = enemy.GetComponent<Animator>()?.PlayingClip;
+            text.AppendLine("enemy: " + enemy.name.Replace("(Clone)", "") + (string.IsNullOrEmpty(clip) ? "" : " " + clip));
+        }
         return text.ToString().TrimEnd();
     }
 

@@ -6,11 +6,13 @@ using Xunit;
 /// <summary>A campaign dungeon played from the lobby, as the player plays it.</summary>
 static class Dive
 {
-    /// <summary>Logs the seeded player in and enters the act's dungeon behind that map marker.</summary>
+    /// <summary>Logs the seeded player in (null: a new guest) and enters the act's dungeon behind that map marker.</summary>
     public static Play Into(int marker, string player = "Tester")
     {
         var play = new Play();
-        play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1", "tap CanvasLobbyController.OpenActSelection", "wait 0.5",
+        if (player == null) play.Do("tap InitGame.InitWithGuest", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 1");
+        else play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1");
+        play.Do("tap CanvasLobbyController.OpenActSelection", "wait 0.5",
             "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap MapMarker[" + marker + "].GotoCampaign", "wait 0.5",
             "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
         return play;
@@ -127,9 +129,9 @@ public class DungeonTests
     }
 
     [Fact]
-    public void TheBossFallsTheTrapDoorEndsTheFloorAndTheRewardsComeFromTheServer()
+    public void TheBossFallsTheTrapDoorEndsTheFloorWithItsStarsAndTheRewardsComeFromTheServer()
     {
-        using var play = Dive.Into(0);
+        using var play = Dive.Into(0, player: null);
         Dive.ToBoss(play);
         Assert.True(CombatGameController.instance.BossDefeated);
         Assert.True(Dive.Touch(play, "Altar"));
@@ -137,11 +139,16 @@ public class DungeonTests
 
         Assert.Contains("screens: PermanentCanvas/RewardScreen", play.Screen);
         Assert.Contains("RewardButton(Clone)/Name", play.Screen);
-        Assert.True(DataManager.instance.loginModel.dungeon_finished_count > 6);
+        // Every enemy beaten and every room cleared on the way: three stars.
+        Assert.True(DungeonController.instance.currentDungeon.roomList.All(r => r.Clean));
+        Assert.Equal((int)StatusDungeon.ThreeStar, CombatGameController.instance.FinishDungeon.id_status);
+        Assert.Equal(1, DataManager.instance.loginModel.dungeon_finished_count);
 
         play.Do("tap RewardScreen.Continue", "wait 2");
         Assert.Contains("scene: Lobby", play.Screen);
         Assert.Contains("CampaignScreen", play.Screen);
+        // The next dungeon opens.
+        Assert.Contains("Marker 1/Button/Current: current", play.Screen);
     }
 
     [Fact]

@@ -78,19 +78,16 @@ public class Character : MonoBehaviour
     /// <summary>Hits the target with this fighter's attack, unless the target evades it.</summary>
     public virtual void ApplyDmg()
     {
-        SetCancel();
-        Character target = _target.GetComponent<Character>();
-        if (Stats.getEvasion(target.Stats.GetEV()))
-        {
-            target.ApplyDodge();
-            return;
-        }
-        bool critic = Stats.setCalculateATT(target.Stats.getDEFGameplay());
-        target.CheckAttackRecived(Stats.getCalculateATT(), 1, true, critic, true);
+        Strike(false);
     }
 
     /// <summary>As ApplyDmg, through the target's penetration check (a block cannot counter it).</summary>
     public virtual void ApplyDmgPenetration()
+    {
+        Strike(true);
+    }
+
+    void Strike(bool penetration)
     {
         SetCancel();
         Character target = _target.GetComponent<Character>();
@@ -100,7 +97,10 @@ public class Character : MonoBehaviour
             return;
         }
         bool critic = Stats.setCalculateATT(target.Stats.getDEFGameplay());
-        target.CheckAttackRecivedPenetration(Stats.getCalculateATT(), 1, true, critic, true);
+        if (penetration)
+            target.CheckAttackRecivedPenetration(Stats.getCalculateATT(), 1, true, critic, true);
+        else
+            target.CheckAttackRecived(Stats.getCalculateATT(), 1, true, critic, true);
     }
 
     /// <summary>This fighter evaded a hit.</summary>

@@ -80,7 +80,7 @@ namespace UnityEngine
             objects.Clear(); behaviours.Clear(); deferred.Clear(); pendingDestroy.Clear(); invokes.Clear();
             coroutines.Clear(); tickers.Clear(); pendingLoads.Clear(); Placeholders.unset.Clear(); scenes.Clear(); prefabBuilders.Clear(); prefabs.Clear();
             pendingScene = null; activeScene = ""; deferDepth = 0; buildingPrefab = 0; fixedAccumulator = 0;
-            Time.Reset(); Random.InitState(0); Input.queue.Clear(); Input.current = new Input.Frame();
+            Time.Reset(); Random.InitState(Settings.Seed ?? Environment.TickCount); Input.queue.Clear(); Input.current = new Input.Frame();
             Facebook.Unity.FB.Reset(); Social.Reset(); UnityEngine.Purchasing.StandardPurchasingModule.paid = false;
         }
 

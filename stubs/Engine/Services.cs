@@ -28,6 +28,8 @@ namespace UnityEngine
         public static string GoogleProfile = Env("GAME_GOOGLE_PROFILE", "tester");
         /// <summary>GAME_SIGN_IN: "ok", "cancel" or "fail" for both sign-in stand-ins.</summary>
         public static string SignIn = Env("GAME_SIGN_IN", "ok");
+        /// <summary>GAME_SEED: the number Random is seeded with at each start; unset, the clock seeds it.</summary>
+        public static int? Seed = int.TryParse(Env("GAME_SEED", ""), out int seed) ? seed : null;
         public static int ScreenWidth = 1080, ScreenHeight = 1920;
         /// <summary>GAME_RESOURCES: the folder text assets (Resources.Load of a TextAsset) are read from.</summary>
         public static string ResourcesPath = Env("GAME_RESOURCES", Path.Combine(AppContext.BaseDirectory, "Resources"));

@@ -19,6 +19,8 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in listeners.ToList())
             {
+                // As Unity's, a call whose target is a destroyed object is skipped.
+                if (call.Target is Object target && target == null) continue;
                 try { call(); }
                 catch (Exception e) { Runtime.Report(e); }
             }

@@ -36,6 +36,7 @@ public partial class GameServer
     {
         a.login.token = Guid.NewGuid().ToString("N");
         a.login.last_session = Now().ToString("yyyy-MM-dd HH:mm:ss");
+        Refill(a);
         a.oldwoman_store ??= Copy(world.oldwoman_store);
         a.oldman_store ??= Copy(world.oldman_store);
         RefreshFlags(a);

@@ -148,10 +148,18 @@ public partial class GameServer
             reply = new MessageModel { code = status, message = refused?.Message ?? "server error" };
         }
         byte[] bytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(reply, json));
-        context.Response.StatusCode = status;
-        context.Response.ContentType = "application/json";
-        context.Response.OutputStream.Write(bytes, 0, bytes.Length);
-        context.Response.Close();
+        try
+        {
+            context.Response.StatusCode = status;
+            context.Response.ContentType = "application/json";
+            context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+            context.Response.Close();
+        }
+        catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is IOException)
+        {
+            // The game went away before its reply was written; the next requests are still served.
+            Console.Error.WriteLine(action + ": reply not delivered: " + e.Message);
+        }
     }
 
     /// <summary>A copy made through JSON, so that the state's templates stay as they are.</summary>
@@ -167,7 +175,29 @@ public partial class GameServer
     Account Auth(Request r)
     {
         Account a = accounts.Find(x => x.login.id_user == r.Num("id_user") && x.login.token == r.Str("token"));
-        return a ?? throw new Refused(401, "not logged in");
+        if (a == null) throw new Refused(401, "not logged in");
+        Refill(a);
+        return a;
+    }
+
+    /// <summary>Seconds it takes to refill one point of energy, as the game's lobby counts them.</summary>
+    const int SecondsPerEnergy = 300;
+
+    /// <summary>A point of energy for each period gone by since the last count, up to max_energy.</summary>
+    void Refill(Account a)
+    {
+        DateTime now = Now();
+        if (a.login.current_energy >= a.login.max_energy || a.energy_counted == default)
+        {
+            a.energy_counted = now;
+            return;
+        }
+        int points = (int)((now - a.energy_counted).TotalSeconds / SecondsPerEnergy);
+        if (points > 0)
+        {
+            a.login.current_energy = Math.Min(a.login.max_energy, a.login.current_energy + points);
+            a.energy_counted = a.energy_counted.AddSeconds(points * SecondsPerEnergy);
+        }
     }
 
     /// <summary>The player's user data, copied field by field from the login model.</summary>

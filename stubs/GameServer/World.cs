@@ -1,4 +1,5 @@
 // Stand-in for the game's server: the state it is seeded with (data.json) and each player's account.
+using System;
 using System.Collections.Generic;
 
 /// <summary>Everything data.json holds: the players, the template of a new one, and the game's content.</summary>
@@ -63,4 +64,6 @@ public class Account
     public int cursed_max;
     public bool katana_looted;
     public int tutorial_equipment_bought;
+    /// <summary>When the energy was last counted: it refills from then.</summary>
+    public DateTime energy_counted;
 }

@@ -173,5 +173,8 @@ public class DungeonTests
 
         play.Do("tap CombatGameController.ContinueFail", "wait 2");
         Assert.Contains("scene: Lobby", play.Screen);
+        // The lobby left for the dungeon no longer answers the act map's events.
+        play.Do("tap CanvasLobbyController.CloseCampaign", "tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[0].LoadChapterList", "wait 1");
+        Assert.Empty(EngineHost.Errors);
     }
 }

@@ -60,8 +60,9 @@ public class LobbyTests
     [Fact]
     public void EntryIsRefusedForLowEnergyThenForAFullInventory()
     {
-        using var play = Lobby("Rookie");
+        using var play = new Play();
         play.Server.Now = () => DateTime.Today.AddHours(9);
+        LogIn(play, "Rookie");
         Map(play);
         play.Do("tap MapMarker[0].GotoCampaign", "tap PermanentCanvasController.EnterWithPotions");
         Assert.Contains("PopUpInfo/Text: You don't have enough energy.", play.Screen);
@@ -327,8 +328,9 @@ public class LobbyTests
     [Fact]
     public void ADailyTheHoursEnergyAndTheSubscriptionsMagatamasAreEachReclaimedOnce()
     {
-        using var play = Lobby();
+        using var play = new Play();
         play.Server.Now = () => DateTime.Today.AddHours(15);
+        LogIn(play, "Tester");
         play.Do("tap CanvasLobbyController.OpenQuestScreen", "tap QuestScreen.ReclaimDaily 0", "wait 1", "tap QuestScreen.ReclaimEnergy", "wait 1",
             "tap QuestScreen.ReclaimSubscription 0", "wait 1");
         Assert.Contains("[RECLAIMED] |   1: Yokai hunter", play.Screen);

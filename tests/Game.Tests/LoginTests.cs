@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using Xunit;
 
@@ -121,6 +122,8 @@ public class LobbyHeaderTests
     public void TheLobbyShowsThePlayerAndRefillsEnergyOnItsTimer()
     {
         using var play = new Play();
+        DateTime start = DateTime.Now;
+        play.Server.Now = () => start;
         play.Do("tap InputField.text Tester", "tap InitGame.InitWithDebug", "wait 1");
         string screen = play.Screen;
         Assert.Contains("Header/Level: 6", screen);
@@ -131,5 +134,10 @@ public class LobbyHeaderTests
         play.Do("wait 300");
 
         Assert.Contains("Header/Energy: 53/60", play.Screen);
+        // The server has counted the same point: a dungeon entered now charges from 53.
+        play.Server.Now = () => start.AddSeconds(300);
+        play.Do("tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[0].LoadChapterList", "wait 1",
+            "tap MapMarker[0].GotoCampaign", "tap AutoResolveManager.OpenOmamoris", "tap AutoResolveManager.AutoResolve", "wait 1");
+        Assert.Contains("Header/Energy: 48/60", play.Screen);
     }
 }

@@ -16,13 +16,12 @@ public class MiscTests
         return play;
     }
 
-    /// <summary>A linked account logs out (no warning) and, after a restart, the player logs in as another.</summary>
+    /// <summary>A linked account logs out (no warning) and the player logs in as another.</summary>
     static void Relogin(Play play, string name)
     {
         play.Do(OpenSettings, "tap SettingsController.ButtonLogout", "wait 1");
-        // Restarted: after a logout the last session's screens still listen to the game's events.
-        play.Start();
         play.Do("tap InputField.text " + name, "tap InitGame.InitWithDebug", "wait 1", OpenSettings);
+        Assert.Empty(EngineHost.Errors);
     }
 
     const string OpenSettings = "tap CanvasLobbyController.OpenSettingsScreen", OpenLink = "tap CanvasLobbyController.OpenLinkAccountScreen",

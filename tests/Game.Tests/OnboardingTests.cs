@@ -73,6 +73,7 @@ public class OnboardingTests
         play.Do("tap PermanentCanvasController.CancelPopup", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 2");
         Assert.Contains("Username: Kaede", play.Screen);
         Assert.Contains("TutorialPopUp/Text: Your training is over. A katana waits", play.Screen);
+        Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]

@@ -25,6 +25,8 @@ public sealed class Play : IDisposable
         Settings.PrefsFile = prefs;
         Settings.Offline = offline;
         Settings.SignIn = "ok";
+        // The dungeons' layouts and rolls the tests rely on.
+        Settings.Seed = 0;
         Settings.FacebookProfile = Settings.GoogleProfile = "ayame";
         Server = new server::GameServer(Path.Combine(AppContext.BaseDirectory, "data.json")) { InitStatus = status };
         var probe = new TcpListener(IPAddress.Loopback, 0);

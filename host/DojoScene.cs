@@ -52,8 +52,9 @@ static class DojoScene
     }
 
     /// <summary>
-    /// The shielded dummy, with the base stats its prefab holds (a swing not blocked hurts): its attack
-    /// clip calls ApplyDmg, then EndAttack; brought down, it drops its shield and its body.
+    /// The shielded dummy, with the base stats its prefab holds (a swing not blocked hurts), its shield
+    /// up: its attack clip calls ApplyDmg, then DropShield, which ends the attack; brought down, it
+    /// drops its body.
     /// </summary>
     static GameObject PoleStickPunch()
     {
@@ -66,12 +67,13 @@ static class DojoScene
         GameObject shield = Obj("Shield", skeleton);
         shield.AddComponent<Rigidbody>().isKinematic = true;
         Animator animator = dummy.AddComponent<Animator>();
-        animator.AddClip("isAttacking", (0.3f, "ActiveCanCancelTrue"), (0.5f, "ApplyDmg"), (0.8f, "EndAttack"));
+        animator.AddClip("isAttacking", (0.3f, "ActiveCanCancelTrue"), (0.5f, "ApplyDmg"), (0.8f, "DropShield"));
         animator.AddClip("isHit", (0.3f, "EndHit"));
         var punch = dummy.AddComponent<PoleStickPunch>();
         punch.Stats._STRB = 52;
         punch.Stats._VTB = 300;
         punch.Stats._DEFB = 10;
+        punch.Stats._isBlocking = true;
         punch.shield = shield;
         punch.Skeleton = skeleton;
         punch.SkeletonBurn = dummy.transform.GetChild(2).gameObject;

@@ -119,6 +119,8 @@ static class DungeonScene
         ui.EssenceText = Label("Essence", combat.Coins);
         combat.Bags = (ui.BagsText = Label("Bags", canvas)).gameObject;
         ui.FullCounter = Obj("FullCounter", canvas, false);
+        ui.FCTime = Obj("FCTime", canvas, false);
+        ui.FCTimeText = Label("Text", ui.FCTime);
         combat.Combat = ui.CDC.Combat;
         combat.Inventory = ui.CDC.Inventory;
         return ui;

@@ -124,6 +124,7 @@ public class DungeonTests
         // The blows land once the window has run out.
         play.Do("swipe up", "swipe down", "swipe up", "wait 4");
         Assert.False(combo.Active);
+        Assert.DoesNotContain("FCTime", play.Screen);
         Assert.True(Dive.Enemy == null || Dive.Enemy.GetComponent<Character>().Stats.getCurrentHP() < life);
         Assert.Empty(EngineHost.Errors);
     }

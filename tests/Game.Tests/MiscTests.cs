@@ -46,9 +46,10 @@ public class MiscTests
         Assert.Contains("Counter: Slashes 2/10", play.Screen);
         Assert.Contains("enemy: PoleStick", play.Screen);
 
-        for (int i = 0; i < 8; i++) play.Do("swipe down", "wait 3");
-        Assert.DoesNotContain("CanvasDojo/Life/Text: 1304/1304", play.Do("wait 2", "show"));
-        // A block as the next swing starts takes its blow and hits back.
+        for (int i = 0; i < 7; i++) play.Do("swipe down", "wait 3");
+        // The shielded dummy stands 2 s after the last slash; a strike is blocked until its attack is.
+        Assert.Contains("EnemyLife/Text: 300/300", play.Do("swipe down", "wait 2.3", "swipe down", "wait 0.5", "show"));
+        // A block as its swing starts takes part of the blow and hits back; the shield drops.
         Animator dummy = Object.FindObjectOfType<PoleStickPunch>().GetComponent<Animator>();
         for (int t = 0; t < 1000 && dummy.PlayingClip != "isAttacking"; t++) EngineHost.Step();
         play.Do("touch 540 960", "wait 1");

@@ -96,6 +96,11 @@ public class AutoResolveManager : MonoBehaviour
             Warn(LocalizationService.Instance.GetTextByKey("Warning_Energy"));
             return;
         }
+        if (dungeon.attempts + Quantity > dungeon.total_attempts)
+        {
+            Warn(LocalizationService.Instance.GetTextByKey("Warning_NoAttempts"));
+            return;
+        }
         DataManager.instance.TempIDDungeonEnter = dungeon.id;
         ServerController.instance.AutoResolve(dungeon.id, Quantity);
     }

@@ -58,7 +58,11 @@ public class EnterDungeonScreen : MonoBehaviour
             PopUpController.instance.ActivatePopUp(PopUpType.Warning, "No attempts to reset.", 3);
             return;
         }
-        ServerController.instance.ResetAttempts(dungeon.id);
+        // The price goes by the attempts used (dungeon_reset_price_list's num_attemps).
+        if (PermanentCanvasController.CanPay(DataManager.instance.loginModel.dungeon_reset_price_list.Find(p => p.num_attemps == dungeon.attempts)?.price))
+        {
+            ServerController.instance.ResetAttempts(dungeon.id);
+        }
     }
 
     void OnAttemptsReset()

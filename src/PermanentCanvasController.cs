@@ -286,8 +286,8 @@ public class PermanentCanvasController : MonoBehaviour
         }
     }
 
-    /// <summary>The day's next purchase is refused before sending when none is left or the magatamas fall short.</summary>
-    static bool CanPay(double? price)
+    /// <summary>A purchase (the day's next, a reset) is refused before sending when none is left or the magatamas fall short.</summary>
+    public static bool CanPay(double? price)
     {
         if (price != null && DataManager.instance.loginModel.magatamas >= price)
         {

@@ -1,3 +1,4 @@
+using System;
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
@@ -81,9 +82,21 @@ public class QuestScreen : MonoBehaviour
         ServerController.instance.ReclaimAllDailys();
     }
 
+    /// <summary>Reclaims the energy of the hours it is now in (the device's clock).</summary>
     public void ReclaimEnergy()
     {
-        if (!DataManager.instance.loginModel.daily_list.daily_reclaim_energy_list.Exists(e => !e.is_reclaimed)) { Warn("The energy is already reclaimed."); return; }
+        TimeSpan now = DateTime.Now.TimeOfDay;
+        DailyReclaimEnergyList gift = DataManager.instance.loginModel.daily_list.daily_reclaim_energy_list.Find(e => TimeSpan.Parse(e.min_hour) <= now && now < TimeSpan.Parse(e.max_hour));
+        if (gift == null)
+        {
+            Warn("No energy to reclaim at this hour.");
+            return;
+        }
+        if (gift.is_reclaimed)
+        {
+            Warn("The energy is already reclaimed.");
+            return;
+        }
         ServerController.instance.ReclaimEnergy();
     }
 

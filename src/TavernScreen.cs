@@ -100,6 +100,12 @@ public class TavernScreen : MonoBehaviour
         List<GemModel> gems = DataManager.instance.loginModel.inventory_gem;
         if (piece == null) { Warn("Select a piece first."); return; }
         if (gemIndex < 0 || gemIndex >= gems.Count) return;
+        // A piece has a socket for each point of potential, and at least one.
+        if (piece.gem.Count >= Mathf.Max(1, piece.potential))
+        {
+            Warn("This piece has no free gem socket.");
+            return;
+        }
         ServerController.instance.AddGem(piece.equipment_id, gems[gemIndex].gem_id);
     }
 

@@ -7,9 +7,10 @@ using UnityEngine.Events;
 /// Improve and fuse, on the piece selected in the tavern (TavernScreen.GetSelectedPiece).
 /// Improve: the server's preview lists the stats at each level above the piece's; the player picks
 /// the level, whose cost is the essence of every level on the way (loginModel.improve_cost: the
-/// price of reaching each level), and the improve is refused before sending when the essence
-/// falls short. Fuse: the preview lists the possible results; the player picks two other pieces
-/// (not worn) to sacrifice.
+/// price of reaching each level), paid in essence or in magatamas at the server's rate
+/// (loginModel.value_conversion_essence_to_magatama); the improve is refused before sending when
+/// the essence or the magatamas fall short. Fuse: the preview lists the possible results; the
+/// player picks two other pieces (not worn) to sacrifice; after a fuse it shows the fused piece's.
 /// </summary>
 public class UpgradeController : MonoBehaviour
 {
@@ -74,16 +75,37 @@ public class UpgradeController : MonoBehaviour
 
     public void Improve()
     {
+        SendImprove(0);
+    }
+
+    public void ImproveWithMagatamas()
+    {
+        SendImprove(1);
+    }
+
+    void SendImprove(int ismagatama)
+    {
         EquipmentModel piece = Piece();
         if (piece == null) { Warn("Select a piece first."); return; }
         if (LevelDesired <= piece.equipment_level) { Warn("This piece is at its highest level."); return; }
         double cost = GetImproveCost(piece, LevelDesired);
-        if (DataManager.instance.loginModel.essence < cost)
+        if (ismagatama == 1 && DataManager.instance.loginModel.magatamas < GetMagatamaCost(cost))
+        {
+            Warn("Not enough magatamas: " + GetMagatamaCost(cost) + " needed.");
+            return;
+        }
+        if (ismagatama == 0 && DataManager.instance.loginModel.essence < cost)
         {
             Warn("Not enough essence: " + cost + " needed.");
             return;
         }
-        ServerController.instance.Improve(PieceID, LevelDesired, cost, 0);
+        ServerController.instance.Improve(PieceID, LevelDesired, cost, ismagatama);
+    }
+
+    /// <summary>The magatamas that pay for that essence, rounded up.</summary>
+    public static int GetMagatamaCost(double essence)
+    {
+        return Mathf.CeilToInt((float)essence * DataManager.instance.loginModel.value_conversion_essence_to_magatama);
     }
 
     /// <summary>The essence to take a piece from its level to that one: the price of each level on the way.</summary>
@@ -119,12 +141,12 @@ public class UpgradeController : MonoBehaviour
     void ShowImprove()
     {
         EquipmentModel piece = Piece();
-        string text = TavernScreen.Describe(piece) + "\nEssence " + DataManager.instance.loginModel.essence + "\n";
+        string text = TavernScreen.Describe(piece) + "\nEssence " + DataManager.instance.loginModel.essence + "  Magatamas " + DataManager.instance.loginModel.magatamas + "\n";
         foreach (PreviewEquipmentImproveModel row in DataManager.instance.previewImproveModel.preview_equipment_improve_list)
         {
             if (row.level <= piece.equipment_level) continue;
             text += (row.level == LevelDesired ? "> " : "  ") + "lv " + row.level + ": STR " + row.equipment_strength + " VIT " + row.equipment_vitality
-                + " DEF " + row.equipment_defense + " - " + GetImproveCost(piece, row.level) + " essence\n";
+                + " DEF " + row.equipment_defense + " - " + GetImproveCost(piece, row.level) + " essence or " + GetMagatamaCost(GetImproveCost(piece, row.level)) + " magatamas\n";
         }
         ImproveText.text = text;
     }
@@ -193,7 +215,7 @@ public class UpgradeController : MonoBehaviour
         Database.instance.FillDataPlayer();
         CanvasLobbyController.instance.TS.Refresh();
         CanvasLobbyController.instance.FillLobbyText();
-        if (piece != null) ShowFuse();
+        if (piece != null) ServerController.instance.PreviewFuse(PieceID);
     }
 
     void ShowFuse()

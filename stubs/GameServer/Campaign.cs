@@ -14,6 +14,7 @@ public partial class GameServer
 
     DungeonModel DungeonData(int id) => world.dungeons.Find(d => d.id == id) ?? throw new Refused(404, "no such dungeon");
 
+    /// <summary>The acts open to the player's level, then the first locked one.</summary>
     GetActListModel getActList(Request r)
     {
         Account a = Auth(r);
@@ -26,6 +27,7 @@ public partial class GameServer
             act.chapter_completed_count = chapters.Count(c => ChapterDone(a, c));
             act.unlocked = a.login.level >= act.min_level;
             reply.act_list.Add(act);
+            if (!act.unlocked) break;
         }
         return reply;
     }
@@ -211,17 +213,14 @@ public partial class GameServer
         return reply;
     }
 
-    /// <summary>A dungeon's attempts back to none, for the price of the player's next reset.</summary>
+    /// <summary>A dungeon's attempts back to none, for the price of the attempts used (num_attemps).</summary>
     ResetDungeonAttempsModel resetDungeonAttemps(Request r)
     {
         Account a = Auth(r);
         DungeonModel dungeon = DungeonData(r.Int("id_dungeon"));
         if (Attempts(a, dungeon.id) == 0) throw new Refused(400, "nothing to reset");
-        int resets = a.attempts.TryGetValue(-dungeon.id, out int n) ? n : 0;
-        List<DungeonResetPriceModel> prices = a.login.dungeon_reset_price_list;
-        DungeonResetPriceModel price = prices.Find(p => p.num_attemps == resets + 1) ?? prices.LastOrDefault() ?? throw new Refused(400, "no reset price");
+        DungeonResetPriceModel price = a.login.dungeon_reset_price_list.Find(p => p.num_attemps == Attempts(a, dungeon.id)) ?? throw new Refused(400, "no reset price");
         Pay(ref a.login.magatamas, price.price, "magatamas");
-        a.attempts[-dungeon.id] = resets + 1;
         a.attempts[dungeon.id] = 0;
         var reply = new ResetDungeonAttempsModel { user_data = UserData(a), dungeon = new RDADungeonMode { id_dungeon = dungeon.id, attempts = 0, total_attempts = dungeon.total_attempts } };
         return reply;

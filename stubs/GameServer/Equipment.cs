@@ -94,7 +94,7 @@ public partial class GameServer
         int desired = r.Int("level_desired");
         if (desired <= piece.equipment_level || desired > piece.equipment_rarity_max_level_improve) throw new Refused(400, "level out of range");
         double cost = ImproveCost(a, piece.equipment_level, desired);
-        if (r.Int("is_magatama") == 1) Pay(ref a.login.magatamas, Math.Ceiling(cost * a.login.value_conversion_essence_to_magatama), "magatamas");
+        if (r.Int("is_magatama") == 1) Pay(ref a.login.magatamas, Math.Ceiling((float)cost * a.login.value_conversion_essence_to_magatama), "magatamas");
         else Pay(ref a.login.essence, cost, "essence");
         piece.equipment_level = desired;
         piece.equipment_current_experience = r.Num("current_experience_desired");

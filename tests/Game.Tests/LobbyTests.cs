@@ -18,15 +18,15 @@ public class LobbyTests
 
     static void LogIn(Play play, string player) => play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1");
 
-    /// <summary>The first act's chapter map (its markers are dungeons 1 to 6, in order).</summary>
-    static void Map(Play play) => play.Do("tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[0].LoadChapterList", "wait 1");
+    /// <summary>An act's chapter map (the first act's markers are dungeons 1 to 6, in order).</summary>
+    static void Map(Play play, int act = 0) => play.Do("tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[" + act + "].LoadChapterList", "wait 1");
 
     #region Map and dungeons
     [Fact]
     public void AnActOpensItsChapterMapWhereOnlyAWonOrTheCurrentMarkerLeadsIn()
     {
         using var play = Lobby();
-        play.Do("tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[1].LoadChapterList", "wait 1");
+        play.Do("tap CanvasLobbyController.OpenActSelection", "wait 1", "tap ActSelectionRowController[2].LoadChapterList", "wait 1");
         Assert.Contains("Chapters: 1/2 Chapter", play.Screen);
         Assert.DoesNotContain("CampaignScreen", play.Screen);
 
@@ -45,15 +45,15 @@ public class LobbyTests
     }
 
     [Fact]
-    public void EnteringFromAMarkerLoadsTheDungeonTheServerSent()
+    public void EnteringFromAMarkerOfTheSecondActLoadsTheDungeonTheServerSent()
     {
         using var play = Lobby();
-        Map(play);
-        play.Do("tap MapMarker[4].GotoCampaign", "tap CanvasLobbyController.OpenPotionsPopup", "tap PermanentCanvasController.EnterWithPotions", "wait 1");
+        Map(play, 1);
+        play.Do("tap MapMarker[0].GotoCampaign", "tap CanvasLobbyController.OpenPotionsPopup", "tap PermanentCanvasController.EnterWithPotions", "wait 1");
         DungeonModel dungeon = Database.instance.dungeonModel;
-        Assert.Equal("Spider Grove", dungeon.name);
+        Assert.Equal("Ash Gate", dungeon.name);
         Assert.Equal(1, dungeon.attempts);
-        Assert.Equal(new[] { "Ranpu", "SpiderWood", "Surippa", "Ayakashi" }, dungeon.floor_list[0].enemies.Select(e => e.asset_name));
+        Assert.Equal(new[] { "Akki", "Masuku", "Tanuki", "Kyubi", "TenguBoss" }, dungeon.floor_list[0].enemies.Select(e => e.asset_name));
         Assert.True(play.Logged("Scene 'Dungeon' couldn't be loaded") == 1 || play.Screen.Contains("scene: Dungeon"));
     }
 
@@ -83,7 +83,7 @@ public class LobbyTests
 
         play.Do("tap EnterDungeonScreen.ResetAttempts", "wait 1");
         Assert.Contains("Attempts 0/3", play.Screen);
-        Assert.Contains("Header/Magatamas: 1975", play.Screen);
+        Assert.Contains("Header/Magatamas: 1925", play.Screen);
         play.Do("tap EnterDungeonScreen.ResetAttempts");
         Assert.Contains("No attempts to reset.", play.Screen);
         play.Do("tap PermanentCanvasController.EnterWithPotions", "wait 1");
@@ -160,14 +160,15 @@ public class LobbyTests
     }
 
     [Fact]
-    public void ImprovePreviewsEachLevelAndChargesTheEssenceOfTheLevelsOnTheWay()
+    public void ImprovePreviewsEachLevelAndChargesTheEssenceOfTheLevelsOnTheWayOrItsMagatamas()
     {
         using var play = Lobby();
         play.Do("tap CanvasLobbyController.GotoTavernScreen", "tap TavernScreen.SelectItem 0", "tap UpgradeController.OpenImprove", "wait 1");
-        Assert.Contains("> lv 4: STR 5 VIT 39 DEF 16 - 100 essence |   lv 5: STR 6 VIT 42 DEF 17 - 225 essence", play.Screen);
-        play.Do("tap UpgradeController.SelectLevel 5", "tap UpgradeController.Improve", "wait 1");
+        Assert.Contains("> lv 4: STR 5 VIT 39 DEF 16 - 100 essence or 10 magatamas |   lv 5: STR 6 VIT 42 DEF 17 - 225 essence or 23 magatamas", play.Screen);
+        play.Do("tap UpgradeController.Improve", "wait 1", "tap UpgradeController.ImproveWithMagatamas", "wait 1");
         Assert.Contains("ResultText: Improved to lv 5", play.Screen);
-        Assert.Contains("Inventory 11/40  Essence 7775", play.Screen);
+        Assert.Contains("Inventory 11/40  Essence 7900", play.Screen);
+        Assert.Contains("Header/Magatamas: 1987", play.Screen);
 
         play.Start();
         LogIn(play, "Tester");
@@ -185,6 +186,7 @@ public class LobbyTests
 
         play.Do("tap UpgradeController.SelectSacrifice 10", "tap UpgradeController.SelectSacrifice 6", "tap UpgradeController.Fuse", "wait 1");
         Assert.Contains("ResultText: Fused: Ronin Do (Breastplate, Rare) lv 1", play.Screen);
+        Assert.Contains("Results at this level: |   Epic lv 1", play.Screen);
         Assert.Equal(9, Player.inventory_equipment.Count);
     }
 
@@ -199,13 +201,16 @@ public class LobbyTests
     }
 
     [Fact]
-    public void AGemIsSetInAPieceThenEngravedForEssence()
+    public void AGemIsSetInAPieceThenEngravedForEssenceUntilItsSocketsAreFull()
     {
         using var play = Lobby();
-        play.Do("tap CanvasLobbyController.GotoTavernScreen", "tap TavernScreen.SelectItem 5", "tap TavernScreen.AddGem 0", "wait 1", "tap TavernScreen.EngraveGem 0", "wait 1");
+        play.Do("tap CanvasLobbyController.GotoTavernScreen", "tap TavernScreen.SelectItem 0", "tap TavernScreen.AddGem 0", "wait 1", "tap TavernScreen.EngraveGem 0", "wait 1");
         Assert.Contains("Socket 0: Ruby lv 2", play.Screen);
         Assert.Contains("GemsText: Gems | 0: Ruby lv 1 x1", play.Screen);
         Assert.Contains("Essence 7800", play.Screen);
+        play.Do("tap TavernScreen.AddGem 0", "wait 1");
+        Assert.Contains("This piece has no free gem socket.", play.Screen);
+        Assert.Equal(0, play.Logged("failed"));
     }
 
     [Fact]
@@ -297,6 +302,8 @@ public class LobbyTests
         play.Do("tap CanvasLobbyController.GotoTavernScreen", "tap TavernScreen.SelectItem 6", "tap UpgradeController.OpenImprove", "wait 1",
             "tap UpgradeController.SelectLevel 3", "tap UpgradeController.Improve");
         Assert.Contains("Not enough essence: 125 needed.", play.Screen);
+        play.Do("tap UpgradeController.ImproveWithMagatamas");
+        Assert.Contains("Not enough magatamas: 13 needed.", play.Screen);
         Map(play);
         play.Do("tap MapMarker[0].GotoCampaign", "tap AutoResolveManager.OpenOmamoris", "tap AutoResolveManager.AutoResolve");
         Assert.Contains("Not enough omamoris: 1 needed.", play.Screen);

@@ -34,13 +34,14 @@ static class LobbyScene
         lobby.QuestIcons[0].AddComponent<QuestIcon>();
         lobby.QuestIcons[1].AddComponent<QuestIcon>().Permanent = true;
         lobby.CursedButton = Button("CursedButton", lobby.LobbyScreen, "Cursed Dungeon");
-        Obj("Lock", lobby.CursedButton, false);
+        Label("Lock", lobby.CursedButton, "Locked").gameObject.SetActive(false);
         lobby.JewelDungeonIcon = Button("JewelDungeonIcon", lobby.LobbyScreen, "Gem Dungeon");
 
         // Equipment
         lobby.TavernScreen = Obj("TavernScreen", canvas, false);
         lobby.TS = lobby.TavernScript = lobby.TavernScreen.AddComponent<TavernScreen>();
         lobby.TS.EC = Avatar("Avatar", lobby.TavernScreen);
+        lobby.ImproveButtonGO = Button("ImproveButton", lobby.TavernScreen, "Improve");
         lobby.TavernCanvasScreen = Obj("TavernCanvasScreen", canvas, false);
         GameObject upgrade = Obj("Upgrade", canvas);
         lobby._UC = upgrade.AddComponent<UpgradeController>();
@@ -74,6 +75,7 @@ static class LobbyScene
         lobby.EnterDungeon = Obj("EnterDungeonScreen", canvas, false);
         lobby.EDS = lobby.EnterDungeon.AddComponent<EnterDungeonScreen>();
         lobby._ARM = lobby.EnterDungeon.AddComponent<AutoResolveManager>();
+        lobby.AutoButtonGO = Button("AutoButton", lobby.EnterDungeon, "Auto");
         lobby._ARM.OmamoriText = Text(lobby._ARM.OmamoriPanel = Panel("OmamoriPanel", lobby.EnterDungeon, ""));
         lobby.DemoLoadingScreen = Obj("DemoLoadingScreen", canvas, false);
         lobby.DemoLoadingScreen.AddComponent<DemoLoading>().mapDungeonListController = MapList(canvas, lobby);

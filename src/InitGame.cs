@@ -145,7 +145,7 @@ public class InitGame : MonoBehaviour
             //Check if the player have already seen the passive tutorial
             if (PlayerPrefs.HasKey("MakeSensei"))
             {
-                // The sensei tutorial is behind this player: the state moves past the tutorials
+                // The sensei tutorial is behind this player: the login reply's saved step sets the stage
                 OnboardingController.instance.OBState = OnBoardingState.CursedDungeon;
             }
             else if (LoadPrefTypeLogin() != LoginType.NONE)

@@ -674,6 +674,38 @@ public class OnboardingController : MonoBehaviour
         NDCGO.SetActive(false);
     }
 
+    /// <summary>
+    /// At login the player goes on from the stage of the last checkpoint the server holds (at or
+    /// before last_tutorial_funnel): the katana's dungeon after the sensei, the potions after the
+    /// crate, the omamoris, the cursed dungeon, which is not played again past its last step.
+    /// </summary>
+    public void CheckSavedState()
+    {
+        int checkpoint = 0;
+        foreach (TutorialFunnelModel step in DataManager.instance.loginModel.all_tutorial_funnel_list)
+        {
+            if (step.is_checkpoint && step.order <= DataManager.instance.loginModel.last_tutorial_funnel.order)
+            {
+                checkpoint = step.id;
+            }
+        }
+        switch (checkpoint)
+        {
+            case 14:
+                OBState = OnBoardingState.TutorialPotion;
+                break;
+            case 21:
+                OBState = OnBoardingState.OmamorisTutorial;
+                break;
+            case 28:
+                OBState = OnBoardingState.CursedDungeon;
+                break;
+            default:
+                OBState = OnBoardingState.Register;
+                break;
+        }
+    }
+
     public void InitDungeonNavigation()
     {
         PermanentCanvasController.instance.LoadDungeonScene();

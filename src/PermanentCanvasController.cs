@@ -94,17 +94,19 @@ public class PermanentCanvasController : MonoBehaviour
     void OnLogin()
     {
         AppController.instance.InitGame = true;
+        OnboardingController.instance.CheckSavedState();
         if (CanvasLobbyController.instance != null)
         {
             OpenLobby();
         }
     }
 
-    /// <summary>The lobby opens with the player's gear, and asks for the acts its map starts from.</summary>
+    /// <summary>The lobby opens with the player's gear and the tutorial's limits, and asks for the acts its map starts from.</summary>
     void OpenLobby()
     {
         Database.instance.FillDataPlayer();
         CanvasLobbyController.instance.Init();
+        CanvasLobbyController.instance.CheckLimitation();
         ServerController.instance.ActList();
     }
 

@@ -92,13 +92,14 @@ public class PressHereController : MonoBehaviour
     {
         "EquipTutorialWS", "EquipWS", "DungeonWS", "ReclaimQuestWS", "DropEquipmentFromChestWS",
         "BuyProductOldwomanWS", "ImproveWS", "AutoDungeonFinishedWS", "BuyEquipmentTutorialWS", "FuseWS",
-        "GetCursedDungeonWS"
+        "GetCursedDungeonWS", "ReclaimDailyWS"
     };
 
     Dictionary<OnBoardingState, Stage> stages;
     Dictionary<string, int> seen = new Dictionary<string, int>();
     List<UnityAction> listeners = new List<UnityAction>();
     int step;
+    double magatamas;
     bool talking, finished, actSelectionWasOpen;
 
     void Awake()
@@ -139,6 +140,7 @@ public class PressHereController : MonoBehaviour
             }
             actSelectionWasOpen = actSelectionOpen;
             Evaluate();
+            magatamas = Login.magatamas;
         }
         else
         {
@@ -197,6 +199,11 @@ public class PressHereController : MonoBehaviour
             {
                 EventManager.TriggerEvent("BuyEquip3");
             }
+        }
+        else if (what == "ReclaimDailyWS" && Login.magatamas > magatamas)
+        {
+            // A daily claim that gives magatamas (the quest screen opens on the dailies).
+            seen["DailyMagatamas"] = 1;
         }
         Evaluate();
     }
@@ -377,12 +384,12 @@ public class PressHereController : MonoBehaviour
         return count;
     }
 
-    /// <summary>The weapon in the inventory that is not equipped: the katana looted in the navigation dungeon.</summary>
+    /// <summary>The katana looted in the navigation dungeon, the last weapon in the inventory, while it is not equipped.</summary>
     static EquipmentModel FindKatana()
     {
-        return Login.inventory_equipment.FindLast(e =>
-            DataManager.instance.GetIDTypeEquipmentLocal(e.equipment_type_id) == (int)EquipType.Weapon
-            && !Login.equipment_equipped.Exists(q => q.id_equipment == e.equipment_id));
+        EquipmentModel katana = Login.inventory_equipment.FindLast(e =>
+            DataManager.instance.GetIDTypeEquipmentLocal(e.equipment_type_id) == (int)EquipType.Weapon);
+        return katana != null && !Login.equipment_equipped.Exists(q => q.id_equipment == katana.equipment_id) ? katana : null;
     }
 
     static void EquipKatana()
@@ -447,7 +454,7 @@ public class PressHereController : MonoBehaviour
             Steps = new[]
             {
                 OpenQuests("your magatamas"),
-                ClaimQuest("your magatamas", 13),
+                ClaimMagatamas(13),
                 new Step
                 {
                     Done = () => Store != null || Seen("DropEquipmentFromChestWS"),
@@ -570,7 +577,7 @@ public class PressHereController : MonoBehaviour
             Steps = new[]
             {
                 OpenQuests("your magatamas"),
-                ClaimQuest("your magatamas", 25),
+                ClaimMagatamas(25),
                 new Step
                 {
                     Done = () => Count("BuyEquipmentTutorialWS") >= 3,
@@ -590,8 +597,8 @@ public class PressHereController : MonoBehaviour
 
         stages[OnBoardingState.CursedDungeon] = new Stage
         {
-            // InitGame puts a returning player in this state: one whose server funnel shows it done
-            // does not get it again.
+            // A player past its checkpoint logs in to this state: one whose server funnel shows it
+            // done does not get it again.
             CanStart = () => Login.level >= 10 && Login.last_tutorial_funnel.order < 29,
             BeginFunnel = 28,
             Conversation = () => Conversation_Cursed,
@@ -663,6 +670,14 @@ public class PressHereController : MonoBehaviour
             },
             Funnel = funnel
         };
+    }
+
+    /// <summary>The magatamas are claimed from a quest or from a daily.</summary>
+    Step ClaimMagatamas(int funnel)
+    {
+        Step step = ClaimQuest("your magatamas", funnel);
+        step.Done = () => Seen("ReclaimQuestWS") || Seen("DailyMagatamas");
+        return step;
     }
 
     Step OpenCampaign(string purpose)

@@ -187,13 +187,13 @@ public partial class GameServer
         return reply;
     }
 
+    /// <summary>The tutorial's katana; a navigation played again from its checkpoint finds the one already looted.</summary>
     LootKatanaTutorialModel LootKatanaTutorial(Request r)
     {
         Account a = Auth(r);
-        if (a.katana_looted) throw new Refused(409, "the katana was already looted");
-        a.katana_looted = true;
         var reply = new LootKatanaTutorialModel();
-        reply.new_reward_equipment_loot.Add(Loot(a, world.katana_equipment_base_id, 1));
+        reply.new_reward_equipment_loot.Add(a.login.inventory_equipment.Find(p => p.equipment_base_id == world.katana_equipment_base_id)
+            ?? Loot(a, world.katana_equipment_base_id, 1));
         reply.user_data = UserData(a);
         return reply;
     }

@@ -61,6 +61,5 @@ public class Account
     public Dictionary<int, int> free_chests_used = new Dictionary<int, int>();
     public CurrentSessionModel cursed_session;
     public int cursed_max;
-    public bool katana_looted;
     public int tutorial_equipment_bought;
 }

@@ -129,6 +129,62 @@ public class OnboardingTests
     }
 
     [Fact]
+    public void AGuestWhoQuitsGoesOnFromTheStageOfTheLastCheckpointTheServerHolds()
+    {
+        // Quit in the equipment stage, past the sensei's checkpoint: the katana's dungeon again, its katana the one looted.
+        using var play = Katana();
+        for (int i = 0; i < 5; i++) Dive.Walk(play);
+        Dive.Touch(play, "Chest");
+        play.Start();
+        Assert.Contains("TutorialPopUp/Text: Your training is over. A katana waits", play.Do("wait 2", "show"));
+        play.Do("tap TutorialController.StartNavigationTutorial", "wait 3", Next, Next, "wait 1");
+        for (int i = 0; i < 5; i++) Dive.Walk(play);
+        Dive.Touch(play, "Chest");
+        Assert.Contains("NovelDialog/Dialog: You found the katana!", play.Do("wait 2", "show"));
+        Assert.Single(Player.inventory_equipment, e => e.equipment_base_id == 20);
+
+        // Past the crate's checkpoint: the potions' stage.
+        ServerController.instance.CompleteTutorial(16);
+        play.Do("wait 1");
+        play.Start();
+        play.Do("wait 2");
+        Assert.Equal(OnBoardingState.TutorialPotion, State);
+    }
+
+    [Fact]
+    public void ANewGuestsLobbyHidesImproveAndAutoAndLocksTheCursedDungeonUntilTheirStages()
+    {
+        using var play = new Play();
+        play.Do("tap InitGame.InitWithGuest", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 1",
+            "tap CanvasLobbyController.OpenCursedDungeonService", "wait 1");
+        Assert.Contains("CursedButton/Lock: Locked", play.Screen);
+        Assert.DoesNotContain("CursedDungeonScreen", play.Screen);
+        play.Do("tap CanvasLobbyController.OpenActSelection", "wait 0.5", "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap MapMarker[0].GotoCampaign", "wait 0.5");
+        Assert.Contains("EnterDungeonScreen", play.Screen);
+        Assert.DoesNotContain("AutoButton", play.Screen);
+        Assert.DoesNotContain("ImproveButton", play.Do("tap CanvasLobbyController.GotoTavernScreen", "show"));
+
+        // The improve stage shows its button.
+        play.Do("tap CanvasLobbyController.CloseTavern", "wait 1");
+        Player.level = 2;
+        OnboardingController.instance.OBState = OnBoardingState.ImproveTutorial;
+        play.Do("wait 1", Next, "wait 1", "tap CanvasLobbyController.GotoTavernScreen", "wait 1");
+        Assert.Contains("TavernScreen/ImproveButton/Label: Improve", play.Screen);
+    }
+
+    [Fact]
+    public void ADailyClaimThatGivesMagatamasMovesTheMagatamaStepOn()
+    {
+        using var play = new Play();
+        play.Do("tap InputField.text Tester", "tap InitGame.InitWithDebug", "wait 1");
+        OnboardingController.instance.OBState = OnBoardingState.MagatamaChestTutorial;
+        play.Do("wait 1", Next, Next, "tap CanvasLobbyController.OpenQuestScreen", "tap QuestScreen.ReclaimEnergy", "wait 1");
+        Assert.Contains("PressHere/Text: Choose the completed quest to claim your magatamas.", play.Screen);
+        play.Do("tap QuestScreen.ReclaimDaily 0", "wait 1");
+        Assert.Contains("PressHere/Text: Open the Store to spend your magatamas.", play.Screen);
+    }
+
+    [Fact]
     public void TheCursedStageWaitsForLevelTenAndIsNotPlayedAgainOnceTheServerHasItDone()
     {
         using var play = new Play();

@@ -186,6 +186,8 @@ static class DungeonScene
         cdc.Inventory = Obj("Inventory", canvas);
         cdc.Stay_Leave = Panel("StayLeavePopUp", canvas, "Go deeper or go home?");
         cdc.Potions_Stay = Obj("PotionsStay", canvas, false);
+        // The potions carried: five slots, which the stay screen lights from the last one.
+        foreach (GameObject slot in Objects("Slot", Obj("Slots", Obj("Potions", cdc.Potions_Stay)), 5, false)) Label("Potion", slot, "Potion");
         cdc.YouDied = Panel("YouDiedPopUp", canvas, "You died");
         cdc.FinishCursed = Panel("FinishCursedPopUp", canvas, "");
         cdc.NCPCursed = Obj("NPCCursedPopUp", canvas, false);

@@ -224,7 +224,7 @@ public class DataManager : MonoBehaviour
 
     /// <summary>
     /// Takes the cursed dungeon reply: its floors become the dungeon the scene plays, one floor
-    /// each, and the session (floor reached, coins and essence carried) becomes _CursedInfo.
+    /// each (FillCursedFloor gives it the floor played), and the session (floor reached, coins and essence carried) becomes _CursedInfo.
     /// Every fifth floor is a checkpoint.
     /// </summary>
     public void FillDungeonCursed()
@@ -247,28 +247,7 @@ public class DataManager : MonoBehaviour
         }
 
         DungeonModel dungeon = new DungeonModel();
-        if (cursed.cursed_dungeon_floor_list.Count > 0)
-        {
-            CursedDungeonFloorModel first = cursed.cursed_dungeon_floor_list[0];
-            dungeon.id = 1000 + first.id;
-            dungeon.name = first.name;
-            dungeon.level = first.level;
-            dungeon.min_item_room = first.min_item_room;
-            dungeon.max_item_room = first.max_item_room;
-            dungeon.min_enemy_room = first.min_enemy_room;
-            dungeon.max_enemy_room = first.max_enemy_room;
-            dungeon.min_empty_room = first.min_empty_room;
-            dungeon.max_empty_room = first.max_empty_room;
-            dungeon.reward_mon = first.reward_mon;
-            dungeon.reward_essence = first.reward_essence;
-            dungeon.chest_reward_mon = first.chest_reward_mon;
-            dungeon.chest_reward_essence = first.chest_reward_essence;
-            dungeon.id_dungeon_scene = first.id_dungeon_scene;
-            dungeon.dungeon_chest_type_list = first.dungeon_chest_type_list;
-            dungeon.drop_equipment_rarity_percentage = first.drop_equipment_rarity_percentage;
-            dungeon.reward_usable_item_list = first.reward_usable_item_list;
-            dungeon.id_status = (int)StatusDungeon.UnExplored;
-        }
+        dungeon.id_status = (int)StatusDungeon.UnExplored;
         foreach (CursedDungeonFloorModel floor in cursed.cursed_dungeon_floor_list)
         {
             FloorModel row = new FloorModel();
@@ -278,6 +257,30 @@ public class DataManager : MonoBehaviour
         }
         Database.instance.dungeonModel = dungeon;
         SetUserData(cursed.user_data);
+    }
+
+    /// <summary>The cursed floor about to be played (AppController's floor) gives the dungeon its level, rooms, rewards and chests.</summary>
+    public void FillCursedFloor()
+    {
+        CursedDungeonFloorModel floor = getCursedDungeonModel.cursed_dungeon_floor_list[AppController.instance._DInf._Floor];
+        DungeonModel dungeon = Database.instance.dungeonModel;
+        dungeon.id = 1000 + floor.id;
+        dungeon.name = floor.name;
+        dungeon.level = floor.level;
+        dungeon.min_item_room = floor.min_item_room;
+        dungeon.max_item_room = floor.max_item_room;
+        dungeon.min_enemy_room = floor.min_enemy_room;
+        dungeon.max_enemy_room = floor.max_enemy_room;
+        dungeon.min_empty_room = floor.min_empty_room;
+        dungeon.max_empty_room = floor.max_empty_room;
+        dungeon.reward_mon = floor.reward_mon;
+        dungeon.reward_essence = floor.reward_essence;
+        dungeon.chest_reward_mon = floor.chest_reward_mon;
+        dungeon.chest_reward_essence = floor.chest_reward_essence;
+        dungeon.id_dungeon_scene = floor.id_dungeon_scene;
+        dungeon.dungeon_chest_type_list = floor.dungeon_chest_type_list;
+        dungeon.drop_equipment_rarity_percentage = floor.drop_equipment_rarity_percentage;
+        dungeon.reward_usable_item_list = floor.reward_usable_item_list;
     }
 
     /// <summary>Ends the cursed session at the floor reached and takes its chest, once.</summary>

@@ -111,6 +111,10 @@ public class PermanentCanvasController : MonoBehaviour
     public void LoadDungeonScene()
     {
         LoadingScreen.SetActive(true);
+        if (DataManager.instance._DungeonType == DungeonType.Cursed)
+        {
+            DataManager.instance.FillCursedFloor();
+        }
         SceneManager.LoadScene("Dungeon");
     }
 

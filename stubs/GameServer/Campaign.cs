@@ -141,11 +141,11 @@ public partial class GameServer
             if (chapter != null && ChapterDone(a, chapter) && !a.login.chapter_with_chest_unreclaimed_list.Any(c => c.chapter_id == chapter.chapter.id) && !a.quests_reclaimed.Contains(-chapter.chapter.id))
                 a.login.chapter_with_chest_unreclaimed_list.Add(new ChapterWithChestUnreclaimedListModel { act_id = chapter.act_id, chapter_id = chapter.chapter.id });
         }
-        loot.reward_mons = post.reward_mons;
-        loot.reward_essence = post.reward_essence;
+        loot.reward_mons = post.reward_mons + ChestMons(post.dungeon_chest_type_id_list, dungeon.chest_reward_mon);
+        loot.reward_essence = post.reward_essence + ChestEssence(post.dungeon_chest_type_id_list, dungeon.chest_reward_essence);
         loot.reward_experience = post.reward_experience;
-        a.login.mons += post.reward_mons;
-        a.login.essence += post.reward_essence;
+        a.login.mons += loot.reward_mons;
+        a.login.essence += loot.reward_essence;
         foreach (RewardEquipmentListPostModel drop in post.reward_equipment_list)
             loot.new_reward_equipment_loot.Add(Loot(a, drop.id_equipment_base, drop.id_rarity));
         foreach (int rarity in post.reward_dungeon_chest_equipment_rarity)
@@ -164,6 +164,12 @@ public partial class GameServer
         reply.login_json = a.login;
         return reply;
     }
+
+    /// <summary>The coins of the opened chests, as the game counts them: a coins chest (type 1) and a potion chest (2) hold the chest coins.</summary>
+    static double ChestMons(List<int> types, double each) => types.Count(t => t == 1 || t == 2) * each;
+
+    /// <summary>The essence of the opened essence chests (type 4).</summary>
+    static double ChestEssence(List<int> types, double each) => types.Count(t => t == 4) * each;
 
     GemModel AddGemOfType(Account a, int gemType)
     {
@@ -260,7 +266,7 @@ public partial class GameServer
 
     /// <summary>
     /// A cursed floor ended. Won, the session goes on from it, adding the floor's coins and essence
-    /// to what it carries, with the floor reached; lost, the session and what it carried are gone, and the cursed dungeon
+    /// and its opened chests' to what it carries, with the floor reached; lost, the session and what it carried are gone, and the cursed dungeon
     /// is done for today.
     /// </summary>
     FinishCursedDungeonFloorModel FinishCursedDungeonFloor(Request r)
@@ -271,13 +277,14 @@ public partial class GameServer
         var reply = new FinishCursedDungeonFloorModel { new_reward_usable_items_loot = new List<UsableItemModel>() };
         if (post.is_win == 1)
         {
+            CursedDungeonFloorModel floor = world.cursed_floors.Find(f => f.id == post.id_last_floor) ?? throw new Refused(404, "no such floor");
             a.cursed_session ??= New<CurrentSessionModel>();
             a.cursed_session.id = a.login.id_user;
             a.cursed_session.id_user = a.login.id_user;
             a.cursed_session.start_timestamp ??= Now().ToString("yyyy-MM-dd HH:mm:ss");
             a.cursed_session.id_last_floor = post.id_last_floor;
-            a.cursed_session.mon += post.reward_mons;
-            a.cursed_session.essence += post.reward_essence;
+            a.cursed_session.mon += post.reward_mons + ChestMons(post.dungeon_chest_type_id_list, floor.chest_reward_mon);
+            a.cursed_session.essence += post.reward_essence + ChestEssence(post.dungeon_chest_type_id_list, floor.chest_reward_essence);
             a.cursed_session.user_life_percentage = post.user_life_percentage;
             a.cursed_max = Math.Max(a.cursed_max, post.id_last_floor);
             foreach (int item in post.reward_usable_item_list) AddUsableItem(a, item, 1, reply.new_reward_usable_items_loot);

@@ -5,7 +5,7 @@ using Xunit;
 /// <summary>The lobby's other dungeons: the cursed dungeon's floors, and the gem dungeons of the day.</summary>
 public class CursedTests
 {
-    /// <summary>Tester on the cursed dungeon's first floor, entered from its screen with the potions.</summary>
+    /// <summary>Tester on the cursed dungeon's first floor, entered from its screen with a potion.</summary>
     static Play FirstFloor()
     {
         var play = new Play();
@@ -13,17 +13,19 @@ public class CursedTests
         Assert.Contains("InfoText: Highest floor 0  Floors 6", play.Screen);
         play.Do("tap BlockCursedElement[0].InitCursedDungeon 0", "wait 1");
         Assert.Contains("PopUpPotions/Text: 0: Small potion x3", play.Screen);
-        play.Do("tap PermanentCanvasController.EnterWithPotions", "wait 3");
+        play.Do("tap PermanentCanvasController.TakePotion 0", "tap PermanentCanvasController.EnterWithPotions", "wait 3");
         Assert.Contains("MiniMap/Floor: Floor 1", play.Screen);
         return play;
     }
 
-    /// <summary>The floor's boss beaten, its altar touched: the server has the floor, the stay-or-leave screen is up.</summary>
-    static void Finish(Play play)
+    /// <summary>The floor's boss beaten, its altar touched: the server has the floor, the stay-or-leave screen is up with the potion carried.</summary>
+    static void Finish(Play play, int floor = 1)
     {
         Dive.ToBoss(play);
         Assert.True(Dive.Touch(play, "Altar"));
-        Assert.Contains("_LVLStay: Your current floor 1", play.Do("wait 3", "show"));
+        Assert.Contains("_LVLStay: Your current floor " + floor, play.Do("wait 3", "show"));
+        Assert.Contains("PotionsStay/Potions/Slots/Slot 4/Potion: Potion", play.Screen);
+        Assert.Contains("ChestGoDepeer/Child 0: " + (floor + 1), play.Screen);
     }
 
     [Fact]
@@ -33,23 +35,29 @@ public class CursedTests
         Finish(play);
         play.Do("tap CanvasDungeonController.Stay", "wait 3");
         Assert.Contains("MiniMap/Floor: Floor 2", play.Screen);
+        // Floor 1's 150 and its coins chest's 200.
         Assert.Contains("Coins/Mons: 350", play.Screen);
 
         play.Start();
         play.Do("tap InputField.text Tester", "tap InitGame.InitWithDebug", "wait 2");
         Assert.Contains("CursedPopUp/Text: A cursed dungeon is waiting for you.", play.Screen);
         play.Do("tap CanvasLobbyController.ResumeCursedDungeon", "wait 3");
-        // The session carries what the floors gave, without the chests, which wait for going home.
+        // The session carries what the floor and its chest gave; the floor played is floor 2's own.
         Assert.Contains("MiniMap/Floor: Floor 2", play.Screen);
-        Assert.Contains("Coins/Mons: 150", play.Screen);
+        Assert.Contains("Coins/Mons: 350", play.Screen);
+        Assert.Equal(2, Database.instance.dungeonModel.level);
         Assert.Empty(EngineHost.Errors);
     }
 
     [Fact]
-    public void LeavingPastTheVisitorTakesTheSessionHomeOnceADay()
+    public void TwoFloorsThenLeavingPastTheVisitorPayWhatTheFloorsAndChestsShowedOnceADay()
     {
         using var play = FirstFloor();
         Finish(play);
+        play.Do("tap CanvasDungeonController.Stay", "wait 3");
+        Finish(play, 2);
+        // Floor 1's 150 and its coins chest's 200, then floor 2's 300 (its rooms held no chest).
+        Assert.Contains("Coins/Mons: 650", play.Screen);
         play.Do("wait 1");
         // The visitor comes on one roll in three: this seed's first roll.
         UnityEngine.Random.InitState(1);
@@ -57,10 +65,11 @@ public class CursedTests
         Assert.Contains("NPCCursedPopUp", play.Screen);
         play.Do("tap NPCCursed.Refuse", "wait 3");
         Assert.Contains("CursedReward/Child 0: CONGRATULATIONS", play.Screen);
-        Assert.Contains("CursedReward/Child 3: You reached floor 1", play.Screen);
+        Assert.Contains("CursedReward/Child 2/Child 1: 650", play.Screen);
+        Assert.Contains("CursedReward/Child 3: You reached floor 2", play.Screen);
 
         play.Do("tap RewardScreen.Continue", "wait 3");
-        Assert.Contains("Header/Mons: 20150", play.Screen);
+        Assert.Contains("Header/Mons: 20650", play.Screen);
         play.Do("tap CanvasLobbyController.OpenCursedDungeonService", "wait 1");
         Assert.Contains("PopUpInfo/Text: You have already entered the cursed dungeon today.", play.Screen);
         Assert.DoesNotContain("CursedDungeonScreen", play.Screen);

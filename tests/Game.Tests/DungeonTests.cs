@@ -149,6 +149,14 @@ public class DungeonTests
         Assert.Contains("CampaignScreen", play.Screen);
         // The next dungeon opens.
         Assert.Contains("Marker 1/Button/Current: current", play.Screen);
+
+        // Again: this time the floor's chest holds essence, and the server pays what the reward screen shows, the chest's included.
+        double essence = DataManager.instance.loginModel.essence;
+        play.Do("tap MapMarker[0].GotoCampaign", "wait 0.5", "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
+        Dive.ToBoss(play);
+        Assert.True(Dive.Touch(play, "Altar"));
+        Assert.Contains("DungeonReward/Child 1/Child 1: 70", play.Do("wait 2", "show"));
+        Assert.Equal(essence + 70, DataManager.instance.loginModel.essence);
     }
 
     [Fact]

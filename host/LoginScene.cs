@@ -142,5 +142,13 @@ static class LoginScene
         oc.Conversation_Register = Lines("Every samurai has a name.");
         oc.Conversation_DungeonNavigation = Lines("My old katana lies somewhere in this cave. Find it.", "Swipe to walk from room to room, or tap a room on the map.");
         oc.Conversation_DungeonLoop = Lines("Reach the master of this dungeon and defeat it.");
+        oc.PHC.Conversation_Equipment = Lines("You found the katana! A samurai is nothing without a blade.", "Go to the Tavern and equip it.");
+        oc.PHC.Conversation_Campaign = Lines("Now you are ready. Open the Campaign and enter your first dungeon.");
+        oc.PHC.Conversation_MagatamaChest = Lines("Well fought! Every quest you complete gives you a reward.", "Claim your magatamas and open a crate in the Store.");
+        oc.PHC.Conversation_Potion = Lines("Potions heal you inside a dungeon.", "Claim your mons, buy a potion in the Market and take it into your next dungeon.");
+        oc.PHC.Conversation_Improve = Lines("You are getting stronger. Your equipment can too: improve it in the Tavern.");
+        oc.PHC.Conversation_Omamoris = Lines("With an omamori you clear a dungeon you have already beaten without fighting it.", "Claim your omamoris and press Auto on a cleared dungeon.");
+        oc.PHC.Conversation_Fuse = Lines("Three equal pieces can be fused into a better one.", "Claim your magatamas, buy three pieces and fuse them in the Tavern.");
+        oc.PHC.Conversation_Cursed = Lines("The Cursed Dungeon is open to you now.", "Go down as many floors as you can. Good luck!");
     }
 }

@@ -1,8 +1,6 @@
-using System;
 using System.Collections.Generic;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Events;
 using UnityEngine.SceneManagement;
 
 /// <summary>
@@ -20,6 +18,8 @@ public class PressHereController : MonoBehaviour
     public TutorialPotionShopState TPS;
     /// <summary>Omamori stage: 0 opening the quests, 1 claiming, 2 opening the campaign, 3 choosing the dungeon to clear with Auto.</summary>
     public OmamoriTutorialState OT;
+    /// <summary>The step of the stages without a state of their own; on the way to a dungeon (also the potion and omamori stages' last), 0 opening the campaign, 1 choosing the dungeon, 2 on the enter screen.</summary>
+    public int Step;
 
     /// <summary>The instruction box, shown while a step waits.</summary>
     [Header("Pointer")]
@@ -29,101 +29,35 @@ public class PressHereController : MonoBehaviour
     public GameObject Hand;
 
     [Header("Conversations")]
-    public List<EventConversation> Conversation_Equipment = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "You found the katana! A samurai is nothing without a blade."),
-        new EventConversation("Sensei", "Go to the Tavern and equip it.")
-    };
-    public List<EventConversation> Conversation_Campaign = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "Now you are ready. Open the Campaign and enter your first dungeon.")
-    };
-    public List<EventConversation> Conversation_MagatamaChest = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "Well fought! Every quest you complete gives you a reward."),
-        new EventConversation("Sensei", "Claim your magatamas and open a crate in the Store.")
-    };
-    public List<EventConversation> Conversation_Potion = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "Potions heal you inside a dungeon."),
-        new EventConversation("Sensei", "Claim your mons, buy a potion in the Market and take it into your next dungeon.")
-    };
-    public List<EventConversation> Conversation_Improve = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "You are getting stronger. Your equipment can too: improve it in the Tavern.")
-    };
-    public List<EventConversation> Conversation_Omamoris = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "With an omamori you clear a dungeon you have already beaten without fighting it."),
-        new EventConversation("Sensei", "Claim your omamoris and press Auto on a cleared dungeon.")
-    };
-    public List<EventConversation> Conversation_Fuse = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "Three equal pieces can be fused into a better one."),
-        new EventConversation("Sensei", "Claim your magatamas, buy three pieces and fuse them in the Tavern.")
-    };
-    public List<EventConversation> Conversation_Cursed = new List<EventConversation>
-    {
-        new EventConversation("Sensei", "The Cursed Dungeon is open to you now."),
-        new EventConversation("Sensei", "Go down as many floors as you can. Good luck!")
-    };
+    public List<EventConversation> Conversation_Equipment = new List<EventConversation>();
+    public List<EventConversation> Conversation_Campaign = new List<EventConversation>();
+    public List<EventConversation> Conversation_MagatamaChest = new List<EventConversation>();
+    public List<EventConversation> Conversation_Potion = new List<EventConversation>();
+    public List<EventConversation> Conversation_Improve = new List<EventConversation>();
+    public List<EventConversation> Conversation_Omamoris = new List<EventConversation>();
+    public List<EventConversation> Conversation_Fuse = new List<EventConversation>();
+    public List<EventConversation> Conversation_Cursed = new List<EventConversation>();
 
-    /// <summary>One step of a stage: when it is done, what the pointer shows while it waits, the funnel step reported when it is done, and what Press does.</summary>
-    class Step
-    {
-        public Func<bool> Done;
-        public Action Hint;
-        public int Funnel;
-        public Action Press;
-    }
-
-    /// <summary>A stage: when it may start, the funnel step reported then, its conversation, its steps and the stage after it.</summary>
-    class Stage
-    {
-        public Func<bool> CanStart;
-        public int BeginFunnel;
-        public Func<List<EventConversation>> Conversation;
-        public Step[] Steps;
-        public OnBoardingState Next;
-    }
-
-    /// <summary>The server replies the steps wait for, counted while a stage runs.</summary>
-    static readonly string[] WatchedEvents =
-    {
-        "EquipTutorialWS", "EquipWS", "DungeonWS", "ReclaimQuestWS", "DropEquipmentFromChestWS",
-        "BuyProductOldwomanWS", "ImproveWS", "AutoDungeonFinishedWS", "BuyEquipmentTutorialWS", "FuseWS",
-        "GetCursedDungeonWS", "ReclaimDailyWS"
-    };
-
-    Dictionary<OnBoardingState, Stage> stages;
-    Dictionary<string, int> seen = new Dictionary<string, int>();
-    List<UnityAction> listeners = new List<UnityAction>();
-    int step;
+    /// <summary>What the steps wait for, set by the server's replies and cleared as a stage starts.</summary>
+    bool katanaEquipped, dungeonRequested, questClaimed, dailyMagatamas, crateBought, crateOpened, potionBought, improved, autoFinished, fused, cursedRequested;
+    int piecesBought;
     double magatamas;
     bool talking, finished, actSelectionWasOpen;
 
-    void Awake()
-    {
-        BuildStages();
-    }
-
     void Start()
     {
-        foreach (string watched in WatchedEvents)
-        {
-            string eventName = watched;
-            UnityAction listener = () => Notify(eventName);
-            listeners.Add(listener);
-            EventManager.StartListening(eventName, listener);
-        }
-    }
-
-    void OnDestroy()
-    {
-        for (int i = 0; i < listeners.Count; i++)
-        {
-            EventManager.StopListening(WatchedEvents[i], listeners[i]);
-        }
+        EventManager.StartListening("EquipTutorialWS", EquipTutorialDone);
+        EventManager.StartListening("EquipWS", EquipDone);
+        EventManager.StartListening("DungeonWS", DungeonDone);
+        EventManager.StartListening("ReclaimQuestWS", ReclaimQuestDone);
+        EventManager.StartListening("ReclaimDailyWS", ReclaimDailyDone);
+        EventManager.StartListening("DropEquipmentFromChestWS", DropEquipmentFromChestDone);
+        EventManager.StartListening("BuyProductOldwomanWS", BuyProductOldwomanDone);
+        EventManager.StartListening("ImproveWS", ImproveDone);
+        EventManager.StartListening("AutoDungeonFinishedWS", AutoDungeonFinishedDone);
+        EventManager.StartListening("BuyEquipmentTutorialWS", BuyEquipmentTutorialDone);
+        EventManager.StartListening("FuseWS", FuseDone);
+        EventManager.StartListening("GetCursedDungeonWS", GetCursedDungeonDone);
     }
 
     void Update()
@@ -133,7 +67,7 @@ public class PressHereController : MonoBehaviour
         {
             // The act selection opening during a stage is what OnboardingController waits for as
             // "StartActTutorial".
-            bool actSelectionOpen = IsOpen(c => c.ActSelection);
+            bool actSelectionOpen = IsOpen(Lobby.ActSelection);
             if (actSelectionOpen && !actSelectionWasOpen)
             {
                 EventManager.TriggerEvent("StartActTutorial");
@@ -142,197 +76,537 @@ public class PressHereController : MonoBehaviour
             Evaluate();
             magatamas = Login.magatamas;
         }
-        else
+        else if (!finished && Lobby != null && AppController.instance.InitGame && (IsOpen(Lobby.LobbyScreen) || IsOpen(Lobby.CampaignScreen))
+            && !IsOpen(Lobby.EnterDungeon) && !OC.NDC.GetConversationActive())
         {
-            Stage stage;
-            if (!finished && stages.TryGetValue(OC.OBState, out stage) && CanStart(stage))
-            {
-                StartStage(stage);
-            }
+            CheckStageStart();
         }
     }
 
-    #region Checks called by the flow
-    public void CheckStateEquipmentTutorial() { Check(OnBoardingState.EquipmentTutorial); }
-    public void CheckStateCampaignController() { Check(OnBoardingState.CampaignTutorial); }
-    public void CheckStateMagatamaChest() { Check(OnBoardingState.MagatamaChestTutorial); }
-    public void CheckPotionTutorialState() { Check(OnBoardingState.TutorialPotion); }
-    public void CheckImproveTutorialState() { Check(OnBoardingState.ImproveTutorial); }
-    public void CheckOmamoriTutorialState() { Check(OnBoardingState.OmamorisTutorial); }
-    public void CheckFuseTutorialState() { Check(OnBoardingState.FuseTutorial); }
-    public void CheckCursedTutorialState() { Check(OnBoardingState.CursedDungeon); }
-
-    void Check(OnBoardingState state)
+    /// <summary>The lobby shows, free: the stage of OBState starts if its condition holds.</summary>
+    void CheckStageStart()
     {
-        if (OnboardingController.instance.OBState == state)
+        switch (OnboardingController.instance.OBState)
         {
-            Evaluate();
+            case OnBoardingState.EquipmentTutorial:
+                StartStage(true, 9, Conversation_Equipment);
+                break;
+            case OnBoardingState.CampaignTutorial:
+                StartStage(true, 0, Conversation_Campaign);
+                break;
+            case OnBoardingState.MagatamaChestTutorial:
+                StartStage(Login.dungeon_finished_count >= 1, 12, Conversation_MagatamaChest);
+                break;
+            case OnBoardingState.TutorialPotion:
+                StartStage(Login.dungeon_finished_count >= 2, 15, Conversation_Potion);
+                break;
+            case OnBoardingState.ImproveTutorial:
+                StartStage(Login.level >= 2, 19, Conversation_Improve);
+                break;
+            case OnBoardingState.OmamorisTutorial:
+                StartStage(Login.level >= 5, 21, Conversation_Omamoris);
+                break;
+            case OnBoardingState.FuseTutorial:
+                StartStage(Login.level >= 8, 24, Conversation_Fuse);
+                break;
+            case OnBoardingState.CursedDungeon:
+                // A player past its checkpoint logs in to this state: one whose server funnel shows
+                // it done does not get it again.
+                StartStage(Login.level >= 10 && Login.last_tutorial_funnel.order < 29, 28, Conversation_Cursed);
+                break;
         }
     }
 
-    /// <summary>
-    /// Something a step may wait for has happened (a server reply, or "CrateOpened" from
-    /// TutorialController); counted while a stage runs, then the stage is evaluated.
-    /// </summary>
-    public void Notify(string what)
+    /// <summary>If its condition holds, the stage starts: it reports its funnel step (none for 0) and plays its conversation, which its steps wait for.</summary>
+    void StartStage(bool condition, int funnel, List<EventConversation> conversation)
     {
-        OnboardingController OC = OnboardingController.instance;
-        if (!OC.inTutorial)
+        if (!condition)
         {
             return;
         }
-        seen[what] = Count(what) + 1;
-        if (what == "EquipTutorialWS")
+        OnboardingController OC = OnboardingController.instance;
+        OC.inTutorial = true;
+        Step = 0;
+        TPS = TutorialPotionShopState.TutorialPotion0;
+        OT = OmamoriTutorialState.OmamoriTutorial0;
+        katanaEquipped = dungeonRequested = questClaimed = dailyMagatamas = crateBought = crateOpened = false;
+        potionBought = improved = autoFinished = fused = cursedRequested = false;
+        piecesBought = 0;
+        talking = true;
+        HideHint();
+        if (funnel > 0)
         {
-            // The tutorial equip has no other listener: the equipped katana goes into the player's
-            // elements here, and onto the tavern, open for this step.
-            Database.instance.FillDataPlayer();
-            if (IsOpen(c => c.TavernScreen)) Lobby.TS.Equipment();
+            ServerController.instance.CompleteTutorial(funnel);
         }
-        else if (what == "BuyEquipmentTutorialWS")
+        OC.NDCGO.SetActive(true);
+        OC.NDC.Conversation = conversation;
+        OC.NDC.SetConversation();
+    }
+
+    /// <summary>
+    /// Evaluates the running stage: passes every step already done, then points at the one waiting,
+    /// or ends the stage. Each check passes over a stage that is not running.
+    /// </summary>
+    void Evaluate()
+    {
+        CheckStateEquipmentTutorial();
+        CheckStateCampaignController();
+        CheckStateMagatamaChest();
+        CheckPotionTutorialState();
+        CheckImproveTutorialState();
+        CheckOmamoriTutorialState();
+        CheckFuseTutorialState();
+        CheckCursedTutorialState();
+    }
+
+    /// <summary>Whether that stage runs and its conversation is over; the pointer hides while it plays.</summary>
+    bool Running(OnBoardingState state)
+    {
+        OnboardingController OC = OnboardingController.instance;
+        if (!OC.inTutorial || OC.OBState != state)
+        {
+            return false;
+        }
+        if (talking && OC.NDC.GetConversationActive())
+        {
+            HideHint();
+        }
+        else if (talking)
+        {
+            talking = false;
+            OC.NDCGO.SetActive(false);
+        }
+        return !talking;
+    }
+
+    void EndStage(OnBoardingState next)
+    {
+        OnboardingController.instance.inTutorial = false;
+        OnboardingController.instance.OBState = next;
+        HideHint();
+    }
+
+    /// <summary>Step: 0 until the tavern opens, 1 equipping the katana with Press.</summary>
+    public void CheckStateEquipmentTutorial()
+    {
+        if (!Running(OnBoardingState.EquipmentTutorial))
+        {
+            return;
+        }
+        if (Step == 0 && IsOpen(Lobby.TavernScreen))
+        {
+            Step = 1;
+        }
+        if (katanaEquipped || FindKatana() == null)
+        {
+            ServerController.instance.CompleteTutorial(10);
+            EndStage(OnBoardingState.CampaignTutorial);
+        }
+        else if (IsOpen(Lobby.TavernScreen))
+        {
+            Point(Lobby.ContentTavern, "Tap here to equip the katana.");
+        }
+        else
+        {
+            Point(null, "Open the Tavern to equip your katana.");
+        }
+    }
+
+    public void CheckStateCampaignController()
+    {
+        if (!Running(OnBoardingState.CampaignTutorial))
+        {
+            return;
+        }
+        FollowWayToDungeon();
+        // OBState moves on here, before the dungeon scene starts, so the dungeon that follows runs
+        // as the chest stage's (no exit button).
+        if (Step == 2 && (dungeonRequested || InDungeon()))
+        {
+            ServerController.instance.CompleteTutorial(11);
+            EndStage(OnBoardingState.MagatamaChestTutorial);
+        }
+        else
+        {
+            WayToDungeonHint("enter your first dungeon", "Choose the first dungeon.", Lobby.PlayDungeon, "Press Play to enter the dungeon.");
+        }
+    }
+
+    /// <summary>Step: 0 claiming the magatamas (from a quest or a daily), 1 buying a crate in the Store, 2 opening it.</summary>
+    public void CheckStateMagatamaChest()
+    {
+        if (!Running(OnBoardingState.MagatamaChestTutorial))
+        {
+            return;
+        }
+        if (Step == 0 && (questClaimed || dailyMagatamas))
+        {
+            ServerController.instance.CompleteTutorial(13);
+            Step = 1;
+        }
+        if (Step == 1 && crateBought)
+        {
+            ServerController.instance.CompleteTutorial(14);
+            Step = 2;
+        }
+        if (Step == 2 && crateOpened)
+        {
+            EndStage(OnBoardingState.TutorialPotion);
+        }
+        else if (Step == 0)
+        {
+            ClaimHint("your magatamas");
+        }
+        else if (Step == 1 && DemoStoreController.instance != null)
+        {
+            Point(DemoStoreController.instance.DSCC.StoreScreen, "Buy a crate with your magatamas.");
+        }
+        else if (Step == 1)
+        {
+            Point(null, "Open the Store to spend your magatamas.");
+        }
+        else
+        {
+            Point(null, "Tap the crate to open it, then reveal your rewards.");
+        }
+    }
+
+    public void CheckPotionTutorialState()
+    {
+        if (!Running(OnBoardingState.TutorialPotion))
+        {
+            return;
+        }
+        if (TPS == TutorialPotionShopState.TutorialPotion0 && questClaimed)
+        {
+            ServerController.instance.CompleteTutorial(16);
+            TPS = TutorialPotionShopState.TutorialPotion1;
+        }
+        if (TPS == TutorialPotionShopState.TutorialPotion1 && (IsOpen(Lobby.MarketPlace) || potionBought))
+        {
+            TPS = TutorialPotionShopState.TutorialPotion2;
+        }
+        if (TPS == TutorialPotionShopState.TutorialPotion2 && potionBought)
+        {
+            ServerController.instance.CompleteTutorial(17);
+            TPS = TutorialPotionShopState.TutorialPotion3;
+        }
+        if (TPS == TutorialPotionShopState.TutorialPotion3)
+        {
+            FollowWayToDungeon();
+        }
+        if (Step == 2 && AppController.instance.InventoryPotions.Count > 0)
+        {
+            ServerController.instance.CompleteTutorial(18);
+            EndStage(OnBoardingState.ImproveTutorial);
+            return;
+        }
+        switch (TPS)
+        {
+            case TutorialPotionShopState.TutorialPotion0:
+                ClaimHint("your mons");
+                break;
+            case TutorialPotionShopState.TutorialPotion1:
+            case TutorialPotionShopState.TutorialPotion2:
+                if (IsOpen(Lobby.ConfirmBuyMarketPlacePotion))
+                {
+                    Point(Lobby.ConfirmBuyMarketPlacePotion, "Confirm the purchase.");
+                }
+                else if (IsOpen(Lobby.MarketPlace))
+                {
+                    Point(Lobby.ListMarketPlaceObjects, "Choose the potion.");
+                }
+                else
+                {
+                    Point(null, "Open the Market to buy a potion.");
+                }
+                break;
+            case TutorialPotionShopState.TutorialPotion3:
+                WayToDungeonHint("take your potion into a dungeon", "Choose a dungeon.", Lobby.IconPotionEquip, "Tap here to choose your potions.");
+                if (Step == 2 && PermanentCanvasController.instance.PopUpPotions.activeInHierarchy)
+                {
+                    Point(PermanentCanvasController.instance.PopUpPotions, "Take the potion with you.");
+                }
+                break;
+        }
+    }
+
+    public void CheckImproveTutorialState()
+    {
+        if (!Running(OnBoardingState.ImproveTutorial))
+        {
+            return;
+        }
+        if (improved)
+        {
+            ServerController.instance.CompleteTutorial(20);
+            EndStage(OnBoardingState.OmamorisTutorial);
+        }
+        else if (IsOpen(Lobby.TavernScreen))
+        {
+            // The tutorial shows the feature it teaches, even if the lobby still hides it.
+            Lobby.ImproveButtonGO.SetActive(true);
+            Point(Lobby.ImproveButtonGO, "Choose a piece and press Improve.");
+        }
+        else
+        {
+            Point(null, "Open the Tavern to improve your equipment.");
+        }
+    }
+
+    public void CheckOmamoriTutorialState()
+    {
+        if (!Running(OnBoardingState.OmamorisTutorial))
+        {
+            return;
+        }
+        if (OT == OmamoriTutorialState.OmamoriTutorial0 && (IsOpen(Lobby.QuestScreen) || questClaimed))
+        {
+            OT = OmamoriTutorialState.OmamoriTutorial1;
+        }
+        if (OT == OmamoriTutorialState.OmamoriTutorial1 && questClaimed)
+        {
+            ServerController.instance.CompleteTutorial(22);
+            OT = OmamoriTutorialState.OmamoriTutorial2;
+        }
+        if (OT >= OmamoriTutorialState.OmamoriTutorial2)
+        {
+            FollowWayToDungeon();
+            if (Step > 0)
+            {
+                OT = OmamoriTutorialState.OmamoriTutorial3;
+            }
+        }
+        if (Step == 2 && autoFinished)
+        {
+            ServerController.instance.CompleteTutorial(23);
+            EndStage(OnBoardingState.FuseTutorial);
+            return;
+        }
+        switch (OT)
+        {
+            case OmamoriTutorialState.OmamoriTutorial0:
+            case OmamoriTutorialState.OmamoriTutorial1:
+                ClaimHint("your omamoris");
+                break;
+            case OmamoriTutorialState.OmamoriTutorial2:
+            case OmamoriTutorialState.OmamoriTutorial3:
+                if (IsOpen(Lobby.EnterDungeon))
+                {
+                    Lobby.AutoButtonGO.SetActive(true);
+                }
+                WayToDungeonHint("use an omamori", "Choose a dungeon you have already cleared.", Lobby.AutoButtonGO, "Press Auto to clear it with an omamori.");
+                break;
+        }
+    }
+
+    /// <summary>Step: 0 claiming the magatamas (from a quest or a daily), 1 buying three pieces with Press, 2 fusing them in the Tavern.</summary>
+    public void CheckFuseTutorialState()
+    {
+        if (!Running(OnBoardingState.FuseTutorial))
+        {
+            return;
+        }
+        if (Step == 0 && (questClaimed || dailyMagatamas))
+        {
+            ServerController.instance.CompleteTutorial(25);
+            Step = 1;
+        }
+        if (Step == 1 && piecesBought >= 3)
+        {
+            ServerController.instance.CompleteTutorial(26);
+            Step = 2;
+        }
+        if (Step == 2 && fused)
+        {
+            ServerController.instance.CompleteTutorial(27);
+            EndStage(OnBoardingState.CursedDungeon);
+        }
+        else if (Step == 0)
+        {
+            ClaimHint("your magatamas");
+        }
+        else if (Step == 1)
+        {
+            Point(null, "Press here to buy a piece of equipment (" + piecesBought + "/3).");
+        }
+        else if (IsOpen(Lobby.TavernScreen))
+        {
+            Point(Lobby.ListFuse, "Choose the three equal pieces and fuse them.");
+        }
+        else
+        {
+            Point(null, "Open the Tavern to fuse your three pieces.");
+        }
+    }
+
+    /// <summary>Step: 0 opening the Cursed Dungeon, 1 entering it. The last stage: the tutorial ends with it.</summary>
+    public void CheckCursedTutorialState()
+    {
+        if (!Running(OnBoardingState.CursedDungeon))
+        {
+            return;
+        }
+        if (Step == 0 && (IsOpen(Lobby.CursedDungeon) || cursedRequested || InDungeon()))
+        {
+            Step = 1;
+        }
+        if (Step == 1 && InDungeon())
+        {
+            ServerController.instance.CompleteTutorial(29);
+            finished = true;
+            EndStage(OnBoardingState.CursedDungeon);
+        }
+        else if (Step == 0)
         {
             if (Lobby != null)
             {
-                Lobby.FillLobbyText();
+                // Unlocks the cursed button that the lobby keeps locked until this tutorial.
+                Lobby.LockedCursed = false;
+                Lobby.CursedButton.transform.GetChild(1).gameObject.SetActive(false);
             }
-            if (Count(what) == 3 && OC.OBState == OnBoardingState.FuseTutorial)
+            Point(Lobby.CursedButton, "Press here to open the Cursed Dungeon.");
+        }
+        else if (IsOpen(Lobby.CursedDungeon))
+        {
+            Point(Lobby.CursedDungeon, "Choose a floor and enter the Cursed Dungeon.");
+        }
+        else
+        {
+            Point(Lobby.CursedButton, "Open the Cursed Dungeon.");
+        }
+    }
+
+    /// <summary>The tutorial equip has no other listener: the equipped katana goes into the player's elements here, and onto the tavern, open for this step.</summary>
+    void EquipTutorialDone()
+    {
+        if (OnboardingController.instance.inTutorial)
+        {
+            Database.instance.FillDataPlayer();
+            if (IsOpen(Lobby.TavernScreen))
             {
-                EventManager.TriggerEvent("BuyEquip3");
+                Lobby.TS.Equipment();
             }
         }
-        else if (what == "ReclaimDailyWS" && Login.magatamas > magatamas)
+        EquipDone();
+    }
+
+    void EquipDone()
+    {
+        katanaEquipped = true;
+        Evaluate();
+    }
+
+    void DungeonDone()
+    {
+        dungeonRequested = true;
+        Evaluate();
+    }
+
+    void ReclaimQuestDone()
+    {
+        questClaimed = true;
+        Evaluate();
+    }
+
+    /// <summary>A daily claim that gives magatamas (the quest screen opens on the dailies) counts in the magatama steps.</summary>
+    void ReclaimDailyDone()
+    {
+        if (Login.magatamas > magatamas)
         {
-            // A daily claim that gives magatamas (the quest screen opens on the dailies).
-            seen["DailyMagatamas"] = 1;
+            dailyMagatamas = true;
         }
         Evaluate();
     }
 
-    /// <summary>
-    /// The pointer pressed: runs the waiting step's tutorial action (equipping the katana, buying
-    /// a tutorial piece); steps without one wait for the game's own buttons.
-    /// </summary>
+    void DropEquipmentFromChestDone()
+    {
+        crateBought = true;
+        Evaluate();
+    }
+
+    void BuyProductOldwomanDone()
+    {
+        potionBought = true;
+        Evaluate();
+    }
+
+    void ImproveDone()
+    {
+        improved = true;
+        Evaluate();
+    }
+
+    void AutoDungeonFinishedDone()
+    {
+        autoFinished = true;
+        Evaluate();
+    }
+
+    void BuyEquipmentTutorialDone()
+    {
+        if (OnboardingController.instance.inTutorial)
+        {
+            piecesBought++;
+            if (Lobby != null)
+            {
+                Lobby.FillLobbyText();
+            }
+            if (piecesBought == 3 && OnboardingController.instance.OBState == OnBoardingState.FuseTutorial)
+            {
+                EventManager.TriggerEvent("BuyEquip3");
+            }
+            Evaluate();
+        }
+    }
+
+    void FuseDone()
+    {
+        fused = true;
+        Evaluate();
+    }
+
+    void GetCursedDungeonDone()
+    {
+        cursedRequested = true;
+        Evaluate();
+    }
+
+    /// <summary>Something a step waits for has happened in the game: "CrateOpened", from TutorialController.</summary>
+    public void Notify(string what)
+    {
+        if (what == "CrateOpened")
+        {
+            crateOpened = true;
+        }
+        Evaluate();
+    }
+
+    /// <summary>The pointer pressed: equips the katana, or buys a tutorial piece, where the step waits for that; other steps wait for the game's own buttons.</summary>
     public void Press()
     {
-        Stage stage = Running();
-        if (stage != null && !talking && step < stage.Steps.Length && stage.Steps[step].Press != null)
-        {
-            stage.Steps[step].Press();
-        }
-    }
-    #endregion
-
-    #region Stage flow
-    bool CanStart(Stage stage)
-    {
-        return Lobby != null && AppController.instance.InitGame
-            && (IsOpen(c => c.LobbyScreen) || IsOpen(c => c.CampaignScreen)) && !IsOpen(c => c.EnterDungeon)
-            && !OnboardingController.instance.NDC.GetConversationActive()
-            && stage.CanStart();
-    }
-
-    void StartStage(Stage stage)
-    {
         OnboardingController OC = OnboardingController.instance;
-        OC.inTutorial = true;
-        step = 0;
-        seen.Clear();
-        TPS = TutorialPotionShopState.TutorialPotion0;
-        OT = OmamoriTutorialState.OmamoriTutorial0;
-        talking = true;
-        HideHint();
-        if (stage.BeginFunnel > 0)
+        if (OC.inTutorial && !talking && Step == 1 && OC.OBState == OnBoardingState.EquipmentTutorial)
         {
-            ServerController.instance.CompleteTutorial(stage.BeginFunnel);
-        }
-        OC.NDCGO.SetActive(true);
-        OC.NDC.Conversation = stage.Conversation();
-        OC.NDC.SetConversation();
-    }
-
-    Stage Running()
-    {
-        Stage stage;
-        if (OnboardingController.instance.inTutorial && stages.TryGetValue(OnboardingController.instance.OBState, out stage))
-        {
-            return stage;
-        }
-        return null;
-    }
-
-    /// <summary>Passes every step already done, then shows the hint of the one waiting, or ends the stage.</summary>
-    void Evaluate()
-    {
-        Stage stage = Running();
-        if (stage == null)
-        {
-            return;
-        }
-        if (talking)
-        {
-            if (OnboardingController.instance.NDC.GetConversationActive())
+            EquipmentModel katana = FindKatana();
+            if (katana != null)
             {
-                HideHint();
-                return;
+                ServerController.instance.EquipTutorial(katana.equipment_id, katana.equipment_type_id);
             }
-            talking = false;
-            OnboardingController.instance.NDCGO.SetActive(false);
         }
-        while (step < stage.Steps.Length && stage.Steps[step].Done())
+        else if (OC.inTutorial && !talking && Step == 1 && OC.OBState == OnBoardingState.FuseTutorial)
         {
-            if (stage.Steps[step].Funnel > 0)
-            {
-                ServerController.instance.CompleteTutorial(stage.Steps[step].Funnel);
-            }
-            step++;
-        }
-        if (OnboardingController.instance.OBState == OnBoardingState.TutorialPotion)
-        {
-            TPS = (TutorialPotionShopState)Mathf.Clamp(step - 1, 0, 3);
-        }
-        else if (OnboardingController.instance.OBState == OnBoardingState.OmamorisTutorial)
-        {
-            OT = (OmamoriTutorialState)Mathf.Min(step, 3);
-        }
-
-        if (step >= stage.Steps.Length)
-        {
-            EndStage(stage);
-        }
-        else if (Lobby != null || Store != null)
-        {
-            stage.Steps[step].Hint();
-        }
-        else
-        {
-            HideHint();
+            ServerController.instance.BuyEquipmentTutorial();
         }
     }
 
-    void EndStage(Stage stage)
-    {
-        OnboardingController OC = OnboardingController.instance;
-        OC.inTutorial = false;
-        HideHint();
-        // The cursed dungeon stage is the last: it names itself as the next one, and the tutorial
-        // is over.
-        if (stage.Next == OC.OBState)
-        {
-            finished = true;
-        }
-        else
-        {
-            OC.OBState = stage.Next;
-        }
-    }
-    #endregion
-
-    #region Pointer
+    /// <summary>Shows the text, and the hand on the target if there is one; outside the lobby and the crate store the pointer hides.</summary>
     void Point(GameObject target, string text)
     {
-        PressHere.SetActive(true);
+        bool shown = Lobby != null || DemoStoreController.instance != null;
+        PressHere.SetActive(shown);
         PressHereText.text = text;
-        Hand.SetActive(target != null);
+        Hand.SetActive(shown && target != null);
         if (target != null)
         {
             Hand.transform.position = target.transform.position;
@@ -344,17 +618,66 @@ public class PressHereController : MonoBehaviour
         PressHere.SetActive(false);
         Hand.SetActive(false);
     }
-    #endregion
 
-    #region Stages
-    static CanvasLobbyController Lobby
+    /// <summary>Points at the quest to claim: its confirmation, the quest in the list, or the way to the quests.</summary>
+    void ClaimHint(string reward)
     {
-        get { return CanvasLobbyController.instance != null ? CanvasLobbyController.instance : null; }
+        if (IsOpen(Lobby.ConfirmQuestButton))
+        {
+            Point(Lobby.ConfirmQuestButton, "Press here to claim " + reward + ".");
+        }
+        else if (IsOpen(Lobby.QuestScreen))
+        {
+            Point(Lobby.QuestListContent, "Choose the completed quest to claim " + reward + ".");
+        }
+        else
+        {
+            Point(null, "Open the Quests to claim " + reward + ".");
+        }
     }
 
-    static DemoStoreController Store
+    /// <summary>On the way to a dungeon, Step becomes 1 once the act selection, the campaign or the enter screen opens, and 2 once the enter screen does.</summary>
+    void FollowWayToDungeon()
     {
-        get { return DemoStoreController.instance != null ? DemoStoreController.instance : null; }
+        if (Step == 0 && (IsOpen(Lobby.ActSelection) || IsOpen(Lobby.CampaignScreen) || IsOpen(Lobby.EnterDungeon)))
+        {
+            Step = 1;
+        }
+        if (Step == 1 && IsOpen(Lobby.EnterDungeon))
+        {
+            Step = 2;
+        }
+    }
+
+    /// <summary>Points along the way to a dungeon: the campaign button, then the act, then the dungeon on the map, then what the stage wants on the enter screen.</summary>
+    void WayToDungeonHint(string purpose, string chooseText, GameObject enterTarget, string enterText)
+    {
+        if (Step == 0)
+        {
+            Point(Lobby.CampaignButton, "Press here to open the Campaign and " + purpose + ".");
+        }
+        else if (IsOpen(Lobby.EnterDungeon))
+        {
+            Point(enterTarget, enterText);
+        }
+        else if (IsOpen(Lobby.CampaignScreen))
+        {
+            Point(Lobby.CampaignContent, chooseText);
+        }
+        else if (IsOpen(Lobby.ActSelection))
+        {
+            Point(Lobby.ActContent, "Choose the first act.");
+        }
+        else
+        {
+            Point(Lobby.CampaignButton, "Press here to open the Campaign.");
+        }
+    }
+
+    /// <summary>The lobby. Its instance outlives its scene, its screens gone: none is open, none is pointed at.</summary>
+    static CanvasLobbyController Lobby
+    {
+        get { return CanvasLobbyController.instance; }
     }
 
     static LoginModel Login
@@ -362,26 +685,14 @@ public class PressHereController : MonoBehaviour
         get { return DataManager.instance.loginModel; }
     }
 
-    static bool IsOpen(Func<CanvasLobbyController, GameObject> screen)
+    static bool IsOpen(GameObject screen)
     {
-        return Lobby != null && screen(Lobby).activeInHierarchy;
+        return screen != null && screen.activeInHierarchy;
     }
 
     static bool InDungeon()
     {
         return SceneManager.GetActiveScene().name == "Dungeon";
-    }
-
-    bool Seen(string what)
-    {
-        return Count(what) > 0;
-    }
-
-    int Count(string what)
-    {
-        int count;
-        seen.TryGetValue(what, out count);
-        return count;
     }
 
     /// <summary>The katana looted in the navigation dungeon, the last weapon in the inventory, while it is not equipped.</summary>
@@ -391,319 +702,4 @@ public class PressHereController : MonoBehaviour
             DataManager.instance.GetIDTypeEquipmentLocal(e.equipment_type_id) == (int)EquipType.Weapon);
         return katana != null && !Login.equipment_equipped.Exists(q => q.id_equipment == katana.equipment_id) ? katana : null;
     }
-
-    static void EquipKatana()
-    {
-        EquipmentModel katana = FindKatana();
-        if (katana != null)
-        {
-            ServerController.instance.EquipTutorial(katana.equipment_id, katana.equipment_type_id);
-        }
-    }
-
-    void BuildStages()
-    {
-        stages = new Dictionary<OnBoardingState, Stage>();
-        Func<bool> katanaEquipped = () => Seen("EquipTutorialWS") || Seen("EquipWS") || FindKatana() == null;
-
-        stages[OnBoardingState.EquipmentTutorial] = new Stage
-        {
-            CanStart = () => true,
-            BeginFunnel = 9,
-            Conversation = () => Conversation_Equipment,
-            Next = OnBoardingState.CampaignTutorial,
-            Steps = new[]
-            {
-                OpenTavern(katanaEquipped, "equip your katana"),
-                new Step
-                {
-                    Done = katanaEquipped,
-                    Hint = () => InTavern(c => c.ContentTavern, "Tap here to equip the katana.", "equip your katana"),
-                    Press = EquipKatana,
-                    Funnel = 10
-                }
-            }
-        };
-
-        stages[OnBoardingState.CampaignTutorial] = new Stage
-        {
-            CanStart = () => true,
-            Conversation = () => Conversation_Campaign,
-            Next = OnBoardingState.MagatamaChestTutorial,
-            Steps = new[]
-            {
-                OpenCampaign("enter your first dungeon"),
-                ChooseDungeon("Choose the first dungeon."),
-                new Step
-                {
-                    // OBState moves on here, before the dungeon scene starts, so the dungeon that
-                    // follows runs as the chest stage's (no exit button).
-                    Done = () => Seen("DungeonWS") || InDungeon(),
-                    Hint = () => { if (IsOpen(c => c.EnterDungeon)) Point(Lobby.PlayDungeon, "Press Play to enter the dungeon."); else ChooseDungeonHint("Choose the first dungeon."); },
-                    Funnel = 11
-                }
-            }
-        };
-
-        stages[OnBoardingState.MagatamaChestTutorial] = new Stage
-        {
-            CanStart = () => Login.dungeon_finished_count >= 1,
-            BeginFunnel = 12,
-            Conversation = () => Conversation_MagatamaChest,
-            Next = OnBoardingState.TutorialPotion,
-            Steps = new[]
-            {
-                OpenQuests("your magatamas"),
-                ClaimMagatamas(13),
-                new Step
-                {
-                    Done = () => Store != null || Seen("DropEquipmentFromChestWS"),
-                    Hint = () => Point(null, "Open the Store to spend your magatamas.")
-                },
-                new Step
-                {
-                    Done = () => Seen("DropEquipmentFromChestWS"),
-                    Hint = () => { if (Store != null) Point(Store.DSCC.StoreScreen, "Buy a crate with your magatamas."); else Point(null, "Open the Store to spend your magatamas."); },
-                    Funnel = 14
-                },
-                new Step
-                {
-                    Done = () => Seen("CrateOpened"),
-                    Hint = () => Point(null, "Tap the crate to open it, then reveal your rewards.")
-                }
-            }
-        };
-
-        stages[OnBoardingState.TutorialPotion] = new Stage
-        {
-            CanStart = () => Login.dungeon_finished_count >= 2,
-            BeginFunnel = 15,
-            Conversation = () => Conversation_Potion,
-            Next = OnBoardingState.ImproveTutorial,
-            Steps = new[]
-            {
-                OpenQuests("your mons"),
-                ClaimQuest("your mons", 16),
-                new Step
-                {
-                    Done = () => IsOpen(c => c.MarketPlace) || Seen("BuyProductOldwomanWS"),
-                    Hint = () => Point(null, "Open the Market to buy a potion.")
-                },
-                new Step
-                {
-                    Done = () => Seen("BuyProductOldwomanWS"),
-                    Hint = () =>
-                    {
-                        if (IsOpen(c => c.ConfirmBuyMarketPlacePotion)) Point(Lobby.ConfirmBuyMarketPlacePotion, "Confirm the purchase.");
-                        else if (IsOpen(c => c.MarketPlace)) Point(Lobby.ListMarketPlaceObjects, "Choose the potion.");
-                        else Point(null, "Open the Market to buy a potion.");
-                    },
-                    Funnel = 17
-                },
-                OpenCampaign("take your potion into a dungeon"),
-                ChooseDungeon("Choose a dungeon."),
-                new Step
-                {
-                    Done = () => AppController.instance.InventoryPotions.Count > 0,
-                    Hint = () =>
-                    {
-                        if (PermanentCanvasController.instance.PopUpPotions.activeInHierarchy) Point(PermanentCanvasController.instance.PopUpPotions, "Take the potion with you.");
-                        else if (IsOpen(c => c.EnterDungeon)) Point(Lobby.IconPotionEquip, "Tap here to choose your potions.");
-                        else ChooseDungeonHint("Choose a dungeon.");
-                    },
-                    Funnel = 18
-                }
-            }
-        };
-
-        stages[OnBoardingState.ImproveTutorial] = new Stage
-        {
-            CanStart = () => Login.level >= 2,
-            BeginFunnel = 19,
-            Conversation = () => Conversation_Improve,
-            Next = OnBoardingState.OmamorisTutorial,
-            Steps = new[]
-            {
-                OpenTavern(() => Seen("ImproveWS"), "improve your equipment"),
-                new Step
-                {
-                    Done = () => Seen("ImproveWS"),
-                    Hint = () =>
-                    {
-                        // The tutorial shows the feature it teaches, even if the lobby still hides it.
-                        if (Lobby != null) Lobby.ImproveButtonGO.SetActive(true);
-                        InTavern(c => c.ImproveButtonGO, "Choose a piece and press Improve.", "improve your equipment");
-                    },
-                    Funnel = 20
-                }
-            }
-        };
-
-        stages[OnBoardingState.OmamorisTutorial] = new Stage
-        {
-            CanStart = () => Login.level >= 5,
-            BeginFunnel = 21,
-            Conversation = () => Conversation_Omamoris,
-            Next = OnBoardingState.FuseTutorial,
-            Steps = new[]
-            {
-                OpenQuests("your omamoris"),
-                ClaimQuest("your omamoris", 22),
-                OpenCampaign("use an omamori"),
-                ChooseDungeon("Choose a dungeon you have already cleared."),
-                new Step
-                {
-                    Done = () => Seen("AutoDungeonFinishedWS"),
-                    Hint = () =>
-                    {
-                        if (IsOpen(c => c.EnterDungeon))
-                        {
-                            Lobby.AutoButtonGO.SetActive(true);
-                            Point(Lobby.AutoButtonGO, "Press Auto to clear it with an omamori.");
-                        }
-                        else ChooseDungeonHint("Choose a dungeon you have already cleared.");
-                    },
-                    Funnel = 23
-                }
-            }
-        };
-
-        stages[OnBoardingState.FuseTutorial] = new Stage
-        {
-            CanStart = () => Login.level >= 8,
-            BeginFunnel = 24,
-            Conversation = () => Conversation_Fuse,
-            Next = OnBoardingState.CursedDungeon,
-            Steps = new[]
-            {
-                OpenQuests("your magatamas"),
-                ClaimMagatamas(25),
-                new Step
-                {
-                    Done = () => Count("BuyEquipmentTutorialWS") >= 3,
-                    Hint = () => Point(null, "Press here to buy a piece of equipment (" + Count("BuyEquipmentTutorialWS") + "/3)."),
-                    Press = () => ServerController.instance.BuyEquipmentTutorial(),
-                    Funnel = 26
-                },
-                OpenTavern(() => Seen("FuseWS"), "fuse your three pieces"),
-                new Step
-                {
-                    Done = () => Seen("FuseWS"),
-                    Hint = () => InTavern(c => c.ListFuse, "Choose the three equal pieces and fuse them.", "fuse your three pieces"),
-                    Funnel = 27
-                }
-            }
-        };
-
-        stages[OnBoardingState.CursedDungeon] = new Stage
-        {
-            // A player past its checkpoint logs in to this state: one whose server funnel shows it
-            // done does not get it again.
-            CanStart = () => Login.level >= 10 && Login.last_tutorial_funnel.order < 29,
-            BeginFunnel = 28,
-            Conversation = () => Conversation_Cursed,
-            Next = OnBoardingState.CursedDungeon,
-            Steps = new[]
-            {
-                new Step
-                {
-                    Done = () => IsOpen(c => c.CursedDungeon) || Seen("GetCursedDungeonWS") || InDungeon(),
-                    Hint = () =>
-                    {
-                        if (Lobby != null)
-                        {
-                            // Unlocks the cursed button that the lobby keeps locked until this tutorial.
-                            Lobby.LockedCursed = false;
-                            Lobby.CursedButton.transform.GetChild(1).gameObject.SetActive(false);
-                        }
-                        Point(Lobby != null ? Lobby.CursedButton : null, "Press here to open the Cursed Dungeon.");
-                    }
-                },
-                new Step
-                {
-                    Done = () => InDungeon(),
-                    Hint = () =>
-                    {
-                        if (IsOpen(c => c.CursedDungeon)) Point(Lobby.CursedDungeon, "Choose a floor and enter the Cursed Dungeon.");
-                        else Point(Lobby != null ? Lobby.CursedButton : null, "Open the Cursed Dungeon.");
-                    },
-                    Funnel = 29
-                }
-            }
-        };
-    }
-
-    Step OpenTavern(Func<bool> alreadyDone, string purpose)
-    {
-        return new Step
-        {
-            Done = () => IsOpen(c => c.TavernScreen) || alreadyDone(),
-            Hint = () => Point(null, "Open the Tavern to " + purpose + ".")
-        };
-    }
-
-    void InTavern(Func<CanvasLobbyController, GameObject> target, string text, string purpose)
-    {
-        if (IsOpen(c => c.TavernScreen)) Point(target(Lobby), text);
-        else Point(null, "Open the Tavern to " + purpose + ".");
-    }
-
-    Step OpenQuests(string reward)
-    {
-        return new Step
-        {
-            Done = () => IsOpen(c => c.QuestScreen) || Seen("ReclaimQuestWS"),
-            Hint = () => Point(null, "Open the Quests to claim " + reward + ".")
-        };
-    }
-
-    Step ClaimQuest(string reward, int funnel)
-    {
-        return new Step
-        {
-            Done = () => Seen("ReclaimQuestWS"),
-            Hint = () =>
-            {
-                if (IsOpen(c => c.ConfirmQuestButton)) Point(Lobby.ConfirmQuestButton, "Press here to claim " + reward + ".");
-                else if (IsOpen(c => c.QuestScreen)) Point(Lobby.QuestListContent, "Choose the completed quest to claim " + reward + ".");
-                else Point(null, "Open the Quests to claim " + reward + ".");
-            },
-            Funnel = funnel
-        };
-    }
-
-    /// <summary>The magatamas are claimed from a quest or from a daily.</summary>
-    Step ClaimMagatamas(int funnel)
-    {
-        Step step = ClaimQuest("your magatamas", funnel);
-        step.Done = () => Seen("ReclaimQuestWS") || Seen("DailyMagatamas");
-        return step;
-    }
-
-    Step OpenCampaign(string purpose)
-    {
-        return new Step
-        {
-            Done = () => IsOpen(c => c.ActSelection) || IsOpen(c => c.CampaignScreen) || IsOpen(c => c.EnterDungeon),
-            Hint = () => Point(Lobby != null ? Lobby.CampaignButton : null, "Press here to open the Campaign and " + purpose + ".")
-        };
-    }
-
-    Step ChooseDungeon(string text)
-    {
-        return new Step
-        {
-            Done = () => IsOpen(c => c.EnterDungeon),
-            Hint = () => ChooseDungeonHint(text)
-        };
-    }
-
-    /// <summary>Points along the way to a dungeon: the campaign button, then the act, then the dungeon on the map.</summary>
-    void ChooseDungeonHint(string text)
-    {
-        if (IsOpen(c => c.CampaignScreen)) Point(Lobby.CampaignContent, text);
-        else if (IsOpen(c => c.ActSelection)) Point(Lobby.ActContent, "Choose the first act.");
-        else Point(Lobby != null ? Lobby.CampaignButton : null, "Press here to open the Campaign.");
-    }
-    #endregion
 }

@@ -89,9 +89,10 @@ public class UpgradeController : MonoBehaviour
         if (piece == null) { Warn("Select a piece first."); return; }
         if (LevelDesired <= piece.equipment_level) { Warn("This piece is at its highest level."); return; }
         double cost = GetImproveCost(piece, LevelDesired);
-        if (ismagatama == 1 && DataManager.instance.loginModel.magatamas < GetMagatamaCost(cost))
+        int magatamas = GetMagatamaCost(cost);
+        if (ismagatama == 1 && DataManager.instance.loginModel.magatamas < magatamas)
         {
-            Warn("Not enough magatamas: " + GetMagatamaCost(cost) + " needed.");
+            Warn("Not enough magatamas: " + magatamas + " needed.");
             return;
         }
         if (ismagatama == 0 && DataManager.instance.loginModel.essence < cost)
@@ -103,7 +104,7 @@ public class UpgradeController : MonoBehaviour
     }
 
     /// <summary>The magatamas that pay for that essence, rounded up.</summary>
-    public static int GetMagatamaCost(double essence)
+    static int GetMagatamaCost(double essence)
     {
         return Mathf.CeilToInt((float)essence * DataManager.instance.loginModel.value_conversion_essence_to_magatama);
     }
@@ -145,8 +146,9 @@ public class UpgradeController : MonoBehaviour
         foreach (PreviewEquipmentImproveModel row in DataManager.instance.previewImproveModel.preview_equipment_improve_list)
         {
             if (row.level <= piece.equipment_level) continue;
+            double cost = GetImproveCost(piece, row.level);
             text += (row.level == LevelDesired ? "> " : "  ") + "lv " + row.level + ": STR " + row.equipment_strength + " VIT " + row.equipment_vitality
-                + " DEF " + row.equipment_defense + " - " + GetImproveCost(piece, row.level) + " essence or " + GetMagatamaCost(GetImproveCost(piece, row.level)) + " magatamas\n";
+                + " DEF " + row.equipment_defense + " - " + cost + " essence or " + GetMagatamaCost(cost) + " magatamas\n";
         }
         ImproveText.text = text;
     }

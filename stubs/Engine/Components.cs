@@ -181,7 +181,8 @@ namespace UnityEngine
     /// <summary>
     /// Keeps its parameters. A clip is data: the host lists, for a parameter, the methods the clip
     /// calls and when. Setting that parameter starts its clip (in place of the one playing); clearing
-    /// it stops it. The clip's time runs with the Animator's speed.
+    /// it stops it. A clip cut short by another starts again once that one is over, if its bool still
+    /// holds (as Unity's states go by their conditions). The clip's time runs with the Animator's speed.
     /// </summary>
     public class Animator : Behaviour
     {
@@ -190,6 +191,7 @@ namespace UnityEngine
         readonly Dictionary<string, object> values = new Dictionary<string, object>();
         Dictionary<string, Clip> clips = new Dictionary<string, Clip>();
         Clip playing;
+        readonly List<Clip> cutShort = new List<Clip>();
         float clipTime;
         int nextEvent;
 
@@ -232,7 +234,7 @@ namespace UnityEngine
             bool was = GetBool(name);
             values[name] = value;
             if (value && !was) StartClip(name);
-            else if (!value && playing?.parameter == name) playing = null;
+            else if (!value && playing?.parameter == name) EndClip();
         }
         public void SetTrigger(string name) => StartClip(name);
         public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0;
@@ -240,18 +242,21 @@ namespace UnityEngine
         public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void SetInteger(string name, int value) => values[name] = value;
         public bool IsInTransition(int layerIndex) => false;
-        public void Play(string stateName, int layer, float normalizedTime) { playing = null; playbackTime = normalizedTime; }
+        public void Play(string stateName, int layer, float normalizedTime) { playing = null; cutShort.Clear(); playbackTime = normalizedTime; }
 
         /// <summary>Back to the default state: every bool cleared and no clip playing.</summary>
         public void Rebind()
         {
             foreach (string key in values.Keys.ToList()) if (values[key] is bool) values[key] = false;
             playing = null;
+            cutShort.Clear();
         }
 
         void StartClip(string parameter)
         {
             if (!clips.TryGetValue(parameter, out Clip clip)) return;
+            cutShort.Remove(clip);
+            if (playing != null && playing != clip) cutShort.Add(playing);
             playing = clip;
             clipTime = 0;
             nextEvent = 0;
@@ -272,7 +277,19 @@ namespace UnityEngine
                     received |= Runtime.Send(m, e.method, e.arg == null ? new object[0] : new[] { e.arg });
                 if (!received) Debug.LogError("AnimationEvent '" + e.method + "' on " + name + " has no receiver");
             }
-            if (playing == clip && nextEvent >= clip.events.Count) playing = null;
+            if (playing == clip && nextEvent >= clip.events.Count) EndClip();
+        }
+
+        /// <summary>The clip is over: the last one it cut short whose bool still holds starts again.</summary>
+        void EndClip()
+        {
+            playing = null;
+            while (playing == null && cutShort.Count > 0)
+            {
+                Clip last = cutShort[cutShort.Count - 1];
+                cutShort.RemoveAt(cutShort.Count - 1);
+                if (GetBool(last.parameter)) StartClip(last.parameter);
+            }
         }
     }
 

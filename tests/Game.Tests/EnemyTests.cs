@@ -254,6 +254,19 @@ public class EnemyTests
         }
         Assert.False(boss.ChargingUlti);
         Assert.False(boss.GetComponent<Animator>().GetBool("ReleaseUlti"));
+        // Left alone, the next charge is released; a full counter ending in the release cuts it short,
+        // and the release starts again after the hit: its wave (65% of the hero's life) comes twice,
+        // on a hero whose defence now takes it.
+        fight.Hero.Stats._DEFB = 1000000;
+        Assert.True(fight.Until(() => boss.ChargingUlti, 90));
+        Assert.True(fight.Playing("ReleaseUlti"));
+        Assert.True(fight.Until(() => boss.Wave.activeSelf));
+        boss.EndComboEffect();
+        Assert.True(fight.Until(() => !boss.ChargingUlti && !boss.Stats._isAttacking));
+        // The charge after it is released too, and the boss attacks again.
+        Assert.True(fight.Until(() => boss.ChargingUlti, 90));
+        Assert.True(fight.Until(() => !boss.ChargingUlti && !boss.Stats._isAttacking));
+        Assert.True(fight.Until(() => boss.Stats._isAttacking));
         fight.NoErrors();
     }
 

@@ -191,7 +191,9 @@ static class DungeonScene
         // The potions carried: five slots, which the stay screen lights from the last one.
         foreach (GameObject slot in Objects("Slot", Obj("Slots", Obj("Potions", cdc.Potions_Stay)), 5, false)) Label("Potion", slot, "Potion");
         cdc.YouDied = Panel("YouDiedPopUp", canvas, "You died");
-        cdc.FinishCursed = Panel("FinishCursedPopUp", canvas, "");
+        cdc.FinishCursed = Panel("FinishCursedPopUp", canvas, "You cleared the cursed dungeon!");
+        // Its button goes home as Leave does with no visitor: CombatGameController.SetStateDungeon(3), GoHome.
+        Button("GoHomeButton", cdc.FinishCursed, "Go home");
         cdc.NCPCursed = Obj("NPCCursedPopUp", canvas, false);
         cdc.npc = cdc.NCPCursed.AddComponent<NPCCursed>();
         cdc.AreYouSureCursed = Panel("AreYouSurePopUp", canvas, "Give up the cursed dungeon?");

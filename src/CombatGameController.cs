@@ -712,7 +712,14 @@ public class CombatGameController : MonoBehaviour
         {
             FmodDungeonController.instance.PlayVictory();
 
-            _UICController.CDC.AskFinalFloor();
+            if (AppController.instance._DInf._Floor != Database.instance.dungeonModel.floor_list.Count - 1)
+            {
+                _UICController.CDC.AskFinalFloor();
+            }
+            else
+            {
+                _UICController.CDC.FinishCursedDungeon();
+            }
         }               
     }
 

@@ -18,18 +18,30 @@ public class CursedTests
         return play;
     }
 
-    /// <summary>The floor's boss beaten, its altar touched: the server has the floor, the stay-or-leave screen is up with the potion carried.</summary>
-    static void Finish(Play play, int floor = 1)
+    /// <summary>The floor's boss beaten (the hero brought back for magatamas each time it falls), its altar touched: the server has the floor.</summary>
+    static void Win(Play play)
     {
         Dive.ToBoss(play);
+        while (Dive.Dead)
+        {
+            play.Do("wait 2", "tap CombatGameController.RebornPlayer", "wait 2");
+            Dive.ToBoss(play);
+        }
         Assert.True(Dive.Touch(play, "Altar"));
-        Assert.Contains("_LVLStay: Your current floor " + floor, play.Do("wait 3", "show"));
+        play.Do("wait 3");
+    }
+
+    /// <summary>The floor won: the stay-or-leave screen is up with the potion carried.</summary>
+    static void Finish(Play play, int floor = 1)
+    {
+        Win(play);
+        Assert.Contains("_LVLStay: Your current floor " + floor, play.Screen);
         Assert.Contains("PotionsStay/Potions/Slots/Slot 4/Potion: Potion", play.Screen);
         Assert.Contains("ChestGoDepeer/Child 0: " + (floor + 1), play.Screen);
     }
 
     [Fact]
-    public void AFinishedFloorLeadsDeeperAndAnOpenSessionIsResumedFromTheLobby()
+    public void AFinishedFloorLeadsDeeperAnOpenSessionIsResumedFromTheLobbyAndTheLastFloorEndsTheRun()
     {
         using var play = FirstFloor();
         Finish(play);
@@ -46,6 +58,23 @@ public class CursedTests
         Assert.Contains("MiniMap/Floor: Floor 2", play.Screen);
         Assert.Contains("Coins/Mons: 350", play.Screen);
         Assert.Equal(2, Database.instance.dungeonModel.level);
+
+        // On to the last floor: won, it ends the run, and its button goes home with what the run gathered.
+        for (int floor = 2; floor < 6; floor++)
+        {
+            Win(play);
+            play.Do("tap CanvasDungeonController.Stay", "wait 3");
+        }
+        Assert.Contains("MiniMap/Floor: Floor 6", play.Screen);
+        Win(play);
+        Assert.Contains("FinishCursedPopUp/Text: You cleared the cursed dungeon!", play.Screen);
+        Assert.DoesNotContain("StayLeavePopUp", play.Screen);
+        play.Do("tap CombatGameController.SetStateDungeon 3", "wait 3");
+        Assert.Contains("CursedReward/Child 2/Child 1: 6750", play.Screen);
+        Assert.Contains("CursedReward/Child 3: You reached floor 6", play.Screen);
+        play.Do("tap RewardScreen.Continue", "wait 3");
+        Assert.Contains("Header/Mons: 26750", play.Screen);
+        Assert.Equal(8630, DataManager.instance.loginModel.essence);
         Assert.Empty(EngineHost.Errors);
     }
 

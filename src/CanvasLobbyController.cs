@@ -494,6 +494,7 @@ public class CanvasLobbyController : MonoBehaviour {
 			DataManager.instance._DungeonType = DungeonType.Cursed;
             DataManager.instance.FillDungeonCursed();
 			CursedPopUp.SetActive(true);
+			CursedActive = false;
 		}
 		
     }

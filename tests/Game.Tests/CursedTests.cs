@@ -53,6 +53,9 @@ public class CursedTests
         play.Start();
         play.Do("tap InputField.text Tester", "tap InitGame.InitWithDebug", "wait 2");
         Assert.Contains("CursedPopUp/Text: A cursed dungeon is waiting for you.", play.Screen);
+        // The cursed button tapped past the offer opens the cursed screen.
+        play.Do("tap CanvasLobbyController.OpenCursedDungeonService", "wait 1");
+        Assert.Contains("screens: CanvasLobby/CursedDungeonScreen", play.Screen);
         play.Do("tap CanvasLobbyController.ResumeCursedDungeon", "wait 3");
         // The session carries what the floor and its chest gave; the floor played is floor 2's own.
         Assert.Contains("MiniMap/Floor: Floor 2", play.Screen);

@@ -699,7 +699,7 @@ public class CanvasLobbyController : MonoBehaviour {
             {
                 for (int i = 0; i < Pagination.transform.childCount; i++)
                 {
-                    if (i > ListPages.Count)
+                    if (i >= ListPages.Count)
                     {
                         Pagination.transform.GetChild(i).GetComponent<Toggle>().interactable = false;
                     }
@@ -768,9 +768,9 @@ public class CanvasLobbyController : MonoBehaviour {
 			}
 		}
 		VSSContent.SetActive(true);
-		// The map opens on the last chapter, except during the omamori tutorial, which starts on
-		// the first page.
-		int startingPage = Database.instance.chapterListModel.chapter_list.Count-1;
+		// The map opens on the last page built, except during the omamori tutorial, which starts
+		// on the first page.
+		int startingPage = ListPages.Count-1;
 		if (OnboardingController.instance.OBState == OnBoardingState.OmamorisTutorial)
 		{
 			startingPage = 0;

@@ -45,6 +45,17 @@ public class LobbyTests
     }
 
     [Fact]
+    public void ANewPlayersMapOpensOnTheOnlyPageItsLevelOpens()
+    {
+        using var play = new Play();
+        play.Do("tap InitGame.InitWithGuest", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 1");
+        Map(play);
+        // Of the first act's two chapters, level 1 opens the first.
+        Assert.Single(CanvasLobbyController.instance.ListPages);
+        Assert.Equal(0, CanvasLobbyController.instance.VSS.CurrentPage);
+    }
+
+    [Fact]
     public void EnteringFromAMarkerOfTheSecondActLoadsTheDungeonTheServerSent()
     {
         using var play = Lobby();

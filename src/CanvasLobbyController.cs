@@ -908,7 +908,7 @@ public class CanvasLobbyController : MonoBehaviour {
     {
         if (AppController.instance.GSD == GameScreenState.Lobby)
         {
-            PermanentCanvasController.instance.BuyScreenMons.SetActive(true);
+            SettingsScreen.SetActive(true);
         }
     }
     #endregion

@@ -394,12 +394,14 @@ public class ShopCrateController : MonoBehaviour
     }
 
     /// <summary>
-    /// Same fade as Continue, but EndShopBool also stops pending gems and makes CheckEndShop close
-    /// the reveal canvases and open the reward afterwards.
+    /// Same fade as Continue, but the pending releases and gems are cancelled, and EndShopBool makes
+    /// CheckEndShop close the reveal canvases and open the reward afterwards.
     /// </summary>
     public void EndShop()
     {
         DestroyGems();
+        CancelInvoke("ReleaseItem");
+        CancelInvoke("ShowGem");
         EndShopBool = true;
 
         TutorialController.instance.CheckTapTutorial();

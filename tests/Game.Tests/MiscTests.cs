@@ -85,7 +85,9 @@ public class MiscTests
         Assert.Contains("OpenButton", play.Do(OpenCrate));
         Assert.Contains("SkipButton", play.Screen);
 
-        play.Do("tap ShopCrateController.EndShop", "wait 3");
+        // Skipped once the second crate is open, before its gems show: none shows after.
+        play.Do("tap ShopCrateController.OpenChest", "wait 1", "tap ShopCrateController.EndShop", "wait 3");
+        Assert.DoesNotContain(DemoStoreController.instance.SCC.revealItemsBT, b => b.activeSelf);
         Assert.Equal(30, play.Screen.Split('\n').Count(l => l.Contains("RewardScreen/Content/RewardButton(Clone)/Name")));
         Assert.Contains("scene: Lobby", play.Do("tap RewardScreen.Continue", "wait 2", "show"));
     }

@@ -12,7 +12,7 @@ public class TapMovement : MonoBehaviour
 
         // Punch height scales with screen height, so 1920 pixels adds 14.4 units. The tween loops
         // forever.
-        gameObject.GetComponent<Transform>().DOPunchPosition(new Vector3(pos.x , pos.y + Screen.height * 0.0075f, 1), 0.5f, 10, 1, false).SetLoops(-1, LoopType.Yoyo);
+        gameObject.GetComponent<Transform>().DOPunchPosition(new Vector3(0, Screen.height * 0.0075f, 0), 0.5f, 10, 1, false).SetLoops(-1, LoopType.Yoyo);
     }
 
     // Update is called once per frame

@@ -19,7 +19,11 @@ public class DemoLoading : MonoBehaviour
 	// Use this for initialization
 	void Start () 
     {
-		
+        LoadDungeonWSListener = FinishLoadDungeon;
+        EventManager.StartListening("DungeonWS", LoadDungeonWSListener);
+
+        LoadDungeonErrorWSListener = ErrorLoadDungeon;
+        EventManager.StartListening("DungeonErrorWS", LoadDungeonErrorWSListener);
 	}
 	
 	// Update is called once per frame
@@ -42,7 +46,7 @@ public class DemoLoading : MonoBehaviour
         // result.
         Database.instance.dungeonModel = null;
 
-        WebServiceController.instance.Dungeon(idDungeon, 4, DataManager.instance.loginModel.token);
+        WebServiceController.instance.Dungeon(idDungeon, DataManager.instance.loginModel.id_user, DataManager.instance.loginModel.token);
     }
 
     /// <summary>

@@ -6,15 +6,15 @@ using Xunit;
 /// <summary>A campaign dungeon played from the lobby, as the player plays it.</summary>
 static class Dive
 {
-    /// <summary>Logs the seeded player in (null: a new guest) and enters the act's dungeon behind that map marker.</summary>
-    public static Play Into(int marker, string player = "Tester")
+    /// <summary>Logs the seeded player in (null: a new guest) and enters the act's dungeon behind that map marker (by the enter screen's button, or another).</summary>
+    public static Play Into(int marker, string player = "Tester", string enter = "tap CanvasLobbyController.GotoCampaignDungeon")
     {
         var play = new Play();
         if (player == null) play.Do("tap InitGame.InitWithGuest", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 1");
         else play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1");
         play.Do("tap CanvasLobbyController.OpenActSelection", "wait 0.5",
             "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap MapMarker[" + marker + "].GotoCampaign", "wait 0.5",
-            "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
+            enter, "wait 2");
         return play;
     }
 
@@ -84,6 +84,14 @@ public class DungeonTests
 
         Assert.NotEqual(0, floor.currentRoomId);
         Assert.True(floor.roomList[0].Passed);
+    }
+
+    [Fact]
+    public void TheDebugEntryLoadsTheDungeonFromTheServerToo()
+    {
+        using var play = Dive.Into(0, enter: "tap CanvasLobbyController.GOTODUNGEONDEBUG");
+        Assert.Contains("scene: Dungeon", play.Screen);
+        Assert.Equal(1, Database.instance.dungeonModel.id);
     }
 
     [Fact]

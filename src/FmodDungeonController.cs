@@ -173,8 +173,8 @@ public class FmodDungeonController : MonoBehaviour
 
     /// <summary>
     /// The fight parameter goes up by 0.05 per call, rescheduled every 0.1 s, until it is clamped
-    /// at 1, which takes about 2 s from 0. It starts after DisableAllParameters, so both the up and
-    /// down fades may be running at once.
+    /// at 1, which takes about 2 s from 0. It starts after DisableAllParameters, and each fade stops
+    /// the other, so only one of them runs at a time.
     /// </summary>
     public void PlayFight()
     {
@@ -209,6 +209,7 @@ public class FmodDungeonController : MonoBehaviour
 
     void TurnOnParameterFight()
     {
+        CancelInvoke("TurnOffParameterFight");
         float speed = 0.05f;
         fightParameterValue += speed;
 
@@ -226,6 +227,7 @@ public class FmodDungeonController : MonoBehaviour
     }
     void TurnOffParameterFight()
     {
+        CancelInvoke("TurnOnParameterFight");
         float speed = 0.05f;
         fightParameterValue -= speed;
 

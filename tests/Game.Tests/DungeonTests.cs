@@ -113,6 +113,20 @@ public class DungeonTests
     }
 
     [Fact]
+    public void TheFightMusicLeftWhileComingUpGoesBackDown()
+    {
+        using var play = Dive.Into(0);
+        FmodDungeonController music = FmodDungeonController.instance;
+        // A fight over within the 2 s its music takes to come up.
+        music.PlayFight();
+        play.Do("wait 0.5");
+        music.PlayExplore();
+        play.Do("wait 2");
+        Assert.Equal(0, music.caveStudioEventEmitter.GetComponent<FMODUnity.StudioEventEmitter>().GetParameter("fight"));
+        Assert.False(music.IsInvoking("TurnOnParameterFight"));
+    }
+
+    [Fact]
     public void ATouchAsTheEnemyStrikesCountersIntoAComboOfSwipes()
     {
         using var play = Dive.Into(0);

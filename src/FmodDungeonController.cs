@@ -162,7 +162,9 @@ public class FmodDungeonController : MonoBehaviour
     public void DisableAllParameters()
     {
         // This starts a fade of the fight parameter down to 0 in 0.05 steps every 0.1 s. From 1,
-        // that takes about 2 s.
+        // that takes about 2 s. A stinger's pending return (to explore or silence) is dropped.
+        CancelInvoke("PlayExplore");
+        CancelInvoke("PlaySilence");
         TurnOffParameterFight();
 
         for (int i = 0; i < currentParameterList.Count; i++)
@@ -279,13 +281,13 @@ public class FmodDungeonController : MonoBehaviour
     public void PlayVictory()
     {
         //is cursed ou is elite
-        if (DataManager.instance._DungeonType == DungeonType.Cursed || (Database.instance.dungeonModel != null && Database.instance.dungeonModel.is_elite && state != FmodDungeonParameterState.victory_elite))
+        if ((DataManager.instance._DungeonType == DungeonType.Cursed || (Database.instance.dungeonModel != null && Database.instance.dungeonModel.is_elite)) && state != FmodDungeonParameterState.victory_elite)
         {
             DisableAllParameters();
             state = FmodDungeonParameterState.victory_elite;
             currentParameterList[(int)state].gameObject.SetActive(true);
         }
-        else if (state != FmodDungeonParameterState.victory_normal)
+        else if (state != FmodDungeonParameterState.victory_normal && state != FmodDungeonParameterState.victory_elite)
         {
             DisableAllParameters();
             state = FmodDungeonParameterState.victory_normal;
@@ -306,9 +308,9 @@ public class FmodDungeonController : MonoBehaviour
     //USE WITH THE OTHERS PhASES
     public void PlayBoss()
     {
-        // This condition is true for every possible state, so the base boss state is always
-        // entered again on each call.
-        if (state != FmodDungeonParameterState.boss || state != FmodDungeonParameterState.boss_normal_phase_1 || state != FmodDungeonParameterState.boss_normal_phase_2 || state != FmodDungeonParameterState.boss_normal_phase_3 || state != FmodDungeonParameterState.boss_elite_phase_2 || state != FmodDungeonParameterState.boss_elite_phase_3)
+        // The base boss state is entered only from outside the boss states, so a boss phase
+        // already playing goes on.
+        if (state != FmodDungeonParameterState.boss && state != FmodDungeonParameterState.boss_normal_phase_1 && state != FmodDungeonParameterState.boss_normal_phase_2 && state != FmodDungeonParameterState.boss_normal_phase_3 && state != FmodDungeonParameterState.boss_elite_phase_2 && state != FmodDungeonParameterState.boss_elite_phase_3)
         {
             DisableAllParameters();
             state = FmodDungeonParameterState.boss;
@@ -320,7 +322,7 @@ public class FmodDungeonController : MonoBehaviour
         if(DataManager.instance._DungeonType != DungeonType.Cursed && 
             (Database.instance.dungeonModel == null || !Database.instance.dungeonModel.is_elite))
         {
-            if (state != FmodDungeonParameterState.boss_normal_phase_1)
+            if (state == FmodDungeonParameterState.boss)
             {
                 DisableAllParameters();
                 state = FmodDungeonParameterState.boss_normal_phase_1;

@@ -428,7 +428,7 @@ public class CombatGameController : MonoBehaviour
             case DungeonState.GoHome:
                 if(!OnceSetState)
                 {
-                    OnceSetState = false;
+                    OnceSetState = true;
 
                     DataManager.instance.ReclaimCursedChest();
                 }

@@ -85,6 +85,7 @@ public class FmodLobbyController : MonoBehaviour
 
     public void DisableAllParameters()
     {
+        CancelInvoke("PlayBase");
         for (int i = 0; i < LobbyParameterList.Count; i++)
         {
             LobbyParameterList[i].gameObject.SetActive(false);

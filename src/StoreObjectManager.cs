@@ -84,6 +84,7 @@ public class StoreObjectManager : MonoBehaviour {
 				if (AppController.instance.InventoryPotions [i]._position == pos) 
 				{
 					AppController.instance.InventoryPotions.RemoveAt (i);
+					i--;
 				}
 			}
 

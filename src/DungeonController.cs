@@ -544,7 +544,15 @@ public class DungeonController : MonoBehaviour
 
                 if (attributes != RoomTypeEnum.START_ROOM)
                 {
-                    currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssets();
+                    if (Database.instance.dungeonModel.id_dungeon_scene == 4 && _bossF[AppController.instance._DInf._Floor].Boss == "Ayakashi")
+                    {
+                        if ((int)attributes == 0)
+                            currentDungeon.roomList[currentDungeon.currentRoomSize].Assets = 5;
+                        else
+                            currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssetsEspecial();
+                    }
+                    else
+                        currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssets();
                 }
                 else
                 {
@@ -836,9 +844,9 @@ public class DungeonController : MonoBehaviour
         AdjacentsRooms = GetAdjecentsIdRooms(currentDungeon.currentRoomId);
         //Reset next sprites
         for(int j = 0; j<currentDungeon.roomList.Length; j++){
-            // Pausing the looping scale tweens before scaling back to 1 stops the previous
+            // Killing the looping scale tweens before scaling back to 1 stops the previous
             // neighbours from pulsing.
-            currentDungeon.roomList[j].GetComponent<RectTransform>().DOPause();
+            currentDungeon.roomList[j].GetComponent<RectTransform>().DOKill();
             currentDungeon.roomList[j].GetComponent<RectTransform>().DOScale(1f,0.1f);
         }
         // The 0.15 s delay is longer than the 0.1 s reset tween, so the new pulses start only
@@ -858,7 +866,7 @@ public class DungeonController : MonoBehaviour
         AdjacentsRooms = GetAdjecentsIdRooms(currentDungeon.currentRoomId);
         for (int i = 0; i < AdjacentsRooms.Length; i++){
             if(AdjacentsRooms[i] != -1){
-                // Loops -1 means the 1 to 1.125 pulse runs until paused in ChangeNextSprites.
+                // Loops -1 means the 1 to 1.125 pulse runs until killed in ChangeNextSprites.
                 currentDungeon.roomList[AdjacentsRooms[i]].GetComponent<RectTransform>().DOScale(1.125f,0.5f).SetLoops(-1,LoopType.Yoyo);
             }
         }

@@ -49,6 +49,8 @@ namespace DG.Tweening
             return found.Count;
         }
 
+        internal static int Kill(object target) => running.RemoveAll(t => t.target == target);
+
         static void Tick()
         {
             foreach (Tweener t in running.ToList())
@@ -93,6 +95,7 @@ namespace DG.Tweening
         }
 
         public static int DOPause(this Component target) => Tweener.Pause(target);
+        public static int DOKill(this Component target, bool complete = false) => Tweener.Kill(target);
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {

@@ -6,15 +6,15 @@ using Xunit;
 /// <summary>A campaign dungeon played from the lobby, as the player plays it.</summary>
 static class Dive
 {
-    /// <summary>Logs the seeded player in (null: a new guest) and enters the act's dungeon behind that map marker.</summary>
-    public static Play Into(int marker, string player = "Tester")
+    /// <summary>Logs the seeded player in (null: a new guest) and enters the act's dungeon behind that map marker (by the enter screen's button, or another).</summary>
+    public static Play Into(int marker, string player = "Tester", string enter = "tap CanvasLobbyController.GotoCampaignDungeon")
     {
         var play = new Play();
         if (player == null) play.Do("tap InitGame.InitWithGuest", "tap TMP_InputField.text Kaede", "tap InitGame.InsertUsername", "wait 1");
         else play.Do("tap InputField.text " + player, "tap InitGame.InitWithDebug", "wait 1");
         play.Do("tap CanvasLobbyController.OpenActSelection", "wait 0.5",
             "tap ActSelectionRowController.LoadChapterList", "wait 1", "tap MapMarker[" + marker + "].GotoCampaign", "wait 0.5",
-            "tap CanvasLobbyController.GotoCampaignDungeon", "wait 2");
+            enter, "wait 2");
         return play;
     }
 
@@ -87,6 +87,14 @@ public class DungeonTests
     }
 
     [Fact]
+    public void TheDebugEntryLoadsTheDungeonFromTheServerToo()
+    {
+        using var play = Dive.Into(0, enter: "tap CanvasLobbyController.GOTODUNGEONDEBUG");
+        Assert.Contains("scene: Dungeon", play.Screen);
+        Assert.Equal(1, Database.instance.dungeonModel.id);
+    }
+
+    [Fact]
     public void AnEnemyIsFoughtWithSwipesAndDiesDroppingItsCoins()
     {
         using var play = Dive.Into(0);
@@ -102,6 +110,20 @@ public class DungeonTests
         Assert.True(Dive.Here.Clean);
         Assert.True(DungeonCombatController.instance.GetTotalMoney() > 0);
         Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void TheFightMusicLeftWhileComingUpGoesBackDown()
+    {
+        using var play = Dive.Into(0);
+        FmodDungeonController music = FmodDungeonController.instance;
+        // A fight over within the 2 s its music takes to come up.
+        music.PlayFight();
+        play.Do("wait 0.5");
+        music.PlayExplore();
+        play.Do("wait 2");
+        Assert.Equal(0, music.caveStudioEventEmitter.GetComponent<FMODUnity.StudioEventEmitter>().GetParameter("fight"));
+        Assert.False(music.IsInvoking("TurnOnParameterFight"));
     }
 
     [Fact]

@@ -544,15 +544,7 @@ public class DungeonController : MonoBehaviour
 
                 if (attributes != RoomTypeEnum.START_ROOM)
                 {
-                    if (Database.instance.dungeonModel.id_dungeon_scene == 4 && _bossF[AppController.instance._DInf._Floor].Boss == "Ayakashi")
-                    {
-                        if ((int)attributes == 0)
-                            currentDungeon.roomList[currentDungeon.currentRoomSize].Assets = 5;
-                        else
-                            currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssetsEspecial();
-                    }
-                    else
-                        currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssets();
+                    currentDungeon.roomList[currentDungeon.currentRoomSize].AddAssets();
                 }
                 else
                 {

@@ -95,7 +95,7 @@ namespace DG.Tweening
         }
 
         public static int DOPause(this Component target) => Tweener.Pause(target);
-        public static int DOKill(this Component target, bool complete = false) => Tweener.Kill(target);
+        public static int DOKill(this Component target) => Tweener.Kill(target);
 
         public static Tweener DOFade(this SpriteRenderer target, float endValue, float duration)
         {

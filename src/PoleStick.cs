@@ -29,6 +29,11 @@ public class PoleStick : Enemy
 
     protected override void DamageRecived(float dmg, int type, bool feedback, bool critic, bool fc)
     {
+        // A pole already fallen apart takes no more hits while it goes.
+        if (Life <= 0)
+        {
+            return;
+        }
         CombatGameController.instance.PC.ExecuteParticleEnemy(type);
 
         // Type 0 removes one part, type 1 two and type 2 three, capped by the life left; stronger

@@ -60,6 +60,24 @@ public class MiscTests
     }
 
     [Fact]
+    public void ASlashOnThePoleFallingApartCountsNoSecondFall()
+    {
+        using var play = Tester();
+        play.Do("tap CanvasLobbyController.GoToDojo", "wait 2");
+        CharacterStats hero = CombatGameController.instance._player.GetComponent<Player>().Stats;
+        // A quick hero: two downward slashes bring the pole down, the third lands while it falls apart.
+        hero._AtkSpeed = 1.5;
+        for (int i = 0; i < 3; i++)
+        {
+            for (int t = 0; t < 200 && (hero._currAttackCd > 0 || hero._isAttacking); t++) EngineHost.Step();
+            play.Do("swipe down", "wait 0.3");
+        }
+        Assert.Contains("Counter: Slashes 2/10", play.Do("wait 4", "show"));
+        Assert.Contains("enemy: PoleStick", play.Screen);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
     public void ACrateIsBoughtOpenedAndRevealed()
     {
         using var play = Tester();

@@ -8,6 +8,6 @@ public class MathUtils
     {
         // Unsigned angle in degrees, 0 to 180; a zero-length vector gives NaN, which fails every
         // comparison.
-        return Mathf.Rad2Deg * Mathf.Acos((u.x * v.x + u.y * v.y) / (u.magnitude * v.magnitude));
+        return Mathf.Rad2Deg * Mathf.Acos(Mathf.Clamp((u.x * v.x + u.y * v.y) / (u.magnitude * v.magnitude), -1f, 1f));
     }
 }

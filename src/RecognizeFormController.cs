@@ -78,7 +78,7 @@ public class RecognizeFormController : MonoBehaviour
             {
                 // The corner ends this line and starts the next, so consecutive lines share
                 // endpoints.
-                currentLine.endPoint = pointList[pointList.Count - 1];
+                currentLine.endPoint = pointList[pointList.Count - 2];
                 lineList.Add(currentLine);
                 currentLine = new Line();
                 currentLine.startPoint = lineList[lineList.Count - 1].endPoint;

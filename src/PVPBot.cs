@@ -14,12 +14,14 @@ public class PVPBot : Bot
 
 
     int IDFC;
+    /// <summary>The full counters InitFullCounter can start, one drawn at random for each.</summary>
+    int[] IDsFC = { 1, 2, 3, 4, 5, 7, 8, 9, 10, 12, 13 };
     bool OnceBlock;
     [Header("Percentages && Data")]
     int probabilityAttackFast = 25;
     int probabilityAttackMedium = 70;
-    float probabilityBlock = 140;
-    float probabilityFC = 300;
+    float probabilityBlock = 14;
+    float probabilityFC = 30;
     int TempInt;
 
     private void Start()
@@ -324,7 +326,7 @@ public class PVPBot : Bot
         GetComponent<Animator>().SetBool("FullCounter", true);
         // IDFC picks the start animation here. CheckEffectFullCounter later reads the same value,
         // so both switches must use matching case numbers.
-        IDFC = 5;
+        IDFC = IDsFC[UnityEngine.Random.Range(0, IDsFC.Length)];
 
         switch (IDFC)
         {
@@ -417,6 +419,7 @@ public class PVPBot : Bot
     public void EndFullCounter()
     {
         StopUpdate = false;
+        Stats.Countering = false;
         GetComponent<Animator>().SetBool("CounterBasic", false);
         GetComponent<Animator>().SetBool("FullCounter", false);
         GetComponent<Animator>().SetBool("CounterStun", false);

@@ -271,6 +271,46 @@ public class EnemyTests
     }
 
     [Fact]
+    public void PVPBotBlocksAndFullCountersOnlySomeBlows()
+    {
+        using var fight = new Fight("PVPBot");
+        fight.Hardy(20000);
+        int countered = 0;
+        for (int i = 0; i < 6; i++)
+        {
+            fight.Strike("up");
+            if (fight.Until(() => fight.Enemy.GetComponent<Animator>().GetBool("FullCounter"), 1)) countered++;
+        }
+        Assert.True(countered < 2, countered + " of 6 blows full-countered");
+        fight.NoErrors();
+    }
+
+    [Fact]
+    public void PVPBotFullCountersWithMoreThanOneEffect()
+    {
+        using var fight = new Fight("PVPBot");
+        fight.Hardy(20000);
+        var counters = new HashSet<string>();
+        for (int i = 0; i < 6; i++)
+        {
+            // As its block roll chooses a full counter: the blow is caught and answered.
+            fight.Enemy.Stats.Countering = true;
+            fight.Enemy.Stats._isBlocking = true;
+            fight.Strike("up");
+            fight.Until(() => fight.Enemy.GetComponent<Animator>().GetBool("FullCounter"), 2);
+            foreach (string clip in new[] { "CounterBasic", "PowerUP", "CounterStun", "UltraCounter" })
+                if (fight.Enemy.GetComponent<Animator>().GetBool(clip)) counters.Add(clip);
+            fight.Until(() => !fight.Enemy.GetComponent<Animator>().GetBool("FullCounter"), 2);
+        }
+        Assert.True(counters.Count > 1, string.Join(", ", counters));
+        // A plain block after them takes the blow without a full counter.
+        fight.Enemy.Stats._isBlocking = true;
+        fight.Strike("up");
+        Assert.False(fight.Until(() => fight.Enemy.GetComponent<Animator>().GetBool("FullCounter"), 1));
+        fight.NoErrors();
+    }
+
+    [Fact]
     public void BambombBlowsUpOnTheHeroUnlessSlashed()
     {
         using var fight = new Fight(null);

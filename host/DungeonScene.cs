@@ -167,7 +167,6 @@ static class DungeonScene
     {
         var combo = Add<ComboSystem>("Combo", parent);
         combo.AC_Controller = Add<AbilityComboController>("Abilities", combo.gameObject);
-        combo._breakcombo = new bool[3];
         combo._ComboList = new ComboSystem._Combos[3];
         ComboSystem.SwipeDirection[][] patterns =
         {

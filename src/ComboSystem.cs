@@ -35,10 +35,9 @@ public class ComboSystem : MonoBehaviour
     public _Combos[] _ComboList;
    public int _positionCombo;
    /// <summary>
-   /// Indexed up to _numberCombos (3) by every loop below, so the size given here must be at least
-   /// 3 or ResetNextCombo throws on start.
+   /// One break flag for each of the _numberCombos (3) patterns checked by every loop below.
    /// </summary>
-   public bool[] _breakcombo = new bool[2];
+   public bool[] _breakcombo = new bool[3];
    /// <summary>
    /// Only the first three patterns of _ComboList are ever checked; the list needs at least this
    /// many entries.

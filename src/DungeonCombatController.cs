@@ -334,11 +334,11 @@ public class DungeonCombatController : MonoBehaviour
     public void AddMoney()
     {
         SumStatsDeath();
-        // Integer division runs before the ceiling, so CeilToInt has nothing to round. For
-        // example, reward 100 with 3 enemies gives 100 / 4 = 25, and reward 10 with 3 enemies
-        // gives 10 / 4 = 2. The +1 keeps the divisor at least 1 when there are no enemies.
-        _Money += Mathf.CeilToInt((int)Database.instance.dungeonModel.reward_mon / (DungeonController.instance.GetNumberEnemies()+1));
-        _Essence += Mathf.CeilToInt((int)Database.instance.dungeonModel.reward_essence / (DungeonController.instance.GetNumberEnemies() + 1));
+        // Each share is rounded up. For example, reward 100 with 3 enemies gives 100 / 4 = 25, and
+        // reward 10 with 3 enemies gives 10 / 4 = 3. The +1 keeps the divisor at least 1 when
+        // there are no enemies.
+        _Money += Mathf.CeilToInt((float)Database.instance.dungeonModel.reward_mon / (DungeonController.instance.GetNumberEnemies()+1));
+        _Essence += Mathf.CeilToInt((float)Database.instance.dungeonModel.reward_essence / (DungeonController.instance.GetNumberEnemies() + 1));
         // The UI update is delayed. Each call schedules its own Invoke, so several kills bring
         // several refreshes.
         Invoke("CooldownMoney", 1.5f);

@@ -105,10 +105,11 @@ public class PlayerBot : Bot {
     protected override void DamageRecived(float dmg, int type, bool feedback, bool critic, bool fc)
     {
         base.DamageRecived(dmg, type, feedback, critic, fc);
-        // After taking damage, blocking is suppressed for 0.75 seconds and any block state is
-        // cleared.
+        // After taking damage, blocking is suppressed for 0.75 seconds and any block state, or
+        // block still to start, is cleared.
         OnceBlock = true;
         Invoke("CooldownOnceBlock", 0.75f);
+        CancelInvoke("InitBlocking");
         EndHitBlock();
     }
 

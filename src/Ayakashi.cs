@@ -198,13 +198,17 @@ public class Ayakashi : Enemy
 
     void CheckFase() // Checkea la fase 
     {
-        // Phase 2 starts at or below 50% HP and, once set, is never cleared.
+        // Phase 2 starts at or below 50% HP and, once set, is never cleared. While the wall is up
+        // its odds stay; FinishingWall gives the phase's own.
         if (Stats._CRRHP <= Stats.getVTGameplay() * 0.5f)
         {
             Fase2 = true;
-            probability_TailAttack = 30;
-            probability_ShootAttack = 30;
-            probability_Wall = 10;
+            if (!Stats._isBlocking)
+            {
+                probability_TailAttack = 30;
+                probability_ShootAttack = 30;
+                probability_Wall = 10;
+            }
         }
     }
 

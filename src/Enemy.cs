@@ -374,10 +374,9 @@ public class Enemy : Character
 
     public virtual void ApplyDmgShoot()
     {
-        ApplyDmg();
-        // Set after ApplyDmg has already run, so it only clears the transition check on the next
-        // ApplyDmg call.
+        // Set before ApplyDmg, so the shot skips the animator-transition check.
         ShootDmg = true;
+        ApplyDmg();
 
     }
 

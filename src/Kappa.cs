@@ -43,8 +43,7 @@ public class Kappa : Enemy
             }
             else
             {
-                // AttackCover does not set isAttackingCovered, so the stun in MakeFC depends on
-                // that flag being set somewhere else.
+                // AttackCover sets isAttackingCovered, so a full counter on it stuns (MakeFC).
                 AttackCover();
             }
             CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = DamageType.Cut;
@@ -109,6 +108,7 @@ public class Kappa : Enemy
     void AttackCover()
     {
         Stats._isAttacking = true;
+        isAttackingCovered = true;
         GetComponent<Animator>().SetBool("isAttackingCover", true);
     }
 
@@ -184,6 +184,7 @@ public class Kappa : Enemy
         Cover = false;
         ShowingCover = false;
         Stats._isBlocking = false;
+        isAttackingCovered = false;
     }
 
     public override void MakeFC()

@@ -190,6 +190,7 @@ public class Kyubi : Enemy
     void TalismanEffectFalse()
     {
         TalismanActive = false;
+        CountTalismanEffect = 0;
         TalismanFade.DOFade(0, 0.15f);
     }
 
@@ -503,6 +504,7 @@ public class Kyubi : Enemy
     public void EndShoot2Talisman()
     {
         TalismanPS.SetActive(false);
+        TalismanPS2.SetActive(false);
         Stats.resetCDAttack();
         StopUpdate = false;
         GetComponent<Animator>().SetBool("isHit", false);
@@ -617,6 +619,8 @@ public class Kyubi : Enemy
     {
         if (MultiHitFireTemp != null)
         {
+            // The fireballs' release (MultHitFireCooldown) stops with them.
+            StopAllCoroutines();
             Destroy(MultiHitFireTemp.gameObject);
         }
         SetFalseAllBools();

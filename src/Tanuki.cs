@@ -95,6 +95,7 @@ public class Tanuki : Enemy
                 {
                     _AS.ActiveState("Stun", 5f, false);
                     DamageActArmor = 0f;
+                    CancelInvoke("CooldownRock");
                     EndLeaveRock();
                 }
             }

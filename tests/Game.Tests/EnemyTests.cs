@@ -146,6 +146,19 @@ public class EnemyTests
     }
 
     [Fact]
+    public void KappaFullCounteredAsItAttacksFromItsShellIsStunned()
+    {
+        using var fight = new Fight("Kappa");
+        fight.Hardy(3000);
+        Assert.True(fight.Playing("isAttackingCover"));
+        // A block just as the blow comes is a full counter.
+        fight.Play.Do("wait 0.26", "touch 540 960");
+        Assert.True(fight.Until(() => fight.Hero.Stats.Countering, 1));
+        Assert.True(fight.Enemy._AS.getStun());
+        fight.NoErrors();
+    }
+
+    [Fact]
     public void MasukuIsHurtOnlyByUpwardSlashes()
     {
         using var fight = new Fight("Masuku");
@@ -267,6 +280,43 @@ public class EnemyTests
         Assert.True(fight.Until(() => boss.ChargingUlti, 90));
         Assert.True(fight.Until(() => !boss.ChargingUlti && !boss.Stats._isAttacking));
         Assert.True(fight.Until(() => boss.Stats._isAttacking));
+        fight.NoErrors();
+    }
+
+    [Fact]
+    public void AyakashiWallKeepsItsOddsThroughTheBlowsItTakes()
+    {
+        using var fight = new Fight("Ayakashi");
+        var boss = (Ayakashi)fight.Enemy;
+        fight.Hardy(6000);
+        fight.Enemy.Stats._CRRHP = 3100;
+        fight.Strike("right");
+        fight.Landed();
+        // In its second phase; its next attack raises the wall, which leaves it only the shot and the charge.
+        boss.probability_TailAttack = boss.probability_ShootAttack = 0;
+        boss.probability_Wall = 100;
+        Assert.True(fight.Until(() => boss.Stats._isBlocking, 30));
+        float life = fight.Life;
+        fight.Strike("right");
+        fight.Landed();
+        Assert.True(fight.Life < life);
+        Assert.Equal(new[] { 0, 50, 0 }, new[] { boss.probability_TailAttack, boss.probability_ShootAttack, boss.probability_Wall });
+        fight.NoErrors();
+    }
+
+    [Fact]
+    public void KyubiTalismanOverlayStartsAgainFromOneStackOnceItHasFaded()
+    {
+        using var fight = new Fight("Kyubi");
+        SpriteRenderer fade = ((Kyubi)fight.Enemy).TalismanFade;
+        fight.Hardy(20000);
+        // Its second phase throws talismans; each one the hero takes darkens the overlay a stack (0.2).
+        fight.Enemy.Stats._CRRHP = 15100;
+        fight.Strike("right");
+        Assert.True(fight.Until(() => fade.color.a == 0, 120));
+        Assert.True(fight.Until(() => fade.color.a > 0, 120));
+        fight.Play.Do("wait 0.6");
+        Assert.Equal(0.2f, fade.color.a, 3);
         fight.NoErrors();
     }
 

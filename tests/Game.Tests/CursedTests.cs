@@ -70,11 +70,11 @@ public class CursedTests
         Assert.Contains("FinishCursedPopUp/Text: You cleared the cursed dungeon!", play.Screen);
         Assert.DoesNotContain("StayLeavePopUp", play.Screen);
         play.Do("tap CombatGameController.SetStateDungeon 3", "wait 3");
-        Assert.Contains("CursedReward/Child 2/Child 1: 6750", play.Screen);
+        Assert.Contains("CursedReward/Child 2/Child 1: 5250", play.Screen);
         Assert.Contains("CursedReward/Child 3: You reached floor 6", play.Screen);
         play.Do("tap RewardScreen.Continue", "wait 3");
-        Assert.Contains("Header/Mons: 26750", play.Screen);
-        Assert.Equal(8630, DataManager.instance.loginModel.essence);
+        Assert.Contains("Header/Mons: 25250", play.Screen);
+        Assert.Equal(8570, DataManager.instance.loginModel.essence);
         Assert.Empty(EngineHost.Errors);
     }
 

@@ -70,7 +70,7 @@ public class Akki : Enemy
         AppController.instance.ActivateShake(0.25f, 0.035f, 0.5f);
 
         // Ratio of player strength to this enemy's defence; a defence of zero makes it infinite.
-        float Rage = ((float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)Stats.getDEFGameplay());
+        float Rage = (_target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay());
 
         // Se halla el nuevo daño reducido producto del bloqueo
         float Damage = Stats.getDamageBlock((int)_target.GetComponent<Character>().Stats.getCalculateATT(), dmg, type, Rage, critic);

@@ -316,7 +316,7 @@ public class Ayakashi : Enemy
             AppController.instance.ActivateShake(0.25f, 0.035f, 0.5f);
 
             // Se halla la venganza del player en base a la defensa del monstruo y fuerza del player. Venganza se le llama al daño porcentul que puede realizar el jugador en bloqueo
-            float Rage = ((float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)Stats.getDEFGameplay());
+            float Rage = (_target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay());
 
             // Se halla el nuevo daño reducido producto del bloqueo
             float Damage = Stats.getDamageBlock((int)_target.GetComponent<Character>().Stats.getCalculateATT(), dmg, type, Rage, critic);

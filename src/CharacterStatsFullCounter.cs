@@ -100,7 +100,7 @@ public class CharacterStatsFullCounter
     {
         // Uses vitality raised to 1.005, times 0.55 plus 0.02 per EFC point. It does not depend on
         // the hit that was countered.
-        return (float)((Mathf.Pow((float)stats.getVTGameplay(), 1.005f)) * (0.55 + 0.02 * stats.GetEFC()));
+        return (float)((Mathf.Pow(stats.getVTGameplay(), 1.005f)) * (0.55 + 0.02 * stats.GetEFC()));
     }
 
     public int GetNumberShields(CharacterStats stats)
@@ -215,7 +215,7 @@ public class CharacterStatsFullCounter
             ChargedAttack = true;
         }
 
-        return (float)(dmg * multi);
+        return dmg * multi;
     }
 
     public void EndCharge()

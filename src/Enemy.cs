@@ -271,7 +271,7 @@ public class Enemy : Character
     protected float CalculateDamageReceived(float dmg)
     {
         // A DEF of 0 gives an infinite factor or NaN, because this is float division.
-        float factor = (float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)Stats.getDEFGameplay();
+        float factor = _target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay();
         float result;
         if (factor < Stats.GetDamageFactorMax() && factor >= Stats.GetDamageFactorMin())
         {
@@ -331,7 +331,7 @@ public class Enemy : Character
         CombatGameController.instance.PC.ExecuteParticleEnemy("BlockEnemy");
 
         AppController.instance.ActivateShake(0.25f, 0.035f, 0.5f);
-        float factor = (float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)Stats.getDEFGameplay();
+        float factor = _target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay();
         // Block damage gets the same STR/DEF factor, plus the attacker's last computed attack.
         // Below 1 the block fully absorbs the hit.
         float damage = Stats.getDamageBlock((int)_target.GetComponent<Character>().Stats.getCalculateATT(), dmg, type, factor, critic);

@@ -125,7 +125,7 @@ public class PVPBot : Bot
 
         // The break check uses the attacker's STR divided by the bot's DEF. For example, STR 30
         // and DEF 20 give 1.5.
-        float damageFactor = (float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)this.Stats.getDEFGameplay();
+        float damageFactor = _target.GetComponent<Character>().Stats.GetSTRGameplay() / this.Stats.getDEFGameplay();
         float ADM = Stats.getDamageBlock((int)(_target.GetComponent<Character>().Stats.getCalculateATT()), dmg, type, damageFactor, critic);
 
         if (damageFactor > Stats.GetDamageFactorMaxNormal())
@@ -589,7 +589,7 @@ public class PVPBot : Bot
         // The critical roll and the damage factor use the player's own STR and ATT against the
         // bot's DEF, so the player's attack strength drives the damage that comes back to them.
         bool critic = _target.GetComponent<Character>().Stats.setCalculateATT(Stats.getDEFGameplay());
-        float damageFactor = (float)_target.GetComponent<Character>().Stats.GetSTRGameplay() / (float)Stats.getDEFGameplay();
+        float damageFactor = _target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay();
 
         _target.GetComponent<Character>().SpikeDmg(Stats.CSFC.GetUltraBlockDamage(Stats, _target.GetComponent<Character>().Stats.getCalculateATT(), damageFactor), critic);
 

@@ -79,7 +79,7 @@ public class PayaSako : Enemy
             return;
         }
 
-        FmodDungeonController.instance.PlaySFX((FmodSFXDungeonEmitterType)enemyVoice);
+        FmodDungeonController.instance.PlaySFX(enemyVoice);
 
         var receive = Stats.CalculateCurrentHP(-dmg, type);
 

@@ -774,7 +774,7 @@ public class CombatGameController : MonoBehaviour
             }
             else
             {
-                SetStateDungeon(4);
+                SetStateDungeon((int)DungeonState.Winner);
             }
         }
     }

@@ -419,7 +419,7 @@ public class Enemy : Character
                 // Only in dungeon type 0 with DebugDungeon on, enemy attack is divided by a factor
                 // set per dungeon id: 2.25 for id 1, 1.75 for id 2, 1.35 for id 3. Other ids are
                 // left unchanged.
-                if ((int)DataManager.instance._DungeonType == 0)
+                if (DataManager.instance._DungeonType == DungeonType.OnBoarding)
                 {
                     if (DungeonCombatController.instance.DebugDungeon == true)
                     {

@@ -1106,9 +1106,9 @@ public class CharacterStats : Stats
         }
     }
 
-    public void SetVTGameplayExtra(float num)
+    public void SetVTGameplayExtra(float multiplier)
     {
-        this._VTB = (int)((float)this._VTB * num);
+        this._VTB = (int)((float)this._VTB * multiplier);
     }
 
     public void FillEquipmentStats()

@@ -288,11 +288,11 @@ public class CombatGameController : MonoBehaviour
         DungeonController.instance.ShowMiniMap(false);
     }
 
-    public void InitComboSystem(float numb)
+    public void InitComboSystem(float time)
     {
         instance.isInPost = true;
         _currentEnemy.GetComponent<Enemy>().InitComboEffect();
-        CSystem.InitCombo(numb);
+        CSystem.InitCombo(time);
     }
 
     public void BreakCombo()
@@ -308,9 +308,9 @@ public class CombatGameController : MonoBehaviour
         }
     }
 
-    public void ActivatePostProcessing(bool boolea)
+    public void ActivatePostProcessing(bool active)
     {
-        if (boolea)
+        if (active)
         {
             _MainCamera.SetActive(false);
             _MainCameraPostProcesingActive.SetActive(true);
@@ -322,16 +322,16 @@ public class CombatGameController : MonoBehaviour
         }
     }
 
-    public void ActiveParticleCamera(bool boolea)
+    public void ActiveParticleCamera(bool active)
     {
-        _MainCameraParticle.SetActive(boolea);
-        _MainCamera.SetActive(!boolea);
+        _MainCameraParticle.SetActive(active);
+        _MainCamera.SetActive(!active);
     }
 
     //METODS COMBAT
-    public void setActiveCombo(bool boolea)
+    public void setActiveCombo(bool active)
     {
-        _CombatActive = boolea;
+        _CombatActive = active;
     }
 
     public bool getActive()
@@ -344,9 +344,9 @@ public class CombatGameController : MonoBehaviour
         return _CanAttack;
     }
 
-    public void setCantAttack(bool boolean)
+    public void setCantAttack(bool canAttack)
     {
-        _CanAttack = boolean;
+        _CanAttack = canAttack;
     }
 
     public void UpdateUI()
@@ -375,9 +375,9 @@ public class CombatGameController : MonoBehaviour
         return isInBattle;
     }
 
-    public void SetIsinBattle(bool boolean)
+    public void SetIsinBattle(bool inBattle)
     {
-        isInBattle = boolean;
+        isInBattle = inBattle;
     }
 
     public void RestartBattle()
@@ -390,9 +390,9 @@ public class CombatGameController : MonoBehaviour
         return isinDmgCombo;
     }
 
-    public void setDmgCombo(bool boolean)
+    public void setDmgCombo(bool inDmgCombo)
     {
-        isinDmgCombo = boolean;
+        isinDmgCombo = inDmgCombo;
     }
 
     //EXP

@@ -255,9 +255,9 @@ public class ComboSystem : MonoBehaviour
         return _numberFalses > 0 ? true : false;
     }
 
-    public void FadeBlack(bool boolean)
+    public void FadeBlack(bool fadeIn)
     {
-        if(boolean == true)
+        if(fadeIn == true)
         {
             StartCoroutine(FadeFunction(0f,1f,0.35f));
         }else
@@ -266,9 +266,9 @@ public class ComboSystem : MonoBehaviour
         }
     }
 
-    void FadeCombo(bool boolean)
+    void FadeCombo(bool fadeIn)
     {
-        if (boolean == true)
+        if (fadeIn == true)
         {
             StartCoroutine(FadeFunction(0.7f, 1f, 0.15f));
         }
@@ -422,12 +422,12 @@ public class ComboSystem : MonoBehaviour
                 break;
         }
     }
-    void MoveAllParticle(float moving)
+    void MoveAllParticle(float distance)
     {
         GameObject[] Arrows = GameObject.FindGameObjectsWithTag("ComboParticle");
         foreach(GameObject Arrow in Arrows)
         {
-            Arrow.GetComponent<ParticleDestroyer>().Move(moving);
+            Arrow.GetComponent<ParticleDestroyer>().Move(distance);
         }
     }
 

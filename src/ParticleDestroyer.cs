@@ -11,9 +11,9 @@ public class ParticleDestroyer : MonoBehaviour
     /// <summary>
     /// Shifts the arrow left to make room for the next one.
     /// </summary>
-    public void Move(float moving)
+    public void Move(float distance)
     {
-        transform.localPosition = new Vector3(transform.localPosition.x - moving, transform.localPosition.y, transform.localPosition.z);
+        transform.localPosition = new Vector3(transform.localPosition.x - distance, transform.localPosition.y, transform.localPosition.z);
     }
 
     /// <summary>

@@ -197,9 +197,9 @@ public class UIdetector : MonoBehaviour
         TimePassed = false;
         touchenabled = false;
     }
-    public void EnableInputFunction(bool boolean)
+    public void EnableInputFunction(bool enable)
     {
-        EnableInput = boolean;
+        EnableInput = enable;
     }
     /// <summary>
     /// Distances are measured from the touch start. The longer axis wins when it beats its

@@ -59,7 +59,7 @@ public class ComboSystem : MonoBehaviour
     public Text TextCombos;
     public Text TextCombos2;
     public Text TextCombos3;
-    private float TempDmg;
+    private float ComboDamage;
 
 
     private float timeTotal;
@@ -344,7 +344,7 @@ public class ComboSystem : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
         }
         // Halved here and doubled in CooldownHit, so the player receives the full total.
-        TempDmg = TotalDamage/2;
+        ComboDamage = TotalDamage/2;
         CombatGameController.instance.ActiveParticleCamera(false);
         FadeBlack(false);
         // Ordering: CooldownEndCombo resets the combo state, then CooldownHit applies the damage
@@ -381,8 +381,8 @@ public class ComboSystem : MonoBehaviour
     void CooldownHit()
     {
         CombatGameController.instance._currentEnemy.GetComponent<Enemy>().EndComboEffect();
-        TempDmg *= 2;
-        CombatGameController.instance._player.GetComponent<Player>().ApplyDMGCombo(true, TempDmg);
+        ComboDamage *= 2;
+        CombatGameController.instance._player.GetComponent<Player>().ApplyDMGCombo(true, ComboDamage);
     }
     #region Graficas
 

@@ -52,7 +52,7 @@ public class Kappa : Enemy
         {
             if (!Cover)
             {
-                InitWeak();
+                InitCover();
             }
             else
             {
@@ -72,7 +72,7 @@ public class Kappa : Enemy
     /// <summary>
     /// Covering makes hits count as blocked, so they go to DamageBlocked rather than DamageRecived.
     /// </summary>
-    void InitWeak()
+    void InitCover()
     {
         GetComponent<Animator>().SetBool("isCovering", true);
         Cover = true;

@@ -22,7 +22,7 @@ public class PVPBot : Bot
     int probabilityAttackMedium = 70;
     float probabilityBlock = 14;
     float probabilityFC = 30;
-    int TempInt;
+    int PendingHeal;
 
     private void Start()
     {
@@ -561,14 +561,14 @@ public class PVPBot : Bot
         // 55.
         float attcalulo = 0.55f * Stats.CSFC.GetCounterAttackDamage(Stats, Stats.getCalculateATT());
         _target.GetComponent<Character>().SpikeDmg(attcalulo, critic);
-        // The heal waits 0.75 s in TempInt. A second life steal within that time overwrites the
+        // The heal waits 0.75 s in PendingHeal. A second life steal within that time overwrites the
         // pending amount.
-        TempInt = (int)Stats.CSFC.GetLifeStealHealth(attcalulo, Stats, critic);
+        PendingHeal = (int)Stats.CSFC.GetLifeStealHealth(attcalulo, Stats, critic);
         Invoke("CooldownCure", 0.75f);
     }
     void CooldownCure()
     {
-        executeAbility("AddLifeEnemy", TempInt);
+        executeAbility("AddLifeEnemy", PendingHeal);
     }
     void Shield()
     {

@@ -509,16 +509,16 @@ public class Ayakashi : Enemy
         {
             // Repeats of one type shift along z by 0, -2 and +2 so they do not overlap; a fourth
             // repeat is not rolled.
-            int num = GetNumberType(type);
-            if (num == 0)
+            int repeats = GetNumberType(type);
+            if (repeats == 0)
             {
                 space = 0;
             }
-            else if (num == 1)
+            else if (repeats == 1)
             {
                 space = -2;
             }
-            else if (num == 2)
+            else if (repeats == 2)
             {
                 space = 2;
             }
@@ -545,16 +545,16 @@ public class Ayakashi : Enemy
 
     int GetNumberType(int type)
     {
-        int num = 0;
+        int count = 0;
         for (int x = 0; x < ListSphere.Count; x++)
         {
             if (type == (int)ListSphere[x].TypeAttack)
             {
-                num++;
+                count++;
             }
         }
 
-        return num;
+        return count;
     }
 
     protected override void DamageRecived(float dmg, int type, bool feedback, bool critic, bool fc)

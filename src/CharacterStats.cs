@@ -764,12 +764,12 @@ public class CharacterStats : Stats
                 }
 
                 ReductionMitigation = Mathf.Abs(damage);
-                float a = ReductionMitigation / 500.0f;
-                if (a >= 0.85f)
+                float passShare = ReductionMitigation / 500.0f;
+                if (passShare >= 0.85f)
                 {
-                    a = 0.85f;
+                    passShare = 0.85f;
                 }
-                ReductionMitigation = a * finaldmg;
+                ReductionMitigation = passShare * finaldmg;
             }
             else
             {
@@ -782,12 +782,12 @@ public class CharacterStats : Stats
                     return 0f;
                 }
                 ReductionMitigation = Mathf.Abs(damage);
-                float a2 = ReductionMitigation / 500.0f;
-                if (a2 >= 0.85f)
+                float passShare = ReductionMitigation / 500.0f;
+                if (passShare >= 0.85f)
                 {
-                    a2 = 0.85f;
+                    passShare = 0.85f;
                 }
-                ReductionMitigation = a2 * finaldmg * 2;
+                ReductionMitigation = passShare * finaldmg * 2;
             }
         }
 
@@ -839,12 +839,12 @@ public class CharacterStats : Stats
                 }
 
                 ReductionMitigation = Mathf.Abs(damage);
-                float a = ReductionMitigation / 500.0f;
-                if (a >= 0.85f)
+                float passShare = ReductionMitigation / 500.0f;
+                if (passShare >= 0.85f)
                 {
-                    a = 0.85f;
+                    passShare = 0.85f;
                 }
-                ReductionMitigation = a * finaldmg;
+                ReductionMitigation = passShare * finaldmg;
             }
             else
             {
@@ -855,12 +855,12 @@ public class CharacterStats : Stats
                     return 0f;
                 }
                 ReductionMitigation = Mathf.Abs(damage);
-                float a2 = ReductionMitigation / 500.0f;
-                if (a2 >= 0.85f)
+                float passShare = ReductionMitigation / 500.0f;
+                if (passShare >= 0.85f)
                 {
-                    a2 = 0.85f;
+                    passShare = 0.85f;
                 }
-                ReductionMitigation = a2 * finaldmg * 2;
+                ReductionMitigation = passShare * finaldmg * 2;
             }
         }
 
@@ -915,14 +915,14 @@ public class CharacterStats : Stats
     /// </summary>
     public double getTotalTimeCDBlock()
     {
-        double WntrTime = GetBLCKTime();
+        double blockTime = GetBLCKTime();
 
         if (GetBLCKTime() < 0.5)
         {
-            WntrTime = 0.5;
+            blockTime = 0.5;
         }
 
-        return WntrTime;
+        return blockTime;
     }
 
     /// <summary>
@@ -1121,7 +1121,7 @@ public class CharacterStats : Stats
     /*Getters*/
     public int getExtraGoldperHit()
     {
-        int Base = 0;
+        int extraGold = 0;
 
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
@@ -1129,17 +1129,17 @@ public class CharacterStats : Stats
             {
                 if (AppController.instance._Elements[i]._MagicSecondary[j].is_enable && (AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 1 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 3))
                 {
-                    Base += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                    extraGold += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
                 }
             }   
         }
 
-        return Base;
+        return extraGold;
     }
 
     public int getExtraEssenceperHit()
     {
-        int Base = 0;
+        int extraEssence = 0;
 
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
@@ -1147,12 +1147,12 @@ public class CharacterStats : Stats
             {
                 if (AppController.instance._Elements[i]._MagicSecondary[j].is_enable && (AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 4 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 6))
                 {
-                    Base += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                    extraEssence += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
                 }
             }
         }
 
-        return Base;
+        return extraEssence;
     }
 
     public int GetExtraDamagePoints()

@@ -388,12 +388,12 @@ public class ComboSystem : MonoBehaviour
 
     void PaintFeedbackCombo(string direction)
     {
-        GameObject _object;
+        GameObject arrow;
         // The prefab must exist under Resources at this path with the direction name, e.g.
         // "Particle/Feedback/Combo/Left".
-        _object = Instantiate(Resources.Load<GameObject>("Particle/Feedback/Combo/" + direction));
-        _object.transform.SetParent(CanvasArrow.transform);
-        _object.transform.localPosition = PositionArrow.transform.localPosition;
+        arrow = Instantiate(Resources.Load<GameObject>("Particle/Feedback/Combo/" + direction));
+        arrow.transform.SetParent(CanvasArrow.transform);
+        arrow.transform.localPosition = PositionArrow.transform.localPosition;
     }
 
     void PaintDirectionFeedback(SwipeDirection _SwipeDirection)

@@ -384,12 +384,12 @@ public class Enemy : Character
     {
         SetCancel();
         bool critic = false;
-        bool istranstative = false;
+        bool animatorInTransition = false;
 
         //This is for the katawaguruma, since he does 2 attacks in the same frame, because of the transitation the second attack appears but anything happends
         if (!IsinTransition)
         {
-            istranstative = GetComponent<Animator>().IsInTransition(0);
+            animatorInTransition = GetComponent<Animator>().IsInTransition(0);
         }
         // IsinTransition is cleared on every call, so a set flag bypasses the animator-transition
         // test for exactly one hit.
@@ -397,13 +397,13 @@ public class Enemy : Character
 
         if (ShootDmg)
         {
-            istranstative = false;
+            animatorInTransition = false;
             ShootDmg = false;
         }
 
         // No damage is dealt while a player combo is resolving or while the animator is
         // mid-transition on layer 0. This drops the duplicate same-frame hit described above.
-        if (!CombatGameController.instance.isinDmgCombo && !istranstative)
+        if (!CombatGameController.instance.isinDmgCombo && !animatorInTransition)
         {
 
             CanCancelBlocked = false;
@@ -414,7 +414,7 @@ public class Enemy : Character
                     critic = true;
                 }
 
-                float attMSG = Stats.getCalculateATT();
+                float attack = Stats.getCalculateATT();
 
                 // Only in dungeon type 0 with DebugDungeon on, enemy attack is divided by a factor
                 // set per dungeon id: 2.25 for id 1, 1.75 for id 2, 1.35 for id 3. Other ids are
@@ -425,16 +425,16 @@ public class Enemy : Character
                     {
                         if (Database.instance.dungeonModel.id == 1)
                         {
-                            attMSG = attMSG / 2.25f;
+                            attack = attack / 2.25f;
                         }
                         else if (Database.instance.dungeonModel.id == 2)
                         {
-                            attMSG = attMSG / 1.75f;
+                            attack = attack / 1.75f;
                         }
 
                         if (Database.instance.dungeonModel.id == 3)
                         {
-                            attMSG = attMSG / 1.35f;
+                            attack = attack / 1.35f;
                         }
                     }
                 }
@@ -443,7 +443,7 @@ public class Enemy : Character
 
                 _target.GetComponent<Player>().PlayRecievingDamageSFX();
 
-                if (_target.GetComponent<Character>().CheckAttackRecived(attMSG, 0, true, critic, true) == true)
+                if (_target.GetComponent<Character>().CheckAttackRecived(attack, 0, true, critic, true) == true)
                 {
                     if (critic)
                     {
@@ -477,17 +477,17 @@ public class Enemy : Character
     {
         SetCancel();
         bool critic = false;
-        bool istranstative = false;
+        bool animatorInTransition = false;
 
         //This is for the katawaguruma, since he does 2 attacks in the same frame, because of the transitation the second attack appears but anything happends
         if (!IsinTransition)
         {
-            istranstative = GetComponent<Animator>().IsInTransition(0);
+            animatorInTransition = GetComponent<Animator>().IsInTransition(0);
         }
         IsinTransition = false;
 
 
-        if (!CombatGameController.instance.isinDmgCombo && !istranstative)
+        if (!CombatGameController.instance.isinDmgCombo && !animatorInTransition)
         {
 
             CanCancelBlocked = false;
@@ -498,10 +498,10 @@ public class Enemy : Character
                     critic = true;
                 }
 
-                float attMSG = Stats.getCalculateATT();
+                float attack = Stats.getCalculateATT();
                 _target.GetComponent<Player>().PlayRecievingDamageSFX();
 
-                if (_target.GetComponent<Character>().CheckAttackRecivedPenetration(attMSG, 0, true, critic, true) == true)
+                if (_target.GetComponent<Character>().CheckAttackRecivedPenetration(attack, 0, true, critic, true) == true)
                 {
                     if (critic)
                     {
@@ -707,8 +707,8 @@ public class Enemy : Character
     {
         // Loads the material at Resources path EnemiesMaterial/<NameEnemy>/<Dificulty>. Because it
         // is instantiated, each enemy gets its own copy.
-        Material m_Fire = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
-        Skeleton.GetComponent<SkinnedMeshRenderer>().sharedMaterial = m_Fire;
+        Material material = Instantiate(Resources.Load("EnemiesMaterial/" + NameEnemy + "/" + Dificulty.ToString(), typeof(Material))) as Material;
+        Skeleton.GetComponent<SkinnedMeshRenderer>().sharedMaterial = material;
     }
 
     protected virtual void AddEXP()
@@ -800,33 +800,33 @@ public class Enemy : Character
     /// </summary>
     public void ApplyDmgBoss(float percentatge)
     {
-        float vt = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
+        float damage = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
         _target.GetComponent<Player>().PlayRecievingDamageSFX();
-        _target.GetComponent<Character>().CheckAttackRecived(vt, 1, true, false, true);
+        _target.GetComponent<Character>().CheckAttackRecived(damage, 1, true, false, true);
         CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = damageTypeMelee;
     }
 
     public void ApplyDmgBossPenetration(float percentatge)
     {
-        float vt = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
+        float damage = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
         _target.GetComponent<Player>().PlayRecievingDamageSFX();
-        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(vt, 1, false, false, true);
+        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(damage, 1, false, false, true);
         CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = damageTypeMelee;
     }
 
     public void ApplyDmgBossAS(float percentatge)
     {
-        float vt = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
+        float damage = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
         _target.GetComponent<Player>().PlayRecievingDamageSFX();
-        _target.GetComponent<Character>().DamageState(vt);
+        _target.GetComponent<Character>().DamageState(damage);
         CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = damageTypeMelee;
     }
 
     public void ApplyDmgBossPenetration(float percentatge, bool feedback)
     {
-        float vt = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
+        float damage = _target.GetComponent<Character>().Stats.getVTGameplay() * (percentatge / 100);
         _target.GetComponent<Player>().PlayRecievingDamageSFX();
-        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(vt, 1, feedback, false, true);
+        _target.GetComponent<Character>().CheckAttackRecivedPenetrationImblockable(damage, 1, feedback, false, true);
         CombatGameController.instance._player.GetComponent<Player>().recievingDamageType = damageTypeMelee;
     }
 

@@ -64,14 +64,14 @@ public class PVPBot : Bot
         CanCancelAction = false;
         // The roll is 0..99. Below 25 gives a fast attack (25%), 25..69 gives medium (45%), and
         // 70..99 gives AddAttack (30%).
-        int myNum = UnityEngine.Random.Range(0, 100);
+        int roll = UnityEngine.Random.Range(0, 100);
         // The player's counter count is reset at the start of every bot attack.
         CombatGameController.instance._player.GetComponent<Player>().setNumberCounter(0);
-        if (myNum < probabilityAttackFast)
+        if (roll < probabilityAttackFast)
         {
             InitAttackFast();
         }
-        else if (myNum < probabilityAttackMedium)
+        else if (roll < probabilityAttackMedium)
         {
             InitAttackMedium();
         }
@@ -126,7 +126,7 @@ public class PVPBot : Bot
         // The break check uses the attacker's STR divided by the bot's DEF. For example, STR 30
         // and DEF 20 give 1.5.
         float damageFactor = _target.GetComponent<Character>().Stats.GetSTRGameplay() / this.Stats.getDEFGameplay();
-        float ADM = Stats.getDamageBlock((int)(_target.GetComponent<Character>().Stats.getCalculateATT()), dmg, type, damageFactor, critic);
+        float damageThrough = Stats.getDamageBlock((int)(_target.GetComponent<Character>().Stats.getCalculateATT()), dmg, type, damageFactor, critic);
 
         if (damageFactor > Stats.GetDamageFactorMaxNormal())
         {
@@ -144,11 +144,11 @@ public class PVPBot : Bot
                 {
                     CombatGameController.instance.PC.ExecuteParticle("CriticalEnemy");
                 }
-                if (!Stats.CalculateCurrentHP(-ADM))
+                if (!Stats.CalculateCurrentHP(-damageThrough))
                 {
                 }
-                // ADM is positive, so it is negated both for the HP change and for the popup.
-                PaintDamage(-ADM, false);
+                // damageThrough is positive, so it is negated both for the HP change and for the popup.
+                PaintDamage(-damageThrough, false);
                 CheckDeath();
             }
             else
@@ -241,14 +241,14 @@ public class PVPBot : Bot
     }
     private void CheckBlock()
     {
-        float myNum = UnityEngine.Random.Range(0f, 100f);
+        float roll = UnityEngine.Random.Range(0f, 100f);
         // Both rolls use the 0..100 range. The thresholds decide how often the bot blocks and how
         // often it counters.
-        if (myNum <= probabilityBlock)
+        if (roll <= probabilityBlock)
         {
             StopUpdate = true;
-            float myNum2 = UnityEngine.Random.Range(0f, 100f);
-            if (myNum2 <= probabilityFC)
+            float counterRoll = UnityEngine.Random.Range(0f, 100f);
+            if (counterRoll <= probabilityFC)
             {
                 InitFC();
             }

@@ -65,8 +65,8 @@ public class Tanuki : Enemy
         FmodDungeonController.instance.PlaySFX(FmodSFXDungeonEmitterType.TanukiHitStone);
         AppController.instance.ActivateShake(0.25f, 0.035f, 0.5f);
         // Ratio of the target's STR to this enemy's DEF, e.g. 30 / 20 = 1.5.
-        float multPower = (_target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay());
-        float receive = Stats.getDamageBlock((int)_target.GetComponent<Character>().Stats.getCalculateATT(), dmg, type, multPower, critic);
+        float damageFactor = (_target.GetComponent<Character>().Stats.GetSTRGameplay() / Stats.getDEFGameplay());
+        float receive = Stats.getDamageBlock((int)_target.GetComponent<Character>().Stats.getCalculateATT(), dmg, type, damageFactor, critic);
 
         // Blocked damage under 1 only plays the block effect and leaves the gauge unchanged.
         if (receive >= 1f)

@@ -114,7 +114,7 @@ public class Tengu : Enemy
     {
         // The roll is compared with the cumulative thresholds in order. Phase 4 defaults: below 40
         // punch, 40–49 shoot, 50–59 orb, 60–99 ulti.
-        int Tool = UnityEngine.Random.Range(0, 100);
+        int roll = UnityEngine.Random.Range(0, 100);
         Stats._isAttacking = true;
         StopUpdate = true;
         CombatGameController.instance._player.GetComponent<Player>().setNumberCounter(0);
@@ -122,7 +122,7 @@ public class Tengu : Enemy
         if (Fase == 1)
         {
             // Phase 1 reads only probabilityPunch: 50% punch, otherwise shoot.
-            if (Tool < probabilityPunch)
+            if (roll < probabilityPunch)
             {
                 AddAttack();
             }
@@ -134,11 +134,11 @@ public class Tengu : Enemy
         else if (Fase == 2)
         {
             // Phase 2: below 40 punch, 40–79 shoot, 80–99 orb.
-            if (Tool < probabilityPunch)
+            if (roll < probabilityPunch)
             {
                 AddAttack();
             }
-            else if (Tool < probabilitySlash)
+            else if (roll < probabilitySlash)
             {
                 InitShoot();
             }
@@ -149,11 +149,11 @@ public class Tengu : Enemy
         }
         else if (Fase == 3)
         {
-            if (Tool < probabilityPunch)
+            if (roll < probabilityPunch)
             {
                 AddAttack();
             }
-            else if (Tool < probabilitySlash)
+            else if (roll < probabilitySlash)
             {
                 InitShoot();
             }
@@ -164,15 +164,15 @@ public class Tengu : Enemy
         }
         else if (Fase == 4)
         {
-            if (Tool < probabilityPunch)
+            if (roll < probabilityPunch)
             {
                 AddAttack();
             }
-            else if (Tool < probabilitySlash)
+            else if (roll < probabilitySlash)
             {
                 InitShoot();
             }
-            else if (Tool < probabilityOrb)
+            else if (roll < probabilityOrb)
             {
                 InitOrbAttack();
             }

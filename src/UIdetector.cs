@@ -412,9 +412,9 @@ public class UIdetector : MonoBehaviour
 
     float GetAngle()
     {
-        Vector2 _angle =  _newPos - _oldPos;
+        Vector2 swipe =  _newPos - _oldPos;
         CombatGameController.instance.PosAttack = new Vector2((_newPos.x + _oldPos.x) / 2 , (_newPos.y + _oldPos.y) / 2);
         // Angle in radians of the swipe vector, shifted by a fixed offset of 2.3.
-        return Mathf.Atan2(_angle.y, _angle.x) - 2.3f;
+        return Mathf.Atan2(swipe.y, swipe.x) - 2.3f;
     }
 }

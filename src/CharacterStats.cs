@@ -128,7 +128,7 @@ public class CharacterStats : Stats
     /// Stores the outgoing hit in _ATT and returns whether it was critical. In both branches the
     /// charge adjustment is applied after the critical multiplier.
     /// </summary>
-    public bool setCalculateATT(int TargetHit)
+    public bool setCalculateATT(int targetDefense)
     {
         //Critical
         if (GetisCritical())
@@ -139,12 +139,12 @@ public class CharacterStats : Stats
                 // signal.
                 CombatGameController.instance._currentEnemy.GetComponent<Enemy>().MakeCritical();
             }
-            _ATT = (float)(formulaDamagePhysical(TargetHit) * this.GetMC());
+            _ATT = (float)(formulaDamagePhysical(targetDefense) * this.GetMC());
             _ATT = CSFC.GetDMGPostCharge(_ATT);
             return true;
         }
         else {
-            _ATT = formulaDamagePhysical(TargetHit);
+            _ATT = formulaDamagePhysical(targetDefense);
             _ATT = CSFC.GetDMGPostCharge(_ATT);
         }
 
@@ -171,7 +171,7 @@ public class CharacterStats : Stats
     /// become a flat random 5 to 12. Otherwise a 0 to 5% bonus is added, so STR 100 with 10 extra
     /// points gives 150 to 157.5.
     /// </summary>
-    public float formulaDamagePhysical(int TargetHit)
+    public float formulaDamagePhysical(int targetDefense)
     {
         float damage = this.GetSTRGameplay() * 1.4f;
 

@@ -354,9 +354,9 @@ public class ComboSystem : MonoBehaviour
     void DeactivatePost()
     {
         OverlayParticles.FinishFC();
-        StartCoroutine(CooldownDesactivatePosPot());
+        StartCoroutine(CooldownDeactivatePost());
     }
-    IEnumerator CooldownDesactivatePosPot()
+    IEnumerator CooldownDeactivatePost()
     {
         yield return new WaitForSeconds(0.5f);
 

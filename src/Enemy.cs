@@ -729,7 +729,7 @@ public class Enemy : Character
         }
     }
 
-    void StopAnimation()
+    void SlowAnimation()
     {
         GetComponent<Animator>().speed = 0.25f;
     }
@@ -742,7 +742,7 @@ public class Enemy : Character
     {
         yield return new WaitForSeconds(0.5f);
 
-        StopAnimation();
+        SlowAnimation();
 
         yield return new WaitForSeconds(0.5f);
 

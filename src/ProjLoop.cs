@@ -8,7 +8,7 @@ public class ProjLoop : MonoBehaviour
 {
     public float speed = 0.25f;
     public bool Parabolic;
-    private bool _hit = true;
+    private bool _moving = true;
     public Enemy _target;
     private bool once = false;
     public bool GiantBoss;
@@ -33,12 +33,12 @@ public class ProjLoop : MonoBehaviour
         // speed*0.5 in y, for example 0.25 sideways and 0.125 down.
         if (!GiantBoss)
         {
-            if (_hit)
+            if (_moving)
                 this.transform.position = new Vector3(this.transform.position.x - speed, this.transform.position.y, this.transform.position.z);
         }
         else
         {
-            if (_hit)
+            if (_moving)
                 this.transform.position = new Vector3(this.transform.position.x - speed, this.transform.position.y - speed * 0.5f, this.transform.position.z);
         }
         
@@ -64,8 +64,8 @@ public class ProjLoop : MonoBehaviour
             _target.ApplyDmgShoot();
         }
         
-        // Setting _hit to false stops the movement so the shot stays in place while it explodes.
-        _hit = false;
+        // Setting _moving to false stops the movement so the shot stays in place while it explodes.
+        _moving = false;
         this.Invoke("Destroy",0.1f);
     }
 

@@ -304,10 +304,10 @@ public class CanvasLobbyController : MonoBehaviour {
 		LobbyTexts[0].text = DataManager.instance.PlayerExp.LVL.ToString();
 		LobbyTexts[4].text = DataManager.instance.loginModel.current_energy.ToString() + "/" + DataManager.instance.loginModel.max_energy.ToString();
         // Example: 30 exp toward a 120 exp level gives a fill of 0.25.
-        BarExperience.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.PlayerExp.CURREXP / (float)DataManager.instance.PlayerExp.CalculateNextLevelExp(DataManager.instance.PlayerExp.LVL);
+        BarExperience.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.PlayerExp.CURREXP / DataManager.instance.PlayerExp.CalculateNextLevelExp(DataManager.instance.PlayerExp.LVL);
         // Example: 7 energy of 20 gives a fill of 0.35. A max_energy of 0 makes this float
         // division give Infinity or NaN instead of throwing.
-        BarEnergy.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.loginModel.current_energy / (float)DataManager.instance.loginModel.max_energy;
+        BarEnergy.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.loginModel.current_energy / DataManager.instance.loginModel.max_energy;
         SetTimeEnergy();
         CheckNew();
         CheckDailysIcon();
@@ -338,7 +338,7 @@ public class CanvasLobbyController : MonoBehaviour {
                         DataManager.instance.loginModel.current_energy = DataManager.instance.loginModel.max_energy;
                     }
                     LobbyTexts[4].text = DataManager.instance.loginModel.current_energy.ToString() + "/" + DataManager.instance.loginModel.max_energy.ToString();
-                    BarEnergy.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.loginModel.current_energy / (float)DataManager.instance.loginModel.max_energy;
+                    BarEnergy.transform.GetChild(0).GetComponent<Image>().fillAmount = (float)DataManager.instance.loginModel.current_energy / DataManager.instance.loginModel.max_energy;
                 }
             }
             else
@@ -348,7 +348,7 @@ public class CanvasLobbyController : MonoBehaviour {
 
                 // TimeSpan.Minutes drops whole hours, so 125 seconds shows "02:05" and 3700
                 // seconds shows "01:40".
-                System.TimeSpan time = System.TimeSpan.FromSeconds((float)DataManager.instance.GetSecondsNextEnergy());
+                System.TimeSpan time = System.TimeSpan.FromSeconds(DataManager.instance.GetSecondsNextEnergy());
             BarEnergy.transform.GetChild(1).GetComponent<TextMeshProUGUI>().text = string.Format("{0:D2}:{1:D2}", time.Minutes, time.Seconds);
         }
         

@@ -226,8 +226,7 @@ public class FacebookController : MonoBehaviour
     /// </summary>
     private bool CheckFBData()
     {
-        bool isValid = fBData.email != null && fBData.email != string.Empty && fBData.id != null && fBData.id != string.Empty && fBData.name != null && fBData.name != string.Empty;
-        return isValid;
+        return fBData.email != null && fBData.email != string.Empty && fBData.id != null && fBData.id != string.Empty && fBData.name != null && fBData.name != string.Empty;
     }
 
     /// <summary>

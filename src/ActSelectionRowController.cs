@@ -60,9 +60,9 @@ public class ActSelectionRowController : MonoBehaviour
         CanvasLobbyController.instance.OpenPreview();
     }
 
-    public void SetActiveChapter(bool bol)
+    public void SetActiveChapter(bool active)
     {
-        Active = bol;
+        Active = active;
         // Only the locked look is applied; passing true does not undo a grey button.
         if (!Active)
         {

@@ -957,9 +957,9 @@ public class CanvasLobbyController : MonoBehaviour {
 	{
 		ParentPopUPStats.SetActive(false);
 	}
-	public void Compare(int id)
+	public void Compare(int index)
 	{
-		PermanentCanvasController.instance.Compare(id);
+		PermanentCanvasController.instance.Compare(index);
 	}
 	#endregion
 

@@ -33,10 +33,10 @@ public class MapDungeonListController : MonoBehaviour
 	public void HiddenMapMarker(int pos){
 		mapMarkerList [pos].gameObject.SetActive (false);
 	}
-	public void ShowMapMarker(int pos){
+	public void ShowMapMarker(int idDungeon){
 		for (int i = 0; i < mapMarkerList.Length; i++)
         {
-			if (mapMarkerList [i].idDungeon == pos) {
+			if (mapMarkerList [i].idDungeon == idDungeon) {
 				mapMarkerList [i].gameObject.SetActive (true);
 			}
         }

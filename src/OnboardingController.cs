@@ -532,9 +532,9 @@ public class OnboardingController : MonoBehaviour
     /// Spawn sequence: input off and fight music at once, appear particles at 0.5 s, instantiation
     /// at 1.8 s. EnemyName holds the choice until then.
     /// </summary>
-    void SpawnEnemy(string Enemy)
+    void SpawnEnemy(string enemyName)
     {
-        EnemyName = Enemy;
+        EnemyName = enemyName;
         DungeonController.instance.camera.DeactiveInput();
         FmodDungeonController.instance.PlayFight();        
         Invoke("cooldownPS", 0.5f);

@@ -317,14 +317,14 @@ public class PermanentCanvasController : MonoBehaviour
 
     #region Compare
     /// <summary>Compares the piece at that place in the inventory with the one equipped in its slot.</summary>
-    public void Compare(int id)
+    public void Compare(int index)
     {
         LoginModel login = DataManager.instance.loginModel;
-        if (id < 0 || id >= login.inventory_equipment.Count)
+        if (index < 0 || index >= login.inventory_equipment.Count)
         {
             return;
         }
-        EquipmentModel piece = login.inventory_equipment[id];
+        EquipmentModel piece = login.inventory_equipment[index];
         double equipped = piece.equipment_id;
         foreach (EquipmentEquippedModel e in login.equipment_equipped)
         {

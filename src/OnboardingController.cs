@@ -185,7 +185,7 @@ public class OnboardingController : MonoBehaviour
         }
     }
 
-    void cooldownTapMap()
+    void ShowTapMap()
     {
         // Moves the tap marker onto minimap child positiontap, then nudges it 2.5% of the screen
         // width right and 5% of the height down; on 1080x1920 that is 27 px right and 96 px down.
@@ -717,7 +717,7 @@ public class OnboardingController : MonoBehaviour
         CombatGameController.instance.ActivateTapTutorial(1);
         // Points the map hint at minimap child 1.
         positiontap = 1;
-        cooldownTapMap();
+        ShowTapMap();
         NDCGO.SetActive(false);
     }
 
@@ -781,7 +781,7 @@ public class OnboardingController : MonoBehaviour
                 {
                     CombatGameController.instance.ActivateTapTutorial(2);
                     positiontap = 2;
-                    cooldownTapMap();
+                    ShowTapMap();
                     NavigationsBools[2] = true;
                 }
                 break;
@@ -807,7 +807,7 @@ public class OnboardingController : MonoBehaviour
                 {
                     CombatGameController.instance.ActivateTapTutorial(2);
                     positiontap = 2;
-                    cooldownTapMap();
+                    ShowTapMap();
                 }
                 break;
             case 3:
@@ -817,7 +817,7 @@ public class OnboardingController : MonoBehaviour
                     // Minimap child 4 matches target room 4; the tap tutorial index (0) is a
                     // separate numbering.
                     positiontap = 4;
-                    cooldownTapMap();
+                    ShowTapMap();
                 }
                 break;
             case 9:
@@ -825,7 +825,7 @@ public class OnboardingController : MonoBehaviour
                 {
                     CombatGameController.instance.ActivateTapTutorial(3);
                     positiontap = 10;
-                    cooldownTapMap();
+                    ShowTapMap();
                     NavigationsBools[3] = true;
                 }
                 break;
@@ -840,7 +840,7 @@ public class OnboardingController : MonoBehaviour
         positiontap = 1;
         // Marks hint 0 as shown when the loop starts.
         NavigationsBools[0] = true;
-        cooldownTapMap();
+        ShowTapMap();
     }
     #endregion
 

@@ -219,9 +219,9 @@ public class ShopCrateController : MonoBehaviour
         {
             icons[i].GetComponent<Animator>().SetBool("Disolve", true);
 
-            var Aux = glow[i].GetComponent<ParticleSystem>().main;
+            var glowMain = glow[i].GetComponent<ParticleSystem>().main;
 
-            Aux.startColor = new Color(Aux.startColor.color.r, Aux.startColor.color.g, Aux.startColor.color.b, glowAmount);
+            glowMain.startColor = new Color(glowMain.startColor.color.r, glowMain.startColor.color.g, glowMain.startColor.color.b, glowAmount);
         }
 
         if (sliceAmount >= 1.2f)
@@ -248,8 +248,8 @@ public class ShopCrateController : MonoBehaviour
     {
         // rarityItems holds a rarity index from 0 to 5, so every rarity prefab array needs six
         // entries.
-        var RPSobj = Instantiate(rarityReleasePS[rarityItems[itemReleaseCounter]], releaseItemSpawnPos[itemReleaseCounter].position, Quaternion.identity);
-        RPSobj.transform.rotation = releaseItemSpawnPos[itemReleaseCounter].rotation;
+        var releaseParticles = Instantiate(rarityReleasePS[rarityItems[itemReleaseCounter]], releaseItemSpawnPos[itemReleaseCounter].position, Quaternion.identity);
+        releaseParticles.transform.rotation = releaseItemSpawnPos[itemReleaseCounter].rotation;
 
         // Releases are 0.2 s apart, so the gems appear 1.3, 1.5 and 1.7 s after the first release,
         // in slot order.
@@ -280,8 +280,8 @@ public class ShopCrateController : MonoBehaviour
 
     public void InstantiateLandPs()
     {
-        var LPSobj = Instantiate(landPs, landPs.transform.position, Quaternion.identity);
-        LPSobj.transform.eulerAngles = new Vector3(90, 0, 0);
+        var landParticles = Instantiate(landPs, landPs.transform.position, Quaternion.identity);
+        landParticles.transform.eulerAngles = new Vector3(90, 0, 0);
     }
 
     public void ShowopenChestPs()
@@ -342,49 +342,49 @@ public class ShopCrateController : MonoBehaviour
         }
     }
 
-    public void RevealReward(int num)
+    public void RevealReward(int slot)
     {
-        items[num].gameObject.SetActive(true);
-        icons[num].gameObject.SetActive(true);
-        glow[num].gameObject.SetActive(true);
-        icons[num].gameObject.GetComponent<Animator>().Play("FadeIn", -1, 0f);
-        items[num].gameObject.GetComponent<Animator>().Play("ItemRevealAnim", -1, 0f);
+        items[slot].gameObject.SetActive(true);
+        icons[slot].gameObject.SetActive(true);
+        glow[slot].gameObject.SetActive(true);
+        icons[slot].gameObject.GetComponent<Animator>().Play("FadeIn", -1, 0f);
+        items[slot].gameObject.GetComponent<Animator>().Play("ItemRevealAnim", -1, 0f);
 
-        var Aux = glow[num].GetComponent<ParticleSystem>().main;
+        var glowMain = glow[slot].GetComponent<ParticleSystem>().main;
 
         // Alpha 0.2 matches the starting glowAmount that FadeOutChestScene fades from.
-        switch (rarityItems[num])
+        switch (rarityItems[slot])
         {
             case 0:// blanco
-                Aux.startColor = new Color(1f, 1f, 1f, 0.2f);
+                glowMain.startColor = new Color(1f, 1f, 1f, 0.2f);
                 break;
 
             case 1: // Verde
-                Aux.startColor = new Color(0f, 1f, 0f, 0.2f);
+                glowMain.startColor = new Color(0f, 1f, 0f, 0.2f);
                 break;
 
             case 2: // Azul
-                Aux.startColor = new Color(0f, 0f, 1f, 0.2f);
+                glowMain.startColor = new Color(0f, 0f, 1f, 0.2f);
                 break;
 
             case 3: // Dorado
-                Aux.startColor = new Color(0.75f, 0.6f, 0.3f, 0.2f);
+                glowMain.startColor = new Color(0.75f, 0.6f, 0.3f, 0.2f);
                 break;
 
             case 4: // morado
-                Aux.startColor = new Color(0.8f, 0.3f, 0.8f, 0.2f);
+                glowMain.startColor = new Color(0.8f, 0.3f, 0.8f, 0.2f);
                 break;
             case 5: // azul claro
-                Aux.startColor = new Color(0.4f, 0.4f, 0.9f, 0.2f);
+                glowMain.startColor = new Color(0.4f, 0.4f, 0.9f, 0.2f);
                 break;
         }
 
-        var exp = Instantiate(rarityRevealExplosion[rarityItems[num]], gemsSpawnPos[num].position, Quaternion.identity);
+        var exp = Instantiate(rarityRevealExplosion[rarityItems[slot]], gemsSpawnPos[slot].position, Quaternion.identity);
 
-        Destroy(instantiatedGems[num]);
+        Destroy(instantiatedGems[slot]);
         // Hiding the slot's button stops that button from counting it again; Continue appears once
         // three reveals are counted.
-        revealItemsBT[num].SetActive(false);
+        revealItemsBT[slot].SetActive(false);
         itemsRevealedCounter++;
 
         if (itemsRevealedCounter >= 3)

@@ -110,7 +110,7 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
     /// Resets the per-screen state first. Each case then activates its own panel, appends to
     /// ListReward and starts spawning buttons.
     /// </summary>
-    public void InitReward(RewardType rt)
+    public void InitReward(RewardType type)
     {
         PermanentCanvasController.instance.LoadingScreen.SetActive(false);
         PopUpController.instance.SetLevelUP(false);
@@ -121,7 +121,7 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
         // yet spawned.
         spawning = true;
         onceskip = false;
-        switch (rt)
+        switch (type)
         {
             case RewardType.Chest:
 
@@ -250,39 +250,39 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
     /// <summary>
     /// Moves the highest-rarity drop to the front and appends the reordered list to ListReward.
     /// </summary>
-    void ReorganizeDropedElements(bool bol)
+    void ReorganizeDropedElements(bool discovered)
     {
-        List<Element> TempList = new List<Element>();
-        int actualrarity = 0;
-        int maxrarity = -1;
+        List<Element> reordered = new List<Element>();
+        int maxRarityID = 0;
+        int maxRarityIndex = -1;
         for (int a = 0; a < AppController.instance._DropedElements.Count; a++)
         {
             // A strict comparison keeps the first of several equal-rarity drops. A rarity of 0
             // never qualifies.
-            if (AppController.instance._DropedElements[a].RarityID > actualrarity)
+            if (AppController.instance._DropedElements[a].RarityID > maxRarityID)
             {
-                actualrarity = AppController.instance._DropedElements[a].RarityID;
-                maxrarity = a;
+                maxRarityID = AppController.instance._DropedElements[a].RarityID;
+                maxRarityIndex = a;
             }
         }
-        // If the list is empty or every rarity is 0, maxrarity stays -1. In that case
+        // If the list is empty or every rarity is 0, maxRarityIndex stays -1. In that case
         // _DropedElements is unchanged and nothing is added to ListReward.
-        if (maxrarity != -1)
+        if (maxRarityIndex != -1)
         {
-            TempList.Add(AppController.instance._DropedElements[maxrarity]);
+            reordered.Add(AppController.instance._DropedElements[maxRarityIndex]);
         }
 
         for (int a = 0; a < AppController.instance._DropedElements.Count; a++)
         {
-            if (maxrarity != -1 && a != maxrarity)
+            if (maxRarityIndex != -1 && a != maxRarityIndex)
             {
-                TempList.Add(AppController.instance._DropedElements[a]);
+                reordered.Add(AppController.instance._DropedElements[a]);
             }
         }
-        if (maxrarity != -1)
+        if (maxRarityIndex != -1)
         {
-            AppController.instance._DropedElements = TempList;
-            AddedListDroped(AppController.instance._DropedElements, bol);
+            AppController.instance._DropedElements = reordered;
+            AddedListDroped(AppController.instance._DropedElements, discovered);
         }
     }
 
@@ -312,13 +312,13 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
         AddedListDroped(AppController.instance._DropedElementsCursed, false);
     }
 
-    void AddedListDroped(List<Element> list, bool bol)
+    void AddedListDroped(List<Element> list, bool discovered)
     {
         for (int a = 0; a < list.Count; a++)
         {
             RewardElement element = new RewardElement();
             element.element = list[a];
-            element._discovered = bol;
+            element._discovered = discovered;
             ListReward.Add(element);
         }
     }
@@ -332,11 +332,11 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
             int numberpages = Mathf.CeilToInt(ListReward.Count / 2f);
             for (int a = 0; a < numberpages; a++)
             {
-                GameObject temp = Instantiate(Page);
-                temp.transform.SetParent(Content.transform);
-                temp.transform.localPosition = new Vector3(temp.transform.position.x, temp.transform.position.y, 0);
-                temp.transform.localScale = new Vector3(1, 1, 1);
-                ListPages.Add(temp);
+                GameObject page = Instantiate(Page);
+                page.transform.SetParent(Content.transform);
+                page.transform.localPosition = new Vector3(page.transform.position.x, page.transform.position.y, 0);
+                page.transform.localScale = new Vector3(1, 1, 1);
+                ListPages.Add(page);
             }
             HSSContent.SetActive(true);
             HSS.StartScroll(numberpages - 1);
@@ -378,11 +378,11 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
 
                     int value = (int)Mathf.Floor(position / 2f);
                     value = valueMax - value;
-                    GameObject buttontemp = Instantiate(ElementButton);
-                    buttontemp.transform.SetParent(Content.transform);
-                    buttontemp.transform.position = Content.transform.position;
-                    buttontemp.transform.localScale = new Vector3(1, 1, 1);
-                    buttontemp.GetComponent<GenericShowStats>().Victory = Victory;
+                    GameObject button = Instantiate(ElementButton);
+                    button.transform.SetParent(Content.transform);
+                    button.transform.position = Content.transform.position;
+                    button.transform.localScale = new Vector3(1, 1, 1);
+                    button.GetComponent<GenericShowStats>().Victory = Victory;
 
 
                     if (addedomamori == 1)
@@ -394,11 +394,11 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
                             {
                                 ListReward[a]._discovered = true;
                             }
-                            buttontemp.GetComponent<GenericShowStats>().SetData(ListReward[a].element, ListReward[a]._discovered, ListReward[a].quantity);
+                            button.GetComponent<GenericShowStats>().SetData(ListReward[a].element, ListReward[a]._discovered, ListReward[a].quantity);
                         }
                         else
                         {
-                            buttontemp.GetComponent<GenericShowStats>().FillDataOmamori(DataManager.instance.new_items_loot.new_raid_ticket_loot[0].quantity);
+                            button.GetComponent<GenericShowStats>().FillDataOmamori(DataManager.instance.new_items_loot.new_raid_ticket_loot[0].quantity);
                         }
                     }
                     else
@@ -407,13 +407,13 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
                         {
                             ListReward[a]._discovered = true;
                         }
-                        buttontemp.GetComponent<GenericShowStats>().SetData(ListReward[a].element, ListReward[a]._discovered, ListReward[a].quantity);
+                        button.GetComponent<GenericShowStats>().SetData(ListReward[a].element, ListReward[a]._discovered, ListReward[a].quantity);
 
                     }
 
 
                     position++;
-                    ListPages.Add(buttontemp);
+                    ListPages.Add(button);
                     yield return new WaitForSeconds(timetotal);
                 }
             }
@@ -433,46 +433,46 @@ public class RewardScreen : MonoBehaviour, IPointerClickHandler
     /// </summary>
     void SumPotions()
     {
-        List<int> TempNumbers = new List<int>();
-        List<RewardElement> TempValues = new List<RewardElement>();
+        List<int> potionIds = new List<int>();
+        List<RewardElement> merged = new List<RewardElement>();
         for (int a = 0; a < ListReward.Count; a++)
         {
             if (ListReward[a].element.GetTypeID() == 6)
             {
-                if (TempNumbers.Count > 0)
+                if (potionIds.Count > 0)
                 {
                     int idobject = (int)ListReward[a].element.IDObject;
-                    if (TempNumbers.Contains(idobject))
+                    if (potionIds.Contains(idobject))
                     {
-                        for (int c = 0; c < TempValues.Count; c++)
+                        for (int c = 0; c < merged.Count; c++)
                         {
-                            if ((int)TempValues[c].element.IDObject == idobject)
+                            if ((int)merged[c].element.IDObject == idobject)
                             {
                                 // This mutates the kept RewardElement in place.
-                                TempValues[c].quantity++;
+                                merged[c].quantity++;
                             }
                         }
                     }
                     else
                     {
-                        TempValues.Add(ListReward[a]);
-                        TempNumbers.Add(idobject);
+                        merged.Add(ListReward[a]);
+                        potionIds.Add(idobject);
                     }
                 }
                 else
                 {
-                    TempValues.Add(ListReward[a]);
-                    TempNumbers.Add((int)ListReward[a].element.IDObject);                    
+                    merged.Add(ListReward[a]);
+                    potionIds.Add((int)ListReward[a].element.IDObject);                    
                 }
             }
             else
             {
-                TempValues.Add(ListReward[a]);
+                merged.Add(ListReward[a]);
             }
             
         }
         ListReward.Clear();
-        ListReward = TempValues;
+        ListReward = merged;
     }
 
     /// <summary>

@@ -502,12 +502,12 @@ public class ServerController : MonoBehaviour
 
     // *********************** M O N I T O R *********************** //
     // ***** M O N I T O R ***** I M P R O V E ***** M O N I T O R *****
-    public void Improve(double idequipment, int leveldesired, double CRREXP, int ismagatama)
+    public void Improve(double idequipment, int leveldesired, double currentExperienceDesired, int ismagatama)
     { 
         // Entry point for an equipment upgrade. It stores the upgrade target and resets the
         // counter before the first send.
         Debug.Log(leveldesired);
-        Debug.Log(CRREXP);
+        Debug.Log(currentExperienceDesired);
         _Improve_ismagatama = ismagatama;
         // Footer input is turned off once, at the start of the action. The retries below do not
         // touch it.
@@ -515,7 +515,7 @@ public class ServerController : MonoBehaviour
         // Stored so every retry and a manual resend send the same upgrade request.
         _ImproveData.id_equipment = idequipment;
         _ImproveData.level_desired = leveldesired;
-        _ImproveData.current_experience_desired = CRREXP;
+        _ImproveData.current_experience_desired = currentExperienceDesired;
         _NumberAttemptsImprove = 0;
         // The type is set before the first send for a reason. If CheckConnection fails right away,
         // the popup it opens must already point ReSend at this action. No request goes out in that

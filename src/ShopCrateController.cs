@@ -270,7 +270,7 @@ public class ShopCrateController : MonoBehaviour
             instantiatedGems[itemShowCounter] = Instantiate(rarityGems[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
             instantiatedGems[itemShowCounter].transform.rotation = gemsSpawnPos[itemShowCounter].rotation;
 
-            var exp = Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
+            Instantiate(rarityRevealExplosion[rarityItems[itemShowCounter]], gemsSpawnPos[itemShowCounter].position, Quaternion.identity);
 
             revealItemsBT[itemShowCounter].SetActive(true);
 
@@ -379,7 +379,7 @@ public class ShopCrateController : MonoBehaviour
                 break;
         }
 
-        var exp = Instantiate(rarityRevealExplosion[rarityItems[slot]], gemsSpawnPos[slot].position, Quaternion.identity);
+        Instantiate(rarityRevealExplosion[rarityItems[slot]], gemsSpawnPos[slot].position, Quaternion.identity);
 
         Destroy(instantiatedGems[slot]);
         // Hiding the slot's button stops that button from counting it again; Continue appears once

@@ -81,7 +81,7 @@ public class AutoResolveManager : MonoBehaviour
     {
         DungeonListRowModel dungeon = Database.instance.dungeonModelTemp;
         LoginModel login = DataManager.instance.loginModel;
-        if (dungeon.id_status == 4)
+        if (dungeon.id_status == (int)StatusDungeon.UnExplored)
         {
             Warn("Clear this dungeon first.");
             return;

@@ -141,11 +141,11 @@ public class DungeonCamera : MonoBehaviour
                     // Keeps the camera's own depth so only x and y of the target room count.
                     nextRoomPos = new Vector3(nextRoomPos.x, nextRoomPos.y, transform.localPosition.z);
                     //Movemos las salas hacia la posicion de la nueva sala
-                    float diff = oldPosition.x - nextRoomPos.x;
+                    float diffX = oldPosition.x - nextRoomPos.x;
                     // Old minus new: rooms move opposite to the swipe so the new room lands where
                     // the old one was.
-                    float diff1 = oldPosition.y - nextRoomPos.y;
-                    MoveAllObjects(diff, diff1);
+                    float diffY = oldPosition.y - nextRoomPos.y;
+                    MoveAllObjects(diffX, diffY);
                     OnboardingController.instance.CheckSwipeNavigation();
                     // Tutorial flags use a different order from the adjacency array: left sets 1,
                     // top 3, right 0, bottom 2.
@@ -168,9 +168,9 @@ public class DungeonCamera : MonoBehaviour
                     nextRoomPos = DungeonController.instance.currentDungeon.roomList[DungeonController.instance.currentDungeon.currentRoomId].transform.localPosition;
                     nextRoomPos = new Vector3(nextRoomPos.x, nextRoomPos.y, transform.localPosition.z);
                     //Movemos las salas hacia la posicion de la nueva sala
-                    float diff = oldPosition.x - nextRoomPos.x;
-                    float diff1 = oldPosition.y - nextRoomPos.y;
-                    MoveAllObjects(diff, diff1);
+                    float diffX = oldPosition.x - nextRoomPos.x;
+                    float diffY = oldPosition.y - nextRoomPos.y;
+                    MoveAllObjects(diffX, diffY);
                     OnboardingController.instance.CheckSwipeNavigation();
                     if (OnboardingController.instance.BGW)
                         OnboardingController.instance.NavigationsBools[3] = true;
@@ -189,9 +189,9 @@ public class DungeonCamera : MonoBehaviour
                     nextRoomPos = DungeonController.instance.currentDungeon.roomList[DungeonController.instance.currentDungeon.currentRoomId].transform.localPosition;
                     nextRoomPos = new Vector3(nextRoomPos.x, nextRoomPos.y, transform.localPosition.z);
                     //Movemos las salas hacia la posicion de la nueva sala
-                    float diff = oldPosition.x - nextRoomPos.x;
-                    float diff1 = oldPosition.y - nextRoomPos.y;
-                    MoveAllObjects(diff, diff1);
+                    float diffX = oldPosition.x - nextRoomPos.x;
+                    float diffY = oldPosition.y - nextRoomPos.y;
+                    MoveAllObjects(diffX, diffY);
                     OnboardingController.instance.CheckSwipeNavigation();
                     if (OnboardingController.instance.BGW)
                         OnboardingController.instance.NavigationsBools[0] = true;
@@ -210,9 +210,9 @@ public class DungeonCamera : MonoBehaviour
                     nextRoomPos = DungeonController.instance.currentDungeon.roomList[DungeonController.instance.currentDungeon.currentRoomId].transform.localPosition;
                     nextRoomPos = new Vector3(nextRoomPos.x, nextRoomPos.y, transform.localPosition.z);
                     //Movemos las salas hacia la posicion de la nueva sala
-                    float diff = oldPosition.x - nextRoomPos.x;
-                    float diff1 = oldPosition.y - nextRoomPos.y;
-                    MoveAllObjects(diff, diff1);
+                    float diffX = oldPosition.x - nextRoomPos.x;
+                    float diffY = oldPosition.y - nextRoomPos.y;
+                    MoveAllObjects(diffX, diffY);
                     OnboardingController.instance.CheckSwipeNavigation();
                     if (OnboardingController.instance.BGW)
                         OnboardingController.instance.NavigationsBools[2] = true;

@@ -437,59 +437,59 @@ public class DungeonCombatController : MonoBehaviour
     /// </summary>
     public int  GetMoneyStatsDeath()
     {
-        int temp = 0;
+        int total = 0;
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
             for (int j = 0; j < AppController.instance._Elements[i]._MagicSecondary.Count; j++)
             {
                 if(AppController.instance._Elements[i]._MagicSecondary[j].is_enable== true)
                     if(AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 10 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 12)
-                        temp += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                        total += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
             }
         }
-        return temp;
+        return total;
     }
     public int GetEssenceStatsDeath()
     {
-        int temp = 0;
+        int total = 0;
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
             for (int j = 0; j < AppController.instance._Elements[i]._MagicSecondary.Count; j++)
             {
                 if (AppController.instance._Elements[i]._MagicSecondary[j].is_enable == true)
                     if (AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 13 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 15)
-                        temp += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                        total += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
             }
         }
-        return temp;
+        return total;
     }
     public int GetLifeStatsDeath()
     {
-        int temp = 0;
+        int total = 0;
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
             for (int j = 0; j < AppController.instance._Elements[i]._MagicSecondary.Count; j++)
             {
                 if (AppController.instance._Elements[i]._MagicSecondary[j].is_enable == true)
                     if (AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 7 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 9)
-                        temp += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                        total += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
             }
         }
-        return temp;
+        return total;
     }
     public int GetExtraExperience()
     {
-         int temp = 0;
+         int total = 0;
         for (int i = 0; i < AppController.instance._Elements.Length; i++)
         {
             for (int j = 0; j < AppController.instance._Elements[i]._MagicSecondary.Count; j++)
             {
                 if(AppController.instance._Elements[i]._MagicSecondary[j].is_enable== true)
                 if(AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id >= 16 && AppController.instance._Elements[i]._MagicSecondary[j].magic_secondary_stat_id <= 18)
-                    temp += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
+                    total += (int)AppController.instance._Elements[i]._MagicSecondary[j].quantity;
             }
         }
-        return temp;
+        return total;
     }
 
     /// <summary>

@@ -100,25 +100,25 @@ public class DungeonController : MonoBehaviour
 
         for (int i = 0; i < Database.instance.dungeonModel.floor_list.Count; i++)
         {
-            int tAux = 0;
+            int bossCount = 0;
             for (int j = 0; j < Database.instance.dungeonModel.floor_list[i].enemies.Count; j++)
             {
                 if (Database.instance.dungeonModel.floor_list[i].enemies[j].is_boss)
-                    tAux++;
+                    bossCount++;
             }
             // Sized to the non-boss count found in the first pass, so the second pass fills it
             // exactly.
-            _EnemiesF[i].Enemies = new string[Database.instance.dungeonModel.floor_list[i].enemies.Count - tAux];
+            _EnemiesF[i].Enemies = new string[Database.instance.dungeonModel.floor_list[i].enemies.Count - bossCount];
             _EnemiesF[i].floor = i;
             _bossF[i].floor = i;
-            int auxc = 0;
+            int enemyIndex = 0;
             List<string> bosss = new List<string>();
             for (int j = 0; j < Database.instance.dungeonModel.floor_list[i].enemies.Count; j++)
             {
                 if (!Database.instance.dungeonModel.floor_list[i].enemies[j].is_boss)
                 {
-                    _EnemiesF[i].Enemies[auxc] = Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name;
-                    auxc++;
+                    _EnemiesF[i].Enemies[enemyIndex] = Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name;
+                    enemyIndex++;
                 }
                 else
                     bosss.Add(Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name);
@@ -413,11 +413,11 @@ public class DungeonController : MonoBehaviour
     /// for another draw. With 11 possible values and at most 10 needed, the loop always ends.
     /// </summary>
     void AddAssets(){
-        int value1, randoAssets = UnityEngine.Random.Range(3, 11);
-        for(int i = 0; i < randoAssets; i++){
-            value1 = UnityEngine.Random.Range(0, 11);
-            if(CheckvalueAssets(value1)){
-                Assets.Add(value1);
+        int asset, assetCount = UnityEngine.Random.Range(3, 11);
+        for(int i = 0; i < assetCount; i++){
+            asset = UnityEngine.Random.Range(0, 11);
+            if(CheckvalueAssets(asset)){
+                Assets.Add(asset);
             }else{
                 i--;
             }
@@ -790,10 +790,10 @@ public class DungeonController : MonoBehaviour
         }
     }
 
-    public void ShowMiniMap(bool boolean){
+    public void ShowMiniMap(bool show){
         if (OnboardingController.instance.OBState != OnBoardingState.Dungeon)
         {
-            if (boolean)
+            if (show)
             {
                 _MiniMap.SetActive(true);
                 _MiniMap.GetComponent<MiniMap>().ActiveMiniMap();
@@ -810,9 +810,9 @@ public class DungeonController : MonoBehaviour
     /// Shows or hides the attack cooldown bar. Showing it also starts combat on the player and pops
     /// the bar in from 0.1 scale to 1 over 0.13 s.
     /// </summary>
-    public void CheckCooldownAttackBar(bool bol){
-        _HUDCooldownAttack.SetActive(bol);
-        if(bol){
+    public void CheckCooldownAttackBar(bool show){
+        _HUDCooldownAttack.SetActive(show);
+        if(show){
             CombatGameController.instance._player.GetComponent<Player>().InitCombat();
             _HUDCooldownAttack.GetComponent<RectTransform>().localScale = new Vector3(0.1f,0.1f,0.1f);
             // Keys overshoot to 1.3, dip to 0.95, rise to 1.15 and settle at 1 to give a bounce.

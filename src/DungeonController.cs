@@ -29,7 +29,7 @@ public class DungeonController : MonoBehaviour
     mMinItemRoom = 10, mMaxItemRoom = 10, mMinStartRoom = 1,
     mMaxStartRoom = 1, mMinEmptyRoom = 1, mMaxEmptyRoom = 1,
     mMinEnemyRoom = 1, mMaxEnemyRoom = 1;
-    private float multiSizeX = 1.2f, multiSizeY = 1.1f;
+    private float multiSizeY = 1.2f, multiSizeX = 1.1f;
 
     [Serializable]
     public struct _EnemiesFloor
@@ -378,22 +378,22 @@ public class DungeonController : MonoBehaviour
             // The vertical step uses the distance between transformList[1] and [3] scaled by 1.2.
             // The horizontal step uses [0] to [2] scaled by 1.1. Every neighbour lookup must use
             // the same pair so positions match.
-            float xOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeX;
-            float yOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeY;
+            float yOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeY;
+            float xOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeX;
 
             switch (transformIndex)
             {
                 case RoomTransformEnum.TOP_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + xOffset, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + yOffset, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.BOTTOM_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - xOffset, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - yOffset, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.LEFT_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x - yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x - xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.RIGHT_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x + yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x + xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                     break;
             }
 
@@ -455,22 +455,22 @@ public class DungeonController : MonoBehaviour
             RoomTransformEnum transformIndex = (RoomTransformEnum)UnityEngine.Random.Range(0, 4);
 
             Vector3 newPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-            float xOffset = (roomParent.transformList[1].localPosition - roomParent.transformList[3].localPosition).magnitude * multiSizeX;
-            float yOffset = (roomParent.transformList[0].localPosition - roomParent.transformList[2].localPosition).magnitude * multiSizeY;
+            float yOffset = (roomParent.transformList[1].localPosition - roomParent.transformList[3].localPosition).magnitude * multiSizeY;
+            float xOffset = (roomParent.transformList[0].localPosition - roomParent.transformList[2].localPosition).magnitude * multiSizeX;
 
             switch (transformIndex)
             {
                 case RoomTransformEnum.TOP_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y + xOffset, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y + yOffset, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.BOTTOM_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y - xOffset, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y - yOffset, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.LEFT_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x - yOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x - xOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.RIGHT_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x + yOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x + xOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
                     break;
             }
 
@@ -696,13 +696,13 @@ public class DungeonController : MonoBehaviour
         {
             if (currentDungeon.roomList[i].id == IdRoom)
             {
-                float xOffset = (currentDungeon.roomList[i].transformList[1].localPosition - currentDungeon.roomList[i].transformList[3].localPosition).magnitude * multiSizeX;
-                float yOffset = (currentDungeon.roomList[i].transformList[0].localPosition - currentDungeon.roomList[i].transformList[2].localPosition).magnitude * multiSizeY;
+                float yOffset = (currentDungeon.roomList[i].transformList[1].localPosition - currentDungeon.roomList[i].transformList[3].localPosition).magnitude * multiSizeY;
+                float xOffset = (currentDungeon.roomList[i].transformList[0].localPosition - currentDungeon.roomList[i].transformList[2].localPosition).magnitude * multiSizeX;
 
-                value[0] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x - yOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
-                value[1] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y + xOffset, currentDungeon.roomList[i].transform.localPosition.z));
-                value[2] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x + yOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
-                value[3] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y - xOffset, currentDungeon.roomList[i].transform.localPosition.z));
+                value[0] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x - xOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
+                value[1] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y + yOffset, currentDungeon.roomList[i].transform.localPosition.z));
+                value[2] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x + xOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
+                value[3] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y - yOffset, currentDungeon.roomList[i].transform.localPosition.z));
 
                 return value;
             }
@@ -718,11 +718,11 @@ public class DungeonController : MonoBehaviour
     {
         for (int i = 0; i < currentDungeon.dungeonRoomMaxSize; i++)
         {
-            float xOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeX;
-            if (xOffset <= 0.1f)
-                return i;
             float yOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeY;
             if (yOffset <= 0.1f)
+                return i;
+            float xOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeX;
+            if (xOffset <= 0.1f)
                 return i;
         }
 
@@ -1027,22 +1027,22 @@ public class DungeonController : MonoBehaviour
             transformIndex = RoomTransformEnum.LEFT_TRANS;
 
         Vector3 newPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-        float xOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeX;
-        float yOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeY;
+        float yOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeY;
+        float xOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeX;
 
         switch (transformIndex)
         {
             case RoomTransformEnum.TOP_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + xOffset, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + yOffset, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.BOTTOM_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - xOffset, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - yOffset, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.LEFT_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x - yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x - xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.RIGHT_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x + yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x + xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                 break;
         }
         // Recursion ends at the size check at the top, once dungeonRoomMaxSize rooms exist.

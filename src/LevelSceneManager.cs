@@ -171,7 +171,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoBehaviour
     /// <summary>
     /// Returns true once an instance has been destroyed.
     /// </summary>
-    public bool IsLive()
+    public bool IsDestroyed()
     {
         return s_IsDestroyed;
     }

@@ -168,8 +168,7 @@ public class CanvasDungeonController : MonoBehaviour
         ChestGoHome.transform.GetChild(0).transform.GetChild(0).transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = (AppController.instance._DInf._Floor +1).ToString();
         // CheckPoints must have an entry at _Floor + 1, or this throws.
         Torch_Stay.SetActive(DataManager.instance.CheckPoints[AppController.instance._DInf._Floor+1]);
-        int x = AppController.instance._DInf._Floor+2;
-        ChestGoDepeer.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = x.ToString();
+        ChestGoDepeer.transform.GetChild(0).GetComponent<TextMeshProUGUI>().text = (AppController.instance._DInf._Floor+2).ToString();
         // Both flags lock Stay and Leave for half a second so a tap carried over from combat
         // cannot pick an option at once.
         cooldown_cursed_reclaim = true;

@@ -1052,8 +1052,7 @@ public class DungeonController : MonoBehaviour
 
 
     public int GetNumberEnemies(){
-        int value = currentDungeon.enemyRoomSize;
-        return value;
+        return currentDungeon.enemyRoomSize;
     }
 
     #region ManageInput_DungeonControllerAndCamera

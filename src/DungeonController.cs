@@ -326,15 +326,15 @@ public class DungeonController : MonoBehaviour
         // layout to the right.
         currentDungeon.currentRoomSize++;
 
-        bool[] isUsedTransform = new bool[4];
-        int isUsedTransformSize = 4;
+        bool[] isFreeTransform = new bool[4];
+        int isFreeTransformSize = 4;
 
         for (int i = 0; i < 4; i++)
         {
-            isUsedTransform[i] = true;
+            isFreeTransform[i] = true;
         }
 
-        for (int i = 0; i < isUsedTransformSize; i++)
+        for (int i = 0; i < isFreeTransformSize; i++)
         {
             RoomTransformEnum transformIndex = (RoomTransformEnum)UnityEngine.Random.Range(0, 4);
 
@@ -397,12 +397,12 @@ public class DungeonController : MonoBehaviour
                     break;
             }
 
-            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isUsedTransform[(int)transformIndex] == true)
+            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isFreeTransform[(int)transformIndex] == true)
             {
                 // Only one neighbour is spawned per room, and the method returns right after it,
                 // so this pass produces a single chain.
                 CreateRoom(newPos);
-                isUsedTransform[(int)transformIndex] = false;
+                isFreeTransform[(int)transformIndex] = false;
                 return;
             }
         }
@@ -440,17 +440,17 @@ public class DungeonController : MonoBehaviour
 
         DungeonRoom roomParent = currentDungeon.roomList[randIndex];
 
-        bool[] isUsedTransform = new bool[4];
-        int isUsedTransformSize = 4;
+        bool[] isFreeTransform = new bool[4];
+        int isFreeTransformSize = 4;
 
         for (int i = 0; i < 4; i++)
         {
-            isUsedTransform[i] = true;
+            isFreeTransform[i] = true;
         }
 
         // Up to four random directions are tried. The same direction can be drawn more than once,
         // so a call may add no room, and the outer while loop then tries again.
-        for (int i = 0; i < isUsedTransformSize; i++)
+        for (int i = 0; i < isFreeTransformSize; i++)
         {
             RoomTransformEnum transformIndex = (RoomTransformEnum)UnityEngine.Random.Range(0, 4);
 
@@ -474,7 +474,7 @@ public class DungeonController : MonoBehaviour
                     break;
             }
 
-            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isUsedTransform[(int)transformIndex] == true)
+            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isFreeTransform[(int)transformIndex] == true)
             {
                 RoomTypeEnum attributes = GenerateRoomType();
                 DungeonRoom dungeonRoom = null;
@@ -552,7 +552,7 @@ public class DungeonController : MonoBehaviour
                 }
 
                 currentDungeon.currentRoomSize++;
-                isUsedTransform[(int)transformIndex] = false;
+                isFreeTransform[(int)transformIndex] = false;
 
                 // Stops as soon as the target size is reached, so a parent with several free sides
                 // never overfills roomList.

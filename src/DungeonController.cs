@@ -662,22 +662,22 @@ public class DungeonController : MonoBehaviour
             int[] AdjecentsRoomsIDs = GetAdjecentsIdRooms(i);
             if (AdjecentsRoomsIDs[0] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.LEFT_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.LEFT_TRANS);
             }
 
             if (AdjecentsRoomsIDs[1] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.TOP_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.TOP_TRANS);
             }
 
             if (AdjecentsRoomsIDs[2] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.RIGHT_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.RIGHT_TRANS);
             }
 
             if (AdjecentsRoomsIDs[3] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.BOTTOM_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.BOTTOM_TRANS);
             }
         }
     }

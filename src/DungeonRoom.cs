@@ -57,7 +57,7 @@ public class DungeonRoom : MonoBehaviour
     /// <summary>
     /// Opens the door on the given side, where a neighbouring room lies.
     /// </summary>
-    public void CreateRoom(RoomTransformEnum side)
+    public void OpenDoor(RoomTransformEnum side)
     {
         switch (side)
         {

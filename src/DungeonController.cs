@@ -29,7 +29,7 @@ public class DungeonController : MonoBehaviour
     mMinItemRoom = 10, mMaxItemRoom = 10, mMinStartRoom = 1,
     mMaxStartRoom = 1, mMinEmptyRoom = 1, mMaxEmptyRoom = 1,
     mMinEnemyRoom = 1, mMaxEnemyRoom = 1;
-    private float multiSizeX = 1.2f, multiSizeY = 1.1f;
+    private float multiSizeY = 1.2f, multiSizeX = 1.1f;
 
     [Serializable]
     public struct _EnemiesFloor
@@ -100,25 +100,25 @@ public class DungeonController : MonoBehaviour
 
         for (int i = 0; i < Database.instance.dungeonModel.floor_list.Count; i++)
         {
-            int tAux = 0;
+            int bossCount = 0;
             for (int j = 0; j < Database.instance.dungeonModel.floor_list[i].enemies.Count; j++)
             {
                 if (Database.instance.dungeonModel.floor_list[i].enemies[j].is_boss)
-                    tAux++;
+                    bossCount++;
             }
             // Sized to the non-boss count found in the first pass, so the second pass fills it
             // exactly.
-            _EnemiesF[i].Enemies = new string[Database.instance.dungeonModel.floor_list[i].enemies.Count - tAux];
+            _EnemiesF[i].Enemies = new string[Database.instance.dungeonModel.floor_list[i].enemies.Count - bossCount];
             _EnemiesF[i].floor = i;
             _bossF[i].floor = i;
-            int auxc = 0;
+            int enemyIndex = 0;
             List<string> bosss = new List<string>();
             for (int j = 0; j < Database.instance.dungeonModel.floor_list[i].enemies.Count; j++)
             {
                 if (!Database.instance.dungeonModel.floor_list[i].enemies[j].is_boss)
                 {
-                    _EnemiesF[i].Enemies[auxc] = Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name;
-                    auxc++;
+                    _EnemiesF[i].Enemies[enemyIndex] = Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name;
+                    enemyIndex++;
                 }
                 else
                     bosss.Add(Database.instance.dungeonModel.floor_list[i].enemies[j].asset_name);
@@ -326,15 +326,15 @@ public class DungeonController : MonoBehaviour
         // layout to the right.
         currentDungeon.currentRoomSize++;
 
-        bool[] isUsedTransform = new bool[4];
-        int isUsedTransformSize = 4;
+        bool[] isFreeTransform = new bool[4];
+        int isFreeTransformSize = 4;
 
         for (int i = 0; i < 4; i++)
         {
-            isUsedTransform[i] = true;
+            isFreeTransform[i] = true;
         }
 
-        for (int i = 0; i < isUsedTransformSize; i++)
+        for (int i = 0; i < isFreeTransformSize; i++)
         {
             RoomTransformEnum transformIndex = (RoomTransformEnum)UnityEngine.Random.Range(0, 4);
 
@@ -378,31 +378,31 @@ public class DungeonController : MonoBehaviour
             // The vertical step uses the distance between transformList[1] and [3] scaled by 1.2.
             // The horizontal step uses [0] to [2] scaled by 1.1. Every neighbour lookup must use
             // the same pair so positions match.
-            float xOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeX;
-            float yOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeY;
+            float yOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeY;
+            float xOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeX;
 
             switch (transformIndex)
             {
                 case RoomTransformEnum.TOP_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + xOffset, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + yOffset, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.BOTTOM_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - xOffset, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - yOffset, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.LEFT_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x - yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x - xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.RIGHT_TRANS:
-                    newPos = new Vector3(dungeonRoom.transform.localPosition.x + yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                    newPos = new Vector3(dungeonRoom.transform.localPosition.x + xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                     break;
             }
 
-            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isUsedTransform[(int)transformIndex] == true)
+            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isFreeTransform[(int)transformIndex] == true)
             {
                 // Only one neighbour is spawned per room, and the method returns right after it,
                 // so this pass produces a single chain.
                 CreateRoom(newPos);
-                isUsedTransform[(int)transformIndex] = false;
+                isFreeTransform[(int)transformIndex] = false;
                 return;
             }
         }
@@ -413,11 +413,11 @@ public class DungeonController : MonoBehaviour
     /// for another draw. With 11 possible values and at most 10 needed, the loop always ends.
     /// </summary>
     void AddAssets(){
-        int value1, randoAssets = UnityEngine.Random.Range(3, 11);
-        for(int i = 0; i < randoAssets; i++){
-            value1 = UnityEngine.Random.Range(0, 11);
-            if(CheckvalueAssets(value1)){
-                Assets.Add(value1);
+        int asset, assetCount = UnityEngine.Random.Range(3, 11);
+        for(int i = 0; i < assetCount; i++){
+            asset = UnityEngine.Random.Range(0, 11);
+            if(CheckvalueAssets(asset)){
+                Assets.Add(asset);
             }else{
                 i--;
             }
@@ -440,41 +440,41 @@ public class DungeonController : MonoBehaviour
 
         DungeonRoom roomParent = currentDungeon.roomList[randIndex];
 
-        bool[] isUsedTransform = new bool[4];
-        int isUsedTransformSize = 4;
+        bool[] isFreeTransform = new bool[4];
+        int isFreeTransformSize = 4;
 
         for (int i = 0; i < 4; i++)
         {
-            isUsedTransform[i] = true;
+            isFreeTransform[i] = true;
         }
 
         // Up to four random directions are tried. The same direction can be drawn more than once,
         // so a call may add no room, and the outer while loop then tries again.
-        for (int i = 0; i < isUsedTransformSize; i++)
+        for (int i = 0; i < isFreeTransformSize; i++)
         {
             RoomTransformEnum transformIndex = (RoomTransformEnum)UnityEngine.Random.Range(0, 4);
 
             Vector3 newPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-            float xOffset = (roomParent.transformList[1].localPosition - roomParent.transformList[3].localPosition).magnitude * multiSizeX;
-            float yOffset = (roomParent.transformList[0].localPosition - roomParent.transformList[2].localPosition).magnitude * multiSizeY;
+            float yOffset = (roomParent.transformList[1].localPosition - roomParent.transformList[3].localPosition).magnitude * multiSizeY;
+            float xOffset = (roomParent.transformList[0].localPosition - roomParent.transformList[2].localPosition).magnitude * multiSizeX;
 
             switch (transformIndex)
             {
                 case RoomTransformEnum.TOP_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y + xOffset, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y + yOffset, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.BOTTOM_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y - xOffset, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x, roomParent.transform.localPosition.y - yOffset, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.LEFT_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x - yOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x - xOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
                     break;
                 case RoomTransformEnum.RIGHT_TRANS:
-                    newPos = new Vector3(roomParent.transform.localPosition.x + yOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
+                    newPos = new Vector3(roomParent.transform.localPosition.x + xOffset, roomParent.transform.localPosition.y, roomParent.transform.localPosition.z);
                     break;
             }
 
-            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isUsedTransform[(int)transformIndex] == true)
+            if (currentDungeon.HaveIRoomInThisPosition(newPos) == false && isFreeTransform[(int)transformIndex] == true)
             {
                 RoomTypeEnum attributes = GenerateRoomType();
                 DungeonRoom dungeonRoom = null;
@@ -552,7 +552,7 @@ public class DungeonController : MonoBehaviour
                 }
 
                 currentDungeon.currentRoomSize++;
-                isUsedTransform[(int)transformIndex] = false;
+                isFreeTransform[(int)transformIndex] = false;
 
                 // Stops as soon as the target size is reached, so a parent with several free sides
                 // never overfills roomList.
@@ -662,22 +662,22 @@ public class DungeonController : MonoBehaviour
             int[] AdjecentsRoomsIDs = GetAdjecentsIdRooms(i);
             if (AdjecentsRoomsIDs[0] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.LEFT_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.LEFT_TRANS);
             }
 
             if (AdjecentsRoomsIDs[1] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.TOP_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.TOP_TRANS);
             }
 
             if (AdjecentsRoomsIDs[2] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.RIGHT_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.RIGHT_TRANS);
             }
 
             if (AdjecentsRoomsIDs[3] > -1)
             {
-                currentDungeon.roomList[i].CreateRoom(RoomTransformEnum.BOTTOM_TRANS);
+                currentDungeon.roomList[i].OpenDoor(RoomTransformEnum.BOTTOM_TRANS);
             }
         }
     }
@@ -696,13 +696,13 @@ public class DungeonController : MonoBehaviour
         {
             if (currentDungeon.roomList[i].id == IdRoom)
             {
-                float xOffset = (currentDungeon.roomList[i].transformList[1].localPosition - currentDungeon.roomList[i].transformList[3].localPosition).magnitude * multiSizeX;
-                float yOffset = (currentDungeon.roomList[i].transformList[0].localPosition - currentDungeon.roomList[i].transformList[2].localPosition).magnitude * multiSizeY;
+                float yOffset = (currentDungeon.roomList[i].transformList[1].localPosition - currentDungeon.roomList[i].transformList[3].localPosition).magnitude * multiSizeY;
+                float xOffset = (currentDungeon.roomList[i].transformList[0].localPosition - currentDungeon.roomList[i].transformList[2].localPosition).magnitude * multiSizeX;
 
-                value[0] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x - yOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
-                value[1] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y + xOffset, currentDungeon.roomList[i].transform.localPosition.z));
-                value[2] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x + yOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
-                value[3] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y - xOffset, currentDungeon.roomList[i].transform.localPosition.z));
+                value[0] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x - xOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
+                value[1] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y + yOffset, currentDungeon.roomList[i].transform.localPosition.z));
+                value[2] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x + xOffset, currentDungeon.roomList[i].transform.localPosition.y, currentDungeon.roomList[i].transform.localPosition.z));
+                value[3] = GetRoomIDWithPosition(new Vector3(currentDungeon.roomList[i].transform.localPosition.x, currentDungeon.roomList[i].transform.localPosition.y - yOffset, currentDungeon.roomList[i].transform.localPosition.z));
 
                 return value;
             }
@@ -718,11 +718,11 @@ public class DungeonController : MonoBehaviour
     {
         for (int i = 0; i < currentDungeon.dungeonRoomMaxSize; i++)
         {
-            float xOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeX;
-            if (xOffset <= 0.1f)
-                return i;
             float yOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeY;
             if (yOffset <= 0.1f)
+                return i;
+            float xOffset = (currentDungeon.roomList[i].transform.localPosition - position).magnitude * multiSizeX;
+            if (xOffset <= 0.1f)
                 return i;
         }
 
@@ -790,10 +790,10 @@ public class DungeonController : MonoBehaviour
         }
     }
 
-    public void ShowMiniMap(bool boolean){
+    public void ShowMiniMap(bool show){
         if (OnboardingController.instance.OBState != OnBoardingState.Dungeon)
         {
-            if (boolean)
+            if (show)
             {
                 _MiniMap.SetActive(true);
                 _MiniMap.GetComponent<MiniMap>().ActiveMiniMap();
@@ -810,9 +810,9 @@ public class DungeonController : MonoBehaviour
     /// Shows or hides the attack cooldown bar. Showing it also starts combat on the player and pops
     /// the bar in from 0.1 scale to 1 over 0.13 s.
     /// </summary>
-    public void CheckCooldownAttackBar(bool bol){
-        _HUDCooldownAttack.SetActive(bol);
-        if(bol){
+    public void CheckCooldownAttackBar(bool show){
+        _HUDCooldownAttack.SetActive(show);
+        if(show){
             CombatGameController.instance._player.GetComponent<Player>().InitCombat();
             _HUDCooldownAttack.GetComponent<RectTransform>().localScale = new Vector3(0.1f,0.1f,0.1f);
             // Keys overshoot to 1.3, dip to 0.95, rise to 1.15 and settle at 1 to give a bounce.
@@ -1027,22 +1027,22 @@ public class DungeonController : MonoBehaviour
             transformIndex = RoomTransformEnum.LEFT_TRANS;
 
         Vector3 newPos = new Vector3(transform.localPosition.x, transform.localPosition.y, transform.localPosition.z);
-        float xOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeX;
-        float yOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeY;
+        float yOffset = (dungeonRoom.transformList[1].localPosition - dungeonRoom.transformList[3].localPosition).magnitude * multiSizeY;
+        float xOffset = (dungeonRoom.transformList[0].localPosition - dungeonRoom.transformList[2].localPosition).magnitude * multiSizeX;
 
         switch (transformIndex)
         {
             case RoomTransformEnum.TOP_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + xOffset, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y + yOffset, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.BOTTOM_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - xOffset, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x, dungeonRoom.transform.localPosition.y - yOffset, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.LEFT_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x - yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x - xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                 break;
             case RoomTransformEnum.RIGHT_TRANS:
-                newPos = new Vector3(dungeonRoom.transform.localPosition.x + yOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
+                newPos = new Vector3(dungeonRoom.transform.localPosition.x + xOffset, dungeonRoom.transform.localPosition.y, dungeonRoom.transform.localPosition.z);
                 break;
         }
         // Recursion ends at the size check at the top, once dungeonRoomMaxSize rooms exist.
@@ -1052,8 +1052,7 @@ public class DungeonController : MonoBehaviour
 
 
     public int GetNumberEnemies(){
-        int value = currentDungeon.enemyRoomSize;
-        return value;
+        return currentDungeon.enemyRoomSize;
     }
 
     #region ManageInput_DungeonControllerAndCamera
